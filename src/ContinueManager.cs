@@ -1,0 +1,656 @@
+using System;
+using System.Collections.Generic;
+using Constants;
+using FieldAndBattle;
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// Drives the continue/retry/clear dialog as a step machine advanced one step per MainLoop call;
+/// SetMode must be called before the dialog opens so the labels and button meanings match.
+/// </summary>
+public class ContinueManager : MonoBehaviour
+{
+	private const int CONTINUE_STEP_START_OPEN = 0;
+	private const int CONTINUE_STEP_CONTINUE_SELECT_SET = 10;
+	private const int CONTINUE_STEP_CONTINUE_SELECT_WAIT = 11;
+	private const int CONTINUE_STEP_CONTINUE_SELECT_CLOSE = 12;
+	private const int CONTINUE_STEP_CONTINUE_CONFIRM_SET = 60;
+	private const int CONTINUE_STEP_CONTINUE_CONFIRM_WAIT = 61;
+	private const int CONTINUE_STEP_CONTINUE_CONFIRM_CLOSE = 62;
+	private const int CONTINUE_STEP_POST_DB_START = 51;
+	private const int CONTINUE_STEP_POST_DB_WAIT = 52;
+	private const int CONTINUE_STEP_POST_DB_FAIL = 53;
+	private const int CONTINUE_STEP_PAY_SELECT_SET = 20;
+	private const int CONTINUE_STEP_PAY_SELECT_OPEN = 21;
+	private const int CONTINUE_STEP_PAY_SELECT_WAIT = 22;
+	private const int CONTINUE_STEP_BUY_SELECT_SET = 30;
+	private const int CONTINUE_STEP_BUY_SELECT_WAIT = 32;
+	private const int CONTINUE_STEP_BUY_WAIT = 42;
+	private const int CONTINUE_STEP_END_CLOSE = -1;
+	private const int CONTINUE_STEP_END_ANSWER = -2;
+
+	private protectWeb.PWWebConnect connect;
+
+	private PositionData m_PositionData;
+
+	private CommonData m_CommonData;
+
+	private LoadedData m_LoadedData;
+
+	/// <summary>
+	/// Holds one of the CONTINUE_STEP_* values; MainLoop switches on the raw numbers, so
+	/// renumbering a constant needs the matching case changed too.
+	/// </summary>
+	private int ContinueStep;
+
+	private int Mode;
+
+	private int Result = -1;
+
+	private GameObject ContinueMenuObject;
+
+	private GameObject ShopObject;
+
+	private UISprite BaseSprite;
+
+	private UISprite YesButtonSprite;
+
+	private UISprite NoButtonSprite;
+
+	private UISprite WindowTitle;
+
+	private GameObject BuyWindow;
+
+	private UILabel MainText;
+
+	private UILabel YesButtonLabel;
+
+	private UILabel NoButtonLabel;
+
+	[HideInInspector]
+	public bool BuyWait;
+
+	private GameObject GetResultObject;
+
+	private UILabel GetMoneyLabel;
+
+	private UILabel OpenMoneyMassLabel;
+
+	[HideInInspector]
+	public int SumMoneyValue;
+
+	[HideInInspector]
+	public int SumOpenMass;
+
+	private PopUPWindow popup;
+
+	private GameObject PopUpPanel;
+
+	private void Awake()
+	{
+		connect = base.gameObject.AddComponent<protectWeb.PWWebConnect>();
+		Init();
+	}
+
+	private void Init()
+	{
+		ContinueMenuObject = GameObject.Find("ContinueMenuObjects");
+		m_LoadedData = GameObject.Find("_LoadedData").GetComponent<LoadedData>();
+		ShopObject = GameObject.Find("MenuShopBuyCrystal");
+		ShopObject.transform.localPosition = new Vector3(240f, -360f, 0f);
+		MenuShopBuyCrystalManager component = ShopObject.GetComponent<MenuShopBuyCrystalManager>();
+		component.SetMyCardButton();
+		m_PositionData = GameObject.Find("_PositionData").GetComponent<PositionData>();
+		m_CommonData = GameObject.Find("_CommonData").GetComponent<CommonData>();
+		GenerateEffectObject();
+		ContinueMenuObject.SetActive(false);
+		if (null != ShopObject)
+		{
+			ShopObject.SetActive(false);
+		}
+	}
+
+	public void GenerateEffectObject()
+	{
+		PopUpPanel = GameObject.Find("PopUpPanelObject");
+		GameObject gameObject = GameObject.Find("ContinueMenuObjects/ContinueWindowBaseSprite");
+		BaseSprite = gameObject.GetComponent<UISprite>();
+		BaseSprite.depth = 5000;
+		float x = 0f;
+		float y = 132f;
+		m_PositionData.ConversionPosition(ref x, ref y);
+		gameObject.transform.localPosition = new Vector3(x, y, 0f);
+		GameObject gameObject2 = GameObject.Find("ContinueMenuObjects/ContinueTitle");
+		WindowTitle = gameObject2.GetComponent<UISprite>();
+		WindowTitle.depth = 5003;
+		float x2 = 0f;
+		float y2 = 132f;
+		m_PositionData.ConversionPosition(ref x2, ref y2);
+		WindowTitle.transform.localPosition = new Vector3(x2, y2, 0f);
+		GameObject gameObject3 = GameObject.Find("ContinueMenuObjects/ContinueYesButtonSprite");
+		YesButtonSprite = gameObject3.GetComponent<UISprite>();
+		YesButtonSprite.depth = 5001;
+		float x3 = 270f;
+		float y3 = 386f;
+		m_PositionData.ConversionPosition(ref x3, ref y3);
+		gameObject3.transform.localPosition = new Vector3(x3, y3, 0f);
+		YesButtonLabel = gameObject3.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
+		YesButtonLabel.depth = 5501;
+		GameObject gameObject4 = GameObject.Find("ContinueMenuObjects/ContinueNoButtonSprite");
+		NoButtonSprite = gameObject4.GetComponent<UISprite>();
+		NoButtonSprite.depth = 5002;
+		float x4 = 30f;
+		float y4 = 386f;
+		m_PositionData.ConversionPosition(ref x4, ref y4);
+		gameObject4.transform.localPosition = new Vector3(x4, y4, 0f);
+		NoButtonLabel = gameObject4.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
+		NoButtonLabel.depth = 5502;
+		GameObject gameObject5 = GameObject.Find("ContinueMenuObjects/ContinueMainText");
+		MainText = gameObject5.GetComponent<UILabel>();
+		MainText.color = ColorDefine.WHITE;
+		MainText.depth = 5500;
+		MainText.text = string.Empty;
+		float x5 = 240f;
+		float y5 = 232f;
+		m_PositionData.ConversionPosition(ref x5, ref y5);
+		gameObject5.transform.localPosition = new Vector3(x5, y5, 0f);
+		GameObject gameObject6 = GameObject.Find("ContinueMenuObjects/GetResult/GetMoenyTitle");
+		UILabel component = gameObject6.GetComponent<UILabel>();
+		component.depth = 5504;
+		component.text = Localization.Localize("FieldQuestContinue_GetMoneyTitle");
+		float x6 = 408f;
+		float y6 = 498f;
+		m_PositionData.ConversionPosition(ref x6, ref y6);
+		gameObject6.transform.localPosition = new Vector3(x6, y6, 0f);
+		GameObject gameObject7 = GameObject.Find("ContinueMenuObjects/GetResult/GetMoneyLabel");
+		if (null == gameObject7)
+		{
+			Debug.Log("GetMoneyLabel is NotFound");
+		}
+		GetMoneyLabel = gameObject7.GetComponent<UILabel>();
+		GetMoneyLabel.depth = 5503;
+		float x7 = 408f;
+		float y7 = 528f;
+		m_PositionData.ConversionPosition(ref x7, ref y7);
+		gameObject7.transform.localPosition = new Vector3(x7, y7, 0f);
+		GameObject gameObject8 = GameObject.Find("ContinueMenuObjects/GetResult/GetCoinSprite");
+		UISprite component2 = gameObject8.GetComponent<UISprite>();
+		component2.depth = 5507;
+		float x8 = 20f;
+		float y8 = 490f;
+		m_PositionData.ConversionPosition(ref x8, ref y8);
+		gameObject8.transform.localPosition = new Vector3(x8, y8, 0f);
+		GameObject gameObject9 = GameObject.Find("ContinueMenuObjects/GetResult/OpenMoneyMassTitle");
+		UILabel component3 = gameObject9.GetComponent<UILabel>();
+		component3.depth = 5506;
+		component3.text = Localization.Localize("FieldQuestContinue_GetMoneyTitle");
+		float x9 = 166f;
+		float y9 = 498f;
+		m_PositionData.ConversionPosition(ref x9, ref y9);
+		gameObject9.transform.localPosition = new Vector3(x9, y9, 0f);
+		GameObject gameObject10 = GameObject.Find("ContinueMenuObjects/GetResult/OpenMoneyMassLabel");
+		OpenMoneyMassLabel = gameObject10.GetComponent<UILabel>();
+		OpenMoneyMassLabel.depth = 5505;
+		float x10 = 166f;
+		float y10 = 528f;
+		m_PositionData.ConversionPosition(ref x10, ref y10);
+		gameObject10.transform.localPosition = new Vector3(x10, y10, 0f);
+		GetResultObject = GameObject.Find("ContinueMenuObjects/GetResult");
+		GetResultObject.SetActive(false);
+		BuyWindow = GameObject.Find("ContinueMenuObjects/BuyWindowBack");
+		BuyWindow.GetComponent<UISprite>().depth = 9002;
+		BuyWindow.SetActive(false);
+	}
+
+	/// <summary>
+	/// Returns -1 while the dialog is running and returns Result once, on the -2 step, which then
+	/// resets the step to 0 so the next call reopens the dialog.
+	/// </summary>
+	public int MainLoop()
+	{
+		switch (ContinueStep)
+		{
+		case 0:
+			ContinueStartOpenMain();
+			break;
+		case 10:
+			ContinueSelectSetMain();
+			break;
+		case 11:
+			ContinueSelectWaitMain();
+			break;
+		case 30:
+			ContinueBuySelectSetMain();
+			break;
+		case 32:
+			ContinueBuySelectWaitMain();
+			break;
+		case 20:
+			ContinuePaySelectSetMain();
+			break;
+		case 22:
+			ContinuePaySelectWaitMain();
+			break;
+		case 42:
+			ContinueBuyWaitMain();
+			break;
+		case -1:
+			ContinueEndCloseWaitMain();
+			break;
+		case -2:
+			ContinueEndAnswerMain();
+			return Result;
+		case 51:
+			ContinuePostDBStart();
+			break;
+		case 60:
+			ContinueConfirmSet();
+			break;
+		case 61:
+			ContinueConfirmWait();
+			break;
+		case 62:
+			ContinueConfirmClose();
+			break;
+		}
+		return -1;
+	}
+
+	private void ContinueStartOpenMain()
+	{
+		ContinueMenuObject.SetActive(true);
+		Result = -1;
+		ContinueStep = 10;
+	}
+
+	private void ContinueSelectSetMain()
+	{
+		if (Mode == 0)
+		{
+			WindowTitle.gameObject.SetActive(true);
+			WindowTitle.spriteName = "continue";
+			MainText.text = Localization.Localize("FieldQuestContinue_MainText");
+			YesButtonLabel.text = Localization.Localize("Btn_Yes");
+			NoButtonLabel.text = Localization.Localize("Btn_No");
+			NoButtonSprite.spriteName = "button_red";
+			GetResultObject.SetActive(false);
+		}
+		else if (Mode == 1)
+		{
+			WindowTitle.gameObject.SetActive(true);
+			WindowTitle.spriteName = "retry";
+			MainText.text = Localization.Localize("FieldFloorClear_MainText");
+			YesButtonLabel.text = Localization.Localize("ClearButton_GoNextText");
+			NoButtonLabel.text = Localization.Localize("ClearButton_RetryText");
+			NoButtonSprite.spriteName = "button_blue";
+			SetGetResultText();
+		}
+		else
+		{
+			WindowTitle.gameObject.SetActive(false);
+			MainText.text = Localization.Localize("FieldQuestClear_MainText");
+			YesButtonLabel.text = Localization.Localize("ClearButton_ClearText");
+			NoButtonLabel.text = Localization.Localize("ClearButton_RetryText");
+			NoButtonSprite.spriteName = "button_blue";
+			SetGetResultText();
+		}
+		Result = -1;
+		ContinueStep = 11;
+	}
+
+	private void ContinueSelectWaitMain()
+	{
+		Result = JudgeTouchButton();
+		// In modes 1 and 2 the buttons are swapped so that the rest of this method can treat 1 as
+		// "pay to continue" and 0 as "leave" in every mode. In mode 1 the left (retry) button
+		// becomes 1 and the right (go next) button becomes 0.
+		if ((Mode == 1 || Mode == 2) && Result == 0)
+		{
+			Result = 1;
+		}
+		else if ((Mode == 1 || Mode == 2) && Result == 1)
+		{
+			Result = 0;
+		}
+		// Result 0 in mode 0 means declining to continue, which first shows a confirmation that
+		// collected items will be lost. In the other modes it closes the dialog at once.
+		if (Result == 0)
+		{
+			if (Mode == 0)
+			{
+				ContinueStep = 60;
+			}
+			else
+			{
+				ContinueStep = -1;
+			}
+		}
+		else if (Result == 1)
+		{
+			// With at least one crystal the player is asked to pay for the continue; otherwise the
+			// buy prompt leads to the crystal shop.
+			if (UserData.Crystal > 0)
+			{
+				ContinueStep = 20;
+			}
+			else
+			{
+				ContinueStep = 30;
+			}
+		}
+	}
+
+	private void ContinuePaySelectSetMain()
+	{
+		MainText.text = Localization.Localize("FieldRetry_MainText");
+		YesButtonLabel.text = Localization.Localize("Btn_Yes");
+		NoButtonLabel.text = Localization.Localize("Btn_No");
+		NoButtonSprite.spriteName = "button_red";
+		GetResultObject.SetActive(false);
+		ContinueStep = 22;
+	}
+
+	private void ContinuePaySelectWaitMain()
+	{
+		int num = JudgeTouchButton();
+		if (num == 1)
+		{
+			// ContinueNum is raised before the server call, so a failed post that is retried still
+			// counts only once here.
+			m_CommonData.ContinueNum++;
+			ContinueStep = 51;
+		}
+		else if (num == 0)
+		{
+			ContinueStep = 10;
+		}
+	}
+
+	private void ContinueBuySelectSetMain()
+	{
+		MainText.text = Localization.Localize("FieldQuestContinue_BuyText");
+		YesButtonLabel.text = Localization.Localize("Btn_Buy");
+		NoButtonLabel.text = Localization.Localize("Btn_No");
+		NoButtonSprite.spriteName = "button_red";
+		GetResultObject.SetActive(false);
+		ContinueStep = 32;
+	}
+
+	private void ContinueBuySelectWaitMain()
+	{
+		int num = JudgeTouchButton();
+		if (num == 1)
+		{
+			// BuyWait is cleared from outside this class, by the shop, and the wait step below
+			// polls it each frame before going back to the first prompt.
+			BuyWait = true;
+			ShopObject.SetActive(true);
+			ContinueStep = 42;
+			BuyWindow.SetActive(true);
+		}
+		else if (num == 0)
+		{
+			Result = -1;
+			ContinueStep = 10;
+		}
+	}
+
+	private void ContinueBuyWaitMain()
+	{
+		if (!BuyWait)
+		{
+			BuyWindow.SetActive(false);
+			ShopObject.SetActive(false);
+			ContinueStep = 10;
+		}
+	}
+
+	private void ContinueEndCloseWaitMain()
+	{
+		ContinueMenuObject.SetActive(false);
+		ContinueStep = -2;
+	}
+
+	private void ContinueEndAnswerMain()
+	{
+		ContinueStep = 0;
+	}
+
+	private void ContinueConfirmSet()
+	{
+		MainText.text = Localization.Localize("BattleResult_GetItemLose");
+		ContinueStep = 61;
+	}
+
+	private void ContinueConfirmWait()
+	{
+		// Result is forced back to 0 after the check, so if nothing was touched this frame the
+		// confirmation stays open and MainLoop still returns -1.
+		Result = JudgeTouchButton();
+		if (Result == 1)
+		{
+			ContinueStep = 62;
+		}
+		else if (Result == 0)
+		{
+			ContinueStep = 10;
+		}
+		Result = 0;
+	}
+
+	private void ContinueConfirmClose()
+	{
+		ContinueMenuObject.SetActive(false);
+		ContinueStep = -1;
+	}
+
+	/// <summary>
+	/// Hit-tests a finished touch (TouchState 3) against the two button rectangles, in the same
+	/// layout coordinates used to place them. Returns 1 for the right button, 0 for the left button
+	/// and -1 otherwise.
+	/// </summary>
+	private int JudgeTouchButton()
+	{
+		if (m_PositionData.TouchState == 3)
+		{
+			if (270.0 < (double)m_PositionData.TouchPositionX && (double)m_PositionData.TouchPositionX < 455.0 && 386.0 < (double)m_PositionData.TouchPositionY && (double)m_PositionData.TouchPositionY < 434.0)
+			{
+				SoundPlayer.PlayButtonYesSE();
+				return 1;
+			}
+			if (30.0 < (double)m_PositionData.TouchPositionX && (double)m_PositionData.TouchPositionX < 215.0 && 386.0 < (double)m_PositionData.TouchPositionY && (double)m_PositionData.TouchPositionY < 434.0)
+			{
+				// On the first prompt in modes 1 and 2 the left button means retry, a positive
+				// choice, so it plays the yes sound.
+				if ((Mode == 1 || Mode == 2) && ContinueStep == 11)
+				{
+					SoundPlayer.PlayButtonYesSE();
+				}
+				else
+				{
+					SoundPlayer.PlayButtonNoSE();
+				}
+				return 0;
+			}
+		}
+		return -1;
+	}
+
+	public void SetMode(int newMode)
+	{
+		Mode = newMode;
+	}
+
+	private void SetGetResultText()
+	{
+		AreaPanelInfo areaPanelInfo = new AreaPanelInfo();
+		// Copies the panel data of the current floor to read how many money squares it has.
+		// FloorNumber must index AreaPanel.
+		areaPanelInfo.SetCopyAreaPanelInfo(m_LoadedData.areaInfo.AreaPanel[m_CommonData.FloorNumber]);
+		GetResultObject.SetActive(true);
+		// Shown as collected/total; for example 120/300 money and 4/10 squares.
+		GetMoneyLabel.text = m_CommonData.GetMoney + "/" + SumMoneyValue;
+		OpenMoneyMassLabel.text = SumOpenMass + "/" + areaPanelInfo.MassMoneyNum;
+	}
+
+	/// <summary>
+	/// Posts a continue purchase of one crystal. The reply goes to ConnectEnd, and step 52 has no
+	/// case in MainLoop, so the dialog stays idle until the reply arrives.
+	/// </summary>
+	private void ContinuePostDBStart()
+	{
+		connect.Init(URLs.API.use_crystal_url, false, false);
+		connect.AddCallBack(new protectWeb.PWEventDelegate(this, "ConnectEnd"));
+		connect.AddForm("use_type", "2", false);
+		connect.AddForm("user_id", UserData.UserID.ToString(), true);
+		connect.AddForm("update_data", GetPostUpDateDataJson(), true);
+		if (!string.IsNullOrEmpty(SaveUser.Token))
+		{
+			connect.AddForm("token", SaveUser.Token, true);
+		}
+		connect.Connect();
+		ContinueStep = 52;
+	}
+
+	private string GetPostUpDateDataJson()
+	{
+		// Free crystals are spent first, so exactly one of the two flags is 1. For example, with 2
+		// free crystals the request is {"use_crystals":0,"use_crystals_free":1}.
+		int useCrystal = ((UserData.CrystalFree <= 0) ? 1 : 0);
+		int useFreeCrystal = ((UserData.CrystalFree >= 1) ? 1 : 0);
+		// The local crystal count is lowered while the request body is built, before the server
+		// has answered. The server's user_status then overwrites it on success.
+		UserData.UseCrystal(1);
+		string text = "{";
+		text = text + "\"use_crystals\":" + useCrystal + ",";
+		text = text + "\"use_crystals_free\":" + useFreeCrystal;
+		text += "}";
+		Debug.Log(text);
+		return text;
+	}
+
+	private void ConnectEnd(bool result, object notice)
+	{
+		if (ConnectEndCheck(result, notice, JsonDecode))
+		{
+			WWW wWW = notice as WWW;
+			Dictionary<string, object> dictionary = LitJsonMapper.ToDictionary(wWW.text);
+			// Even when the transport succeeds and error_text is empty, a nonzero error_code is a
+			// server-side refusal and is shown through ErrorCodeCheck.
+			string text = dictionary.GetSafeValue("error_code").ToString();
+			if (text != "0")
+			{
+				int result2 = 0;
+				if (int.TryParse(text, out result2))
+				{
+					ErrorCodeCheck.instance.DrawPopUp(result2, ref connect, false, false, true);
+					ContinueStep = 53;
+				}
+				return;
+			}
+			// Only the first user_status entry is applied. After that the dialog closes with
+			// Result 0, which the caller receives as the continue.
+			List<Dictionary<string, object>> array = dictionary["user_status"] as List<Dictionary<string, object>>;
+			UserData.SetUserDataWithDictonary(array[0], false);
+			ContinueStep = -1;
+		}
+		else
+		{
+			ContinueStep = 53;
+			WWW wWW2 = notice as WWW;
+			Dictionary<string, object> dictionary2 = LitJsonMapper.ToDictionary(wWW2.text);
+			string text2 = dictionary2.GetSafeValue("error_code").ToString();
+			int result3 = 0;
+			if (text2 != "0")
+			{
+				int.TryParse(text2, out result3);
+			}
+			// Error 99006 gets its code appended to the generic popup text, so the player can
+			// quote it.
+			if (result3 == 99006)
+			{
+				popup = PopUPManager.Single.CreateWindow(PopUpPanel, base.gameObject, 11, 0);
+				popup.Text = popup.Text + "\n error_code : " + result3;
+			}
+			else
+			{
+				popup = PopUPManager.Single.CreateWindow(PopUpPanel, base.gameObject, 11, 0);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Callback from the popup's yes button. On a failed post it resends the prepared request and
+	/// then returns to step 51, which builds a new request.
+	/// </summary>
+	public void PopButtonYes(string str)
+	{
+		if (ContinueStep == 53)
+		{
+			connect.Connect();
+		}
+		PopUPManager.Single.ClosePopup(popup);
+		ContinueStep = 51;
+	}
+
+	/// <summary>
+	/// Treats the call as successful only when the flag is set, the notice is a WWW with no error
+	/// text, and the decoder accepts the body. Each failure path logs its own marker, (1) to (3).
+	/// </summary>
+	private bool ConnectEndCheck(bool result, object notice, Func<string, bool> jsonDecodeAction)
+	{
+		if (!result || notice == null)
+		{
+			return false;
+		}
+		WWW wWW = notice as WWW;
+		if (null != wWW)
+		{
+			Debug.Log(wWW.text);
+			if (string.IsNullOrEmpty(wWW.error))
+			{
+				if (!jsonDecodeAction(wWW.text))
+				{
+					Debug.Log("ConnectEnd error(1)");
+					return false;
+				}
+			}
+			else
+			{
+				Debug.Log("ConnectEnd error(2)");
+				return false;
+			}
+		}
+		else
+		{
+			Debug.Log("ConnectEnd error(3)");
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Scans tokens for the key error_text and reads the next token as its value. A non-empty value
+	/// means failure; a missing key counts as success.
+	/// </summary>
+	private bool JsonDecode(string json)
+	{
+		Debug.Log("ClearManager's API Return : " + json);
+		JsonReader jsonReader = new JsonReader(json);
+		while (jsonReader.Read())
+		{
+			string text = ((jsonReader.Value != null) ? jsonReader.Value.ToString() : string.Empty);
+			if (text.Equals("error_text"))
+			{
+				jsonReader.Read();
+				if (!string.IsNullOrEmpty(jsonReader.Value.ToString()))
+				{
+					return false;
+				}
+				return true;
+			}
+		}
+		return true;
+	}
+}
