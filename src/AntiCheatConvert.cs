@@ -26,6 +26,13 @@ public class AntiCheatConvert
         
         return date;
     }
+
+    /// <summary>変換保存用の数値(秒)を発行し、日時に加算する。</summary>
+    public static void ConvertDateTimeEncryption(ref DateTime time, out TimeSpan convert_value)
+    {
+        convert_value = TimeSpan.FromSeconds(UserData.RandomInt());
+        time = time + convert_value;
+    }
     #endregion
 
     #region String変換(キー固定で複合は上手くいかない)

@@ -92,7 +92,7 @@ public class AssetBundleManager : AssetBundleBase<AssetBundleManager>
             }
             if (this.referenceDataList != null)
             {
-                AssetBundleBase<AssetBundleManager>.BundleReference[] referenceDataList = this.referenceDataList;
+                AssetBundleBase<AssetBundleManager>.BundleReference[] referenceDataList = this.referenceDataList.ToArray();
                 for (int j = 0; j < referenceDataList.Length; j++)
                 {
                     AssetBundleBase<AssetBundleManager>.BundleReference refe = referenceDataList[j];

@@ -591,7 +591,7 @@ public class CharacterParameter
 		/// <param name='newLevel'>
 		/// レベル
 		/// </param>
-		public CharacterParameter (int newMonsterID, int newLevel)
+		public CharacterParameter (int newMonsterID = -1, int newLevel = 1)
 		{
 				// Monster ID -1 builds an empty record through SetDefault. Any other ID loads from
 				// the master tables.

@@ -9,6 +9,10 @@ public static class DictionaryExtensions
 	{
 		return dictionary.ContainsKey (key) ? dictionary [key] : null;
 	}
+	public static T GetSafeValue<T>(this Dictionary<string, T> dictionary, string key)
+	{
+		return dictionary.ContainsKey (key) ? dictionary [key] : default(T);
+	}
 
 	/// <summary>
 	/// A missing key or a null value always gives false, even when Compared is null.

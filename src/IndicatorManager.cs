@@ -78,4 +78,5 @@ public class IndicatorManager : MonoBehaviour {
 	{
 		ForcedDispIndicator = newValue;
 	}
+	public void ChangeForcedIndicator( Indicator.ANIMATION_MODE mode ) { ChangeForcedIndicator( (int)mode ); }
 }

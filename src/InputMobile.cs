@@ -325,6 +325,9 @@ public partial class InputMobile : MonoBehaviour {
 		INPUTDATA data;
 		return GetSingleTap(cam, out data);
 	}
+	public static bool GetSingleTap(Camera cam, out INPUTDATA data) {
+		return GetInputSingle(cam, out data) && data.state == INPUTSTATE.START;
+	}
 
 	/// <summary> ダブルタップ情報取得 </summary>
 	/// <param name="cam">ワールド座標へ変換する為のカメラ</param>

@@ -164,7 +164,7 @@ public class MenuCapsuleToysResultManager : UISubController
 		}
 		SetUpdateFunction(UpdateNone);
 		UIController.Instance.objHeaderFooter.SetActive(value: false);
-		UIController.Instance.StartFade(IsIN: false);
+		UIController.Instance.StartFade(isOut: false);
 		screenCollider.enabled = true;
 		isExist_rarefont = false;
 	}

@@ -218,7 +218,7 @@ public class MenuShopBuyCrystalManager : UISubController{
 		for(int i= itemObjList.Count-1; i>=0; i--)
 		{
 			UnityEngine.GameObject o = itemObjList[i];
-			UnityEngine.Destroy(o);
+			UnityEngine.Object.Destroy(o);
 		}
 		itemObjList.Clear();
 		itemList.Clear();

@@ -3,6 +3,9 @@ using System.Collections;
 
 public class PopUPManager : DataTable {
 
+    // ボタン配置(btnType)
+    public struct TYPE { public const int TWO_BUTTON = 0; }
+
 
     //シングルトン・インスタンス
     private static PopUPManager single = null;
@@ -59,7 +62,7 @@ public class PopUPManager : DataTable {
 
     //Window作成
     private PopUPWindow pop;
-    public PopUPWindow CreateWindow(GameObject panel,GameObject msgTarget, int popUpKey_struct_index, int popupId = 0)
+    public PopUPWindow CreateWindow(GameObject panel,GameObject msgTarget, int popUpKey_struct_index = 0, int popupId = 0)
     {
         if (pop == null)
         {
@@ -121,6 +124,13 @@ public class PopUPManager : DataTable {
 
 		Debug.Log("Open Popup A");
         return pop;
+    }
+
+    //Window作成(PopUPType指定: 文字列があればYesボタンのみの文字列ウィンドウ、なければテーブルのキー)
+    public PopUPWindow CreateWindow(GameObject panel, GameObject msgTarget, PopUPType type, PopUPTapAct act, string title = null, string text = null, string yes = null)
+    {
+        if (text == null) return CreateWindow(panel, msgTarget, (int)type);
+        return CreateWindow(panel, msgTarget, 0, 0, title, text, yes, string.Empty, 1, (int)type);
     }
 
     //Window作成(delegateデータ組み込み

@@ -376,7 +376,7 @@ public class PopUPWindow : MonoBehaviour {
 	/// <param name="noName">どうでもいいボタンの名前</param>
 	/// <param name="x">エックス座標</param>
 	/// <param name="y">わい座標</param>
-	public void SetUPData(GameObject tgt, string title, string text, string yesName, string noName, float x, float y)
+	public void SetUPData(GameObject tgt, string title, string text, string yesName, string noName, float x = 0f, float y = 0f)
 	{
 		// Tweens are disabled and rewound to zero before the window is shown, so the open
 		// animation restarts from nothing.

@@ -14,12 +14,13 @@ public class PresentBox
 		/// <summary>
 		/// Type codes matching PresentTypeName; MONEY is 0 by default.
 		/// </summary>
-		public int MONEY;
-		public int FRIEND_POINT = 1;
-		public int CRYSTAL = 2;
-		public int MONSTER = 3;
-		public int TICKET = 4;
-		public int POINT = 5;
+		public const int MONEY = 0;
+		public const int FRIEND_POINT = 1;
+		public const int CRYSTAL = 2;
+		public const int MONSTER = 3;
+		public const int TICKET = 4;
+		public const int POINT = 5;
+		public const int CTP = 5;	// capsule toy point, shown as POINT
 		
 
 		public int id;

@@ -17,9 +17,9 @@ public class SNSFB_SDK : MonoBehaviour
 	/// </summary>
 	public static User user = new User();
 
-	public static List<FriendData> friendData = new List<FriendData>();
-	public static List<FriendData> invitable_friends = new List<FriendData>();
-	public static List<FriendData> taggable_friends = new List<FriendData>();
+	public static List<Facebook.FriendData> friendData = new List<Facebook.FriendData>();
+	public static List<Facebook.FriendData> invitable_friends = new List<Facebook.FriendData>();
+	public static List<Facebook.FriendData> taggable_friends = new List<Facebook.FriendData>();
 
 	public bool inLogin = false;
 	private static HideUnityDelegate delegate_fb;
@@ -58,7 +58,7 @@ public class SNSFB_SDK : MonoBehaviour
 	/// FriendList更新完了
 	/// </summary>
 	public event getFriendsComplete GetFriendsComplete;
-	public delegate void getFriendsComplete(List<FriendData> data);
+	public delegate void getFriendsComplete(List<Facebook.FriendData> data);
 
 	/// <summary>
 	/// FriendList更新失敗
@@ -70,7 +70,7 @@ public class SNSFB_SDK : MonoBehaviour
 	/// InvitableFriendList更新完了
 	/// </summary>
 	public event getInvitableFriendsComplete GetInvitableFriendsComplete;
-	public delegate void getInvitableFriendsComplete(List<FriendData> data);
+	public delegate void getInvitableFriendsComplete(List<Facebook.FriendData> data);
 
 	/// <summary>
 	/// InvitableFriendList更新失敗
@@ -82,7 +82,7 @@ public class SNSFB_SDK : MonoBehaviour
 	/// getTaggable更新完了
 	/// </summary>
 	public event getTaggableFriendsComplete GetTaggableFriendsComplete;
-	public delegate void getTaggableFriendsComplete(List<FriendData> data);
+	public delegate void getTaggableFriendsComplete(List<Facebook.FriendData> data);
 
 	/// <summary>
 	/// getTaggable更新失敗
@@ -128,9 +128,9 @@ public class SNSFB_SDK : MonoBehaviour
 	public void Init()
 	{		
 		user		 = new User ();
-		friendData   = new List<FriendData> ();
-		invitable_friends   = new List<FriendData> ();
-		taggable_friends   = new List<FriendData> ();
+		friendData   = new List<Facebook.FriendData> ();
+		invitable_friends   = new List<Facebook.FriendData> ();
+		taggable_friends   = new List<Facebook.FriendData> ();
 
 		// Appended on every Init call, so calling Init twice lists each permission twice.
 		publicPermissions.Add ("email");
@@ -290,7 +290,7 @@ public class SNSFB_SDK : MonoBehaviour
 				friendData.Clear();
 			}else{
 				
-				friendData = new List<FriendData>();
+				friendData = new List<Facebook.FriendData>();
 			}
 
 
@@ -303,7 +303,7 @@ public class SNSFB_SDK : MonoBehaviour
 				string name = data["name"] as string;
 				string uid = data["id"] as string;
 				
-				FriendData friend = new FriendData ();
+				Facebook.FriendData friend = new Facebook.FriendData ();
 				friend.userName = name;
 				friend.userID = uid;
 				Debug.Log ( "data.userID : " + friend.userID + "\ndata.userName : " + friend.userName + "\n");
@@ -352,7 +352,7 @@ public class SNSFB_SDK : MonoBehaviour
 			if(invitable_friends != null){
 				invitable_friends.Clear();
 			}else{
-				invitable_friends = new List<FriendData>();
+				invitable_friends = new List<Facebook.FriendData>();
 			}
 
 			var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
@@ -360,7 +360,7 @@ public class SNSFB_SDK : MonoBehaviour
 
 			foreach (Dictionary<string, object> m in friends)
 			{
-				FriendData data = new FriendData ();
+				Facebook.FriendData data = new Facebook.FriendData ();
 				data.userID = m["id"] as string;
 				data.userName = m["name"] as string;
 			
@@ -413,7 +413,7 @@ public class SNSFB_SDK : MonoBehaviour
 			}else{
 				// Same clear-or-create step as the other friend lists; listeners get the shared
 				// static list.
-				taggable_friends = new List<FriendData>();
+				taggable_friends = new List<Facebook.FriendData>();
 			}
 			
 			var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
@@ -421,7 +421,7 @@ public class SNSFB_SDK : MonoBehaviour
 			
 			foreach (Dictionary<string, object> m in friends)
 			{
-				FriendData data = new FriendData ();
+				Facebook.FriendData data = new Facebook.FriendData ();
 				data.userID = m["id"] as string;
 				data.userName = m["name"] as string;
 				

@@ -18,6 +18,8 @@ public class SceneRoot : MonoBehaviour {
     //--------------
 	{
 		Debug.Log( "SceneRoot:Awake " + gameObject.name );
+		// Nothing else starts the SceneManager, so the first scene root to wake makes it.
+		if( SceneManager.single == null ) SceneManager.Initialize();
         // Close time starts at load time and is reset when the scene is parked. CheckMemory frees
         // the smallest value first.
         closeTime = Time.time;

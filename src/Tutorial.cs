@@ -6,6 +6,8 @@ using System.Collections;
 /// order and saves progress to the server.
 /// </summary>
 public class Tutorial : DataTable {
+	// チュートリアルキー
+	public struct TutorialAcceptKey { public const string t_SyntheticE = "t_SyntheticE", t_EvolutionReady = "t_EvolutionReady", t_EvolutionA = "t_EvolutionA"; }
 	private const string T_KEY = "mDataKey";
 	private const string T_ARROW = "mArrow";
 	private const string T_ANCHOR = "mAnchor";

@@ -6,6 +6,9 @@ using Debugger = Rensaren.Debugger;
 
 public class UIController : MonoBehaviour
 {
+    public enum TYPE { MenuEtc, MenuEtcInfo, MenuEtcDataRestore, MenuSerialcode, MenuEtcHelp }
+    public void CallMenu(TYPE type) { CallMenu(type.ToString()); }
+
     public class PanelArg
     {
         public string name;

@@ -6,6 +6,8 @@ using LitJson;
 
 public class UserData
 {
+	public enum SCENE { TITLE = 0, MAIN_MENU = 1, FIELD_AND_BATTLE = 2 }
+
 	public struct LANGUAGE
 	{
 		public const int JAPANESE = 0;

@@ -1,5 +1,8 @@
 namespace Constants
 {
+	// Popup table keys.
+	public enum POPUPKEY { CONNECT_ERROR = 11 }
+
 	// Prefab file path.
 	public struct PrefabFilePath
 	{

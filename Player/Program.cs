@@ -1,0 +1,118 @@
+// The start: what the Unity player does for this game and no more. It holds the scene list,
+// loads the first scene, runs frames and reads typed commands on standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public class Player
+{
+	/// <summary>The scene list, by build index: each scene's root objects and their components,
+	/// one object a line, children indented (<c>-Name #Tag: Component, ...</c>, '-' for inactive).</summary>
+	public static readonly KeyValuePair<string, string>[] Scenes =
+	{
+		new KeyValuePair<string, string>("Title", @"
+Title #SceneRoot: SceneRoot
+"),
+		new KeyValuePair<string, string>("MainMenu", @"
+MainMenu #SceneRoot: SceneRoot
+"),
+		new KeyValuePair<string, string>("FieldScene", @"
+FieldScene #SceneRoot: SceneRoot
+"),
+		new KeyValuePair<string, string>("DeleteScene", @"
+DeleteScene #SceneRoot: SceneRoot
+"),
+	};
+
+	public bool Quit { get; private set; }
+
+	/// <summary>Forgets any earlier run, takes the scene list and loads scene 0.</summary>
+	public void Boot()
+	{
+		Engine.Reset();
+		Engine.OnQuit = () => Quit = true;
+		Engine.SetScenes(Scenes);
+		Application.LoadLevel(0);
+		Engine.EndOfFrame();
+	}
+
+	/// <summary>Runs frames for the given seconds of game time.</summary>
+	public void Wait(float seconds)
+	{
+		int frames = Mathf.CeilToInt(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30));
+		for (int i = 0; i < frames && !Quit; i++) Engine.Frame();
+	}
+
+	/// <summary>One typed command: send OBJECT METHOD [ARG], wait SECONDS, show, quit.</summary>
+	public string Command(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return "";
+		switch (w[0])
+		{
+			case "send":
+				if (w.Length < 3) return "usage: send OBJECT METHOD [ARG]";
+				GameObject go = GameObject.Find(w[1]);
+				if (go == null) return "no active object " + w[1];
+				if (w.Length > 3) go.SendMessage(w[2], Arg(w[3]), SendMessageOptions.DontRequireReceiver);
+				else go.SendMessage(w[2], SendMessageOptions.DontRequireReceiver);
+				Engine.EndOfFrame();
+				return "";
+			case "wait":
+				Wait(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1f);
+				return "";
+			case "show":
+				return Show();
+			case "quit":
+				Quit = true;
+				return "";
+			default:
+				return "unknown command " + w[0];
+		}
+	}
+
+	static object Arg(string s)
+	{
+		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+		return s;
+	}
+
+	/// <summary>The active objects, indented by depth, with the texts their components hold.</summary>
+	public static string Show()
+	{
+		var sb = new StringBuilder();
+		foreach (GameObject root in Engine.Roots()) Show(root, 0, sb);
+		return sb.ToString().TrimEnd();
+	}
+	static void Show(GameObject go, int depth, StringBuilder sb)
+	{
+		if (!go.activeInHierarchy) return;
+		sb.Append(' ', depth * 2).Append(go.name);
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			var p = c.GetType().GetProperty("text", typeof(string));
+			if (p != null && p.GetIndexParameters().Length == 0 && c.GetType().Namespace == null) sb.Append(" \"").Append(p.GetValue(c)).Append('"');
+		}
+		sb.AppendLine();
+		foreach (Transform t in go.transform) Show(t.gameObject, depth + 1, sb);
+	}
+
+	static void Main()
+	{
+		Console.OutputEncoding = Encoding.UTF8;
+		var player = new Player();
+		player.Boot();
+		string line;
+		while (!player.Quit && (line = Console.ReadLine()) != null)
+		{
+			string answer = player.Command(line);
+			if (answer.Length > 0) Console.WriteLine(answer);
+		}
+		Engine.SendToAll("OnApplicationQuit");
+	}
+}
