@@ -10,23 +10,10 @@ using UnityEngine;
 
 public class Player
 {
-	/// <summary>The scene list, by build index: each scene's root objects and their components,
-	/// one object a line, children indented (<c>-Name #Tag: Component, ...</c>, '-' for inactive).</summary>
-	public static readonly KeyValuePair<string, string>[] Scenes =
-	{
-		new KeyValuePair<string, string>("Title", @"
-Title #SceneRoot: SceneRoot
-"),
-		new KeyValuePair<string, string>("MainMenu", @"
-MainMenu #SceneRoot: SceneRoot
-"),
-		new KeyValuePair<string, string>("FieldScene", @"
-FieldScene #SceneRoot: SceneRoot
-"),
-		new KeyValuePair<string, string>("DeleteScene", @"
-DeleteScene #SceneRoot: SceneRoot
-"),
-	};
+	/// <summary>The scene list, by build index. Each scene's roots and their components are in
+	/// Scenes/NAME.txt: one object a line, children indented, <c>-Name #Tag: Component, ...</c>
+	/// ('-' for inactive), and <c>@field = value</c> lines setting a field of the object above.</summary>
+	public static readonly string[] SceneNames = { "Title", "MainMenu", "FieldScene", "DeleteScene" };
 
 	public bool Quit { get; private set; }
 
@@ -35,7 +22,8 @@ DeleteScene #SceneRoot: SceneRoot
 	{
 		Engine.Reset();
 		Engine.OnQuit = () => Quit = true;
-		Engine.SetScenes(Scenes);
+		Engine.SetScenes(SceneNames.Select(n => new KeyValuePair<string, string>(n,
+			File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes", n + ".txt")))));
 		Application.LoadLevel(0);
 		Engine.EndOfFrame();
 	}

@@ -42,6 +42,9 @@ namespace UnityEngine
 		/// <summary>Forgets every object and all engine state, so a run can begin anew.</summary>
 		public static void Reset()
 		{
+			// Statics of the game that still point at the old objects must see them as destroyed.
+			foreach (GameObject g in AllLive().ToArray()) { foreach (Component c in g.components) c.destroyed = true; g.destroyed = true; }
+			lock (Debug.History) Debug.History.Clear();
 			roots.Clear(); toStart.Clear(); toDestroy.Clear(); endOfFrame.Clear(); prefabs.Clear();
 			loading = null; pendingLoad = null; frameCount = 0;
 			Time.Reset();

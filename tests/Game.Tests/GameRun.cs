@@ -1,0 +1,67 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+using Xunit;
+
+/// <summary>The server stand-in, started once for the tests on a free port of 127.0.0.1;
+/// GAME_SERVER points the game at it.</summary>
+public sealed class ServerFixture : IDisposable
+{
+	readonly Process server;
+
+	public ServerFixture()
+	{
+		var l = new TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		string dll = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
+		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port) { RedirectStandardOutput = true, UseShellExecute = false });
+		while (!server.StandardOutput.ReadLine().Contains("ready")) { }
+		server.OutputDataReceived += (s, e) => { };
+		server.BeginOutputReadLine();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+	}
+
+	public void Dispose() { server.Kill(); }
+}
+
+[CollectionDefinition("server")]
+public class ServerCollection : ICollectionFixture<ServerFixture> { }
+
+/// <summary>A fresh run of the Player: a new save folder, scene 0 loaded, typed commands.</summary>
+public class GameRun
+{
+	public readonly Player Player = new Player();
+
+	public GameRun()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+		Player.Boot();
+	}
+
+	/// <summary>Runs typed commands, as piped into the start command.</summary>
+	public GameRun Do(params string[] commands)
+	{
+		foreach (string c in commands) Player.Command(c);
+		return this;
+	}
+
+	/// <summary>Runs frames until the game logs a line containing the text, or fails after the seconds given.</summary>
+	public void WaitForLog(string text, float seconds = 10f)
+	{
+		for (float t = 0; t < seconds; t += 0.1f)
+		{
+			if (Logged(text)) return;
+			Player.Wait(0.1f);
+		}
+		Assert.Fail("never logged: " + text);
+	}
+
+	public bool Logged(string text) { lock (Debug.History) return Debug.History.Any(l => l.Contains(text)); }
+}
