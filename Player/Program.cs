@@ -35,7 +35,7 @@ public class Player
 		for (int i = 0; i < frames && !Quit; i++) Engine.Frame();
 	}
 
-	/// <summary>One typed command: send OBJECT METHOD [ARG], wait SECONDS, show, quit.</summary>
+	/// <summary>One typed command: send OBJECT METHOD [ARG], touch X Y, drag X1 Y1 X2 Y2, wait SECONDS, show, quit.</summary>
 	public string Command(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
@@ -53,6 +53,13 @@ public class Player
 			case "wait":
 				Wait(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1f);
 				return "";
+			case "touch":
+				if (w.Length < 3) return "usage: touch X Y";
+				return Drag(Point(w[1], w[2]), Point(w[1], w[2]));
+			case "drag":
+				string[] d = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				if (d.Length < 5) return "usage: drag X1 Y1 X2 Y2";
+				return Drag(Point(d[1], d[2]), Point(d[3], d[4]));
 			case "show":
 				return Show();
 			case "quit":
@@ -63,10 +70,28 @@ public class Player
 		}
 	}
 
+	static Vector3 Point(string x, string y)
+	{
+		return new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), 0f);
+	}
+
+	/// <summary>A finger goes down at one screen point (pixels, origin bottom left), moves to the other over a few
+	/// frames, and comes up; a touch is a drag that does not move.</summary>
+	string Drag(Vector3 from, Vector3 to)
+	{
+		Input.TouchDown(from);
+		Engine.Frame(); Engine.Frame();
+		for (int i = 1; i <= 5 && from != to; i++) { Input.TouchMove(Vector3.Lerp(from, to, i / 5f)); Engine.Frame(); }
+		Input.TouchUp();
+		Engine.Frame(); Engine.Frame();
+		return "";
+	}
+
 	static object Arg(string s)
 	{
 		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
 		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+		if (s == "true" || s == "false") return s == "true";
 		return s;
 	}
 

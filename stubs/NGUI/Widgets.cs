@@ -184,7 +184,7 @@ public class UIPanel : MonoBehaviour
 		}
 	}
 
-	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
+	void OnEnable() { list.RemoveAll(p => p == null); if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 	void OnDestroy() { list.Remove(this); }
 }

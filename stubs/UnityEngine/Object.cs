@@ -213,11 +213,14 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
-		/// <summary>Finds an active object by name, or by a path such as "Root/Child".</summary>
+		/// <summary>Finds an active object by name, or by a path such as "Parent/Child" ("/Root/Child" from a root).</summary>
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
 			string[] parts = name.TrimStart('/').Split('/');
+			// A path matches from a root when it starts with '/', else from any object of its first name.
+			if (parts.Length > 1 && !name.StartsWith("/"))
+				return Engine.AllLive().Where(g => g.name == parts[0]).Select(g => FindPath(g, parts)).FirstOrDefault(g => g != null);
 			foreach (GameObject root in Engine.Roots())
 			{
 				GameObject found = parts.Length > 1 || name.StartsWith("/") ? FindPath(root, parts) : FindDeep(root, name);

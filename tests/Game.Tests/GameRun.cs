@@ -22,8 +22,7 @@ public sealed class ServerFixture : IDisposable
 		string dll = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
 		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port) { RedirectStandardOutput = true, UseShellExecute = false });
 		while (!server.StandardOutput.ReadLine().Contains("ready")) { }
-		server.OutputDataReceived += (s, e) => { };
-		server.BeginOutputReadLine();
+		new System.Threading.Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
 	}
 

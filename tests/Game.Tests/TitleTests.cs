@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The Title scene's jobs, typed as the player would, against the server stand-in.</summary>
+[Collection("server")]
+public class TitleTests
+{
+	/// <summary>A fresh install: the user data a new process starts with (as the game's own data clear
+	/// leaves it) and a new save folder.</summary>
+	static GameRun Fresh()
+	{
+		UserData.Clear();
+		return new GameRun();
+	}
+
+	/// <summary>A fresh run waited on until the title's start button takes clicks.</summary>
+	static GameRun Title()
+	{
+		GameRun run = Fresh();
+		run.WaitForLog("Title Manager switching");
+		run.Do("wait 4");
+		return run;
+	}
+
+	static GameRun Registered()
+	{
+		GameRun run = Title().Do("send BtnStart OnClick");
+		run.WaitForLog("ST.USER_AGREEMENT");
+		return run.Do("wait 0.5");
+	}
+
+	static GameRun Agreed()
+	{
+		return Registered().Do("send Toggle1 OnClick", "send Toggle2 OnClick", "send buttonAgree OnClick", "wait 0.5", "send ButtonYes OnClick");
+	}
+
+	static readonly HttpClient http = new HttpClient();
+
+	/// <summary>A request to the server stand-in, as an earlier session on another device made it.</summary>
+	static JsonData Api(string name, params string[] kv)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
+		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	/// <summary>A finished account on the server: its user id.</summary>
+	static string Account(string name)
+	{
+		string reg = Api("register_tutorial", "user_data", "{}")["id"].ToString();
+		JsonData u = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"" + name + "\",\"use_deck\":2,"
+			+ "\"monster_list_have\":\"0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,1;\",\"deck2\":\"1,2,3,0,0,0,1,1;\",\"leader_monster\":\"1,2,3,0,0,0,1,1;\","
+			+ "\"monster_list_picture_books\":\"1,2;\"}");
+		return u["user_status"][0]["user_id"].ToString();
+	}
+
+	/// <summary>Restarts the app on the same device (save folder) after the save holds these ids.</summary>
+	static GameRun Relaunch(GameRun run, string userId, string tutorialId = "")
+	{
+		SaveUser.UserId = userId;
+		SaveUser.TutorialId = tutorialId;
+		SaveUser.IsUserAgreement = true;
+		SaveUser.Single.SaveOnly();
+		run.Do("wait 0.1");
+		UserData.Clear();
+		run.Player.Boot();
+		return run;
+	}
+
+	static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+	static string PopupText() { return Find<UILabel>("LabelText").text; }
+
+	[Fact]
+	public void BootChecksTheVersionAndPushTokenThenOffersStart()
+	{
+		GameRun run = Title();
+		Assert.Equal("1.0.0", VersionCheckManager.new_version);
+		Assert.False(VersionCheckManager.isNewVersion);
+		Assert.True(run.Logged("push_update.php"));
+		Assert.True(run.Logged("IEUpdateAPI::End"));
+		Assert.True(GameObject.Find("BtnStart").collider.enabled);
+		Assert.Equal(Localization.Localize("Button_login"), Find<UILabel>("labelStart").text);
+	}
+
+	[Fact]
+	public void AnOlderAppThanTheServersShowsTheUpdatePopupAndGoesNoFurther()
+	{
+		Environment.SetEnvironmentVariable("APP_VERSION_NAME", "0.9.0");
+		try
+		{
+			GameRun run = Fresh();
+			run.WaitForLog("Open Popup B");
+			Assert.True(VersionCheckManager.isNewVersion);
+			Assert.Equal(Localization.Localize("Version_Up_Text"), PopupText());
+			run.Do("wait 6", "send ButtonYes OnClick");
+			Assert.True(run.Logged("Application.OpenURL: https://play.google.com"));
+			Assert.False(run.Logged("Title Manager switching"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("APP_VERSION_NAME", null);
+			// A new process starts without a pending update; nothing in the game clears it.
+			typeof(VersionCheckManager).GetProperty("isNewVersion").SetValue(null, false);
+		}
+	}
+
+	[Fact]
+	public void StartWithNoSavedIdsRegistersAndOpensTheTerms()
+	{
+		GameRun run = Registered();
+		Assert.True(UserData.TutorialID > 0);
+		Assert.Equal(UserData.TutorialID.ToString(), SaveUser.TutorialId);
+		Assert.True(run.Logged("LoadURL(http://203.0.113.10/eto/web/view/terms/Terms_01.html)"));
+		Assert.True(run.Logged("LoadURL(http://203.0.113.10/eto/web/view/terms/Terms_02.html)"));
+	}
+
+	[Fact]
+	public void TermsAgreeNeedsBothTogglesAndDisagreeGoesBackToTheStart()
+	{
+		GameRun run = Registered().Do("send Toggle1 OnClick", "send buttonAgree OnClick", "wait 0.5");
+		Assert.Null(GameObject.Find("PopUpWindow"));
+		run.Do("send BtnDisagree OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 1.5");
+		Assert.Equal(0, Find<TitleManager>("TitleManager").GetState());
+		Assert.Null(GameObject.Find("UserAgreement"));
+		Assert.False(SaveUser.IsUserAgreement);
+
+		run = Agreed();
+		run.WaitForLog("new appUrl");
+		Assert.True(SaveUser.IsUserAgreement);
+	}
+
+	[Fact]
+	public void DownloadFetchesEveryListedBundleAndShowsTheCount()
+	{
+		GameRun run = Agreed();
+		run.WaitForLog("END");
+		string data = Path.Combine(Application.persistentDataPath, "data");
+		string list = File.ReadAllText(Path.Combine(data, "appVersion"));
+		int bundles = LitJson.JsonMapper.ToObject(list).Count - 1;
+		Assert.True(bundles > 1);
+		Assert.Equal(bundles.ToString(), GameObject.Find("TitleManager").GetComponent<TitleManager>().bundle_maxnum.text);
+		Assert.True(File.Exists(Path.Combine(data, "BundleList")));
+		Assert.NotNull(AssetBundleManager.Instance.GetObject("TableEventStage"));
+	}
+
+	[Fact]
+	public void AFailedDownloadShowsPopup11AndRetries()
+	{
+		GameRun run = Registered();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+		try
+		{
+			run.Do("send Toggle1 OnClick", "send Toggle2 OnClick", "send buttonAgree OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 2");
+			Assert.Equal(2, Find<PopUPWindow>("PopUpWindow").popupID);
+			Assert.StartsWith("通信に失敗しました", PopupText());
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SERVER", server); }
+		run.Do("send ButtonYes OnClick");
+		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
+	}
+
+	[Fact]
+	public void ANewPlayerReachesTheMainMenuWithTheServersAnswers()
+	{
+		GameRun run = Agreed();
+		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(VersionCheckManager.now_version, VersionCheckManager.new_version);
+		Assert.Equal(AssetBundleManager.AssetBundleProgress.END_LOAD, AssetBundleManager.Instance.bundleProgress);
+		Assert.True(UserData.TutorialID > 0);
+		Assert.NotNull(TableEventStage.single);
+	}
+
+	[Fact]
+	public void ASavedAccountResumesFromUserStatusIntoUserData()
+	{
+		string id = Account("Resumer");
+		GameRun run = Relaunch(Fresh().Do("wait 1"), id);
+		run.WaitForLog("GetUserStatusCallback");
+		Assert.Equal(uint.Parse(id), UserData.UserID);
+		Assert.Equal("Resumer", UserData.PlayerName);
+		run.Do("wait 8", "send BtnStart OnClick");
+		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
+		Assert.Equal(2, UserData.GetMonsterList().Count);
+		Assert.Equal(1, UserData.myParty.deckIndex);
+		Assert.Equal(new[] { 1, 2 }, UserData.myPictureBookList);
+		Assert.True(run.Logged("Error_code : 0"));
+	}
+}
