@@ -13,7 +13,8 @@ public class Player
 	/// <summary>The scene list, by build index. Each scene's roots and their components are in
 	/// Scenes/NAME.txt: one object a line, children indented, <c>-Name #Tag: Component, ...</c>
 	/// ('-' for inactive), and <c>@field = value</c> lines setting a field of the object above.</summary>
-	public static readonly string[] SceneNames = { "Title", "MainMenu", "FieldScene", "DeleteScene" };
+	public static readonly string[] SceneNames = { "Title", "MainMenu", "FieldScene", "DeleteScene",
+		"SoundTest", "BossEffectTest", "ClearEffectTest", "EnemyObjectTest", "TimerTest", "ReadyGoTest", "Tutotest" };
 
 	public bool Quit { get; private set; }
 
@@ -35,7 +36,7 @@ public class Player
 		for (int i = 0; i < frames && !Quit; i++) Engine.Frame();
 	}
 
-	/// <summary>One typed command: send OBJECT METHOD [ARG], touch X Y, drag X1 Y1 X2 Y2, wait SECONDS, show, quit.</summary>
+	/// <summary>One typed command: send OBJECT METHOD [ARG], touch X Y, drag X1 Y1 X2 Y2, key NAME, pause SECONDS, gui LABEL, guitext N TEXT, wait SECONDS, show, quit.</summary>
 	public string Command(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
@@ -60,9 +61,30 @@ public class Player
 				string[] d = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				if (d.Length < 5) return "usage: drag X1 Y1 X2 Y2";
 				return Drag(Point(d[1], d[2]), Point(d[3], d[4]));
+			case "key":
+				if (w.Length < 2 || !Enum.TryParse(w[1], out KeyCode key)) return "usage: key NAME (a KeyCode, e.g. Escape)";
+				Input.PressKey(key);
+				Engine.Frame();
+				return "";
+			case "pause":
+				Engine.SendToAll("OnApplicationPause", true);
+				Wait(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1f);
+				Engine.SendToAll("OnApplicationPause", false);
+				Engine.EndOfFrame();
+				return "";
+			case "gui":
+				if (w.Length < 2) return "usage: gui LABEL";
+				string label = line.Trim().Substring(4).Trim();
+				GUI.Press(label);
+				return GuiPass("no button " + label);
+			case "guitext":
+				if (w.Length < 3 || !int.TryParse(w[1], out int field)) return "usage: guitext N TEXT";
+				GUI.Type(field, w.Length > 3 ? w[2] + " " + w[3] : w[2]);
+				return GuiPass("no text field " + field);
 			case "show":
 				return Show();
 			case "quit":
+				Engine.SendToAll("OnApplicationQuit");
 				Quit = true;
 				return "";
 			default:
@@ -87,8 +109,18 @@ public class Player
 		return "";
 	}
 
+	/// <summary>Runs one frame, whose GUI pass takes the typed press or text; what no button or field took is dropped.</summary>
+	static string GuiPass(string missed)
+	{
+		Engine.Frame();
+		if (!GUI.Waiting) return "";
+		GUI.Clear();
+		return missed;
+	}
+
 	static object Arg(string s)
 	{
+		if (s.Length > 1 && s[0] == '"' && s[s.Length - 1] == '"') return s.Substring(1, s.Length - 2);
 		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
 		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
 		if (s == "true" || s == "false") return s == "true";
@@ -126,6 +158,6 @@ public class Player
 			string answer = player.Command(line);
 			if (answer.Length > 0) Console.WriteLine(answer);
 		}
-		Engine.SendToAll("OnApplicationQuit");
+		if (!player.Quit) Engine.SendToAll("OnApplicationQuit");
 	}
 }

@@ -57,7 +57,7 @@ public class AntiCheatConvert
 
         // Each UTF-16 code unit's two bytes go through XOR with the key and then NOT. Decryption
         // applies NOT first and then XOR, mirroring the order.
-        byte[] cipherTextBytes = Encoding.Unicode.GetBytes(str);
+        byte[] cipherTextBytes = MemoryMarshal.AsBytes(str.AsSpan()).ToArray();
         for(int i = 0;i < cipherTextBytes.Length;i++)
         {
             cipherTextBytes[i] ^= convert_keyValue;
@@ -66,7 +66,7 @@ public class AntiCheatConvert
             cipherTextBytes[i] = (byte)~cipherTextBytes[i];
         }
 
-        str = Encoding.Unicode.GetString(cipherTextBytes);
+        str = new string(MemoryMarshal.Cast<byte, char>(cipherTextBytes));
     }
 	
 
@@ -83,7 +83,7 @@ public class AntiCheatConvert
             return string.Empty;
         }
 
-        byte[] cipherTextBytes = Encoding.Unicode.GetBytes(str);
+        byte[] cipherTextBytes = MemoryMarshal.AsBytes(str.AsSpan()).ToArray();
         for(int i = 0;i < cipherTextBytes.Length;i++)
         {
             //NOT演算
@@ -92,7 +92,7 @@ public class AntiCheatConvert
             cipherTextBytes[i] ^= convert_key;
         }
 
-        string retStr = Encoding.Unicode.GetString(cipherTextBytes);
+        string retStr = new string(MemoryMarshal.Cast<byte, char>(cipherTextBytes));
 
         return retStr;
     }

@@ -209,7 +209,7 @@ public class BackButtonQuit : MonoBehaviour
 	{
 		if( m_popUpWindow != null )
 		{
-			m_popUpWindow.DestroyPopUP();
+			m_popUpWindow = m_popUpWindow.DestroyPopUP();
 			
 			while( m_popUpWindow != null )
 			{

@@ -68,7 +68,7 @@ public class DebugMenuLimitSetting : Rensaren.DebugMenuContents
 			UserData.MaxMonster = boxNum;
 			
 			JsonData jsonstr = new JsonData();;
-			jsonstr["friend_points"] = UserData.FriendPoint;
+			jsonstr["max_monsters"] = UserData.MaxMonster;
 			
 			string postParam = jsonstr.ToJson();
 			

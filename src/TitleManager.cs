@@ -1087,7 +1087,7 @@ public class TitleManager : MonoBehaviour
                         }
                         Rensaren.Debugger.PushLog("チュートリアルのリセット" + (object) flag2);
                         if (flag2)
-                            this.TutorialUpdateApi();
+                            this.StartCoroutine(this.TutorialUpdateApi());
                         Rensaren.Debugger.PushLog("チュートリアルのリセット");
                         // For an unchanged account, the flags are recomputed from the saved ids
                         // first. The start button is then pressed from code, so the flow continues
@@ -1230,6 +1230,7 @@ public class TitleManager : MonoBehaviour
         ((protectWeb.PWWebConnectBase) this.tutorialUpdateApi).AddForm("user_data", jsonData.ToJson());
         if (!string.IsNullOrEmpty(SaveUser.Token))
             ((protectWeb.PWWebConnectBase) this.tutorialUpdateApi).AddForm(nameof (token), SaveUser.Token);
+        ((protectWeb.PWWebConnectBase) this.tutorialUpdateApi).Connect();
         while (!this.id_apiflag)
             yield return (object) 0;
     }
@@ -1375,6 +1376,9 @@ public class TitleManager : MonoBehaviour
 
     private void SettingFromDownLoadTable()
     {
+        // Tables first read at boot, before the download list was known, are empty: they are read again on next use.
+        foreach (DataTable table in TableGenerator.single.GetComponentsInChildren<DataTable>(true))
+            if (table.getHash == null || table.getHash.Count == 0) DestroyImmediate(table.gameObject);
         TableGenerator.single.GenerateTable<TableEventStage>();
         // areaID stays 0 unless a status payload supplied it, and 0 leaves the progressing area
         // untouched.

@@ -21,6 +21,13 @@ namespace Rensaren
 			return false;
 		}
 
+		/// <summary>Logs each page's menuName, the name Open takes.</summary>
+		public void List()
+		{
+			foreach (DebugMenuContents page in GetComponentsInChildren<DebugMenuContents>(true))
+				Debug.Log("DebugMenu: " + page.menuName);
+		}
+
 		public void Close()
 		{
 			if (current != null) current.OnEnd();

@@ -59,7 +59,10 @@ namespace GameServer
 		// Login bonus: (type, amount) per day; type 1 money, 2 crystals, 3 friend points, 4 monster, 5 ticket.
 		static readonly (int type, int val)[] BonusDays = { (1, 1000), (3, 50), (2, 1), (1, 2000), (3, 100), (1, 3000), (2, 3) };
 		static readonly (int days, int type, int val)[] BonusTotals = { (5, 2, 5), (10, 2, 5), (30, 2, 10) };
-		static readonly (long id, long num, int price, string product)[] Shop = { (1, 6, 120, "crystal_001"), (2, 31, 600, "crystal_002"), (3, 65, 1200, "crystal_003"), (4, 135, 2400, "crystal_004"), (5, 350, 6000, "crystal_005"), (6, 720, 12000, "crystal_006") };
+		// Shop rows: an offer that has ended (7) and one off sale (sale_flg 1, 8) are listed but not sold.
+		const string Forever = "2099-12-31 23:59:59";
+		static readonly (long id, long num, int price, string product, string end, int sale)[] Shop = { (1, 6, 120, "crystal_001", Forever, 0), (2, 31, 600, "crystal_002", Forever, 0), (3, 65, 1200, "crystal_003", Forever, 0),
+			(4, 135, 2400, "crystal_004", Forever, 0), (5, 350, 6000, "crystal_005", Forever, 0), (6, 720, 12000, "crystal_006", Forever, 0), (7, 1500, 24000, "crystal_007", "2014-12-31 23:59:59", 0), (8, 12, 120, "crystal_008", Forever, 1) };
 		// Serial codes: code -> (money, crystals_free, friend points, ticket, monster id, last day, one user only).
 		static readonly Dictionary<string, (long money, long cr, long fp, long ticket, long mon, DateTime end, bool single)> SerialCodes = new Dictionary<string, (long, long, long, long, long, DateTime, bool)> {
 			{ "WELCOME", (5000, 0, 0, 0, -1, new DateTime(2099, 12, 31), false) }, { "GIFT0001", (0, 5, 0, 0, -1, new DateTime(2099, 12, 31), true) }, { "OLDCODE", (1000, 0, 0, 0, -1, new DateTime(2014, 1, 1), false) } };
@@ -74,7 +77,7 @@ namespace GameServer
 			{ "login_bonus", Auth(LoginBonus) }, { "information", Auth((r, u) => Ok(null, "info_list", Notices.Select(n => new Dictionary<string, object> { { "id", n.id }, { "start_datetime", n.date }, { "message", n.message } }).ToList())) },
 			{ "present_num", Auth((r, u) => Ok(null, "present_num", u.Presents.Count(p => !p.Received))) },
 			{ "present_list", Auth(PresentList) }, { "present_update", Auth(PresentUpdate) },
-			{ "shop_list", Auth((r, u) => Ok(null, "shop_list", Shop.Select(s => new Dictionary<string, object> { { "id", s.id }, { "product_id", s.product }, { "price", s.price }, { "num", s.num }, { "sale_flg", 0 }, { "start_datetime", "2014-01-01 00:00:00" }, { "end_datetime", "2099-12-31 23:59:59" } }).ToList())) },
+			{ "shop_list", Auth((r, u) => Ok(null, "shop_list", Shop.Select(s => new Dictionary<string, object> { { "id", s.id }, { "product_id", s.product }, { "price", s.price }, { "num", s.num }, { "sale_flg", s.sale }, { "start_datetime", "2014-01-01 00:00:00" }, { "end_datetime", s.end } }).ToList())) },
 			{ "shop_buy", Auth(ShopBuy) }, { "mycard_update", Auth((r, u) => { long c = u.MyCardPending; u.MyCardPending = 0; u.S["crystals"] = u.N("crystals") + c; return Ok(u, "get_crystal", c); }) },
 			{ "use_crystal", Auth((r, u) => Update(u, r.J("update_data"), Settable) ?? Ok(u)) },
 			{ "gacha_ads_get", GachaAds }, { "gacha_result", Auth(GachaResult) },
@@ -88,7 +91,7 @@ namespace GameServer
 			{ "friend_request_cancel", Auth((r, u) => u.Asked.Remove(r.L("friend_id")) ? Ok(null) : Err(33001)) },
 			{ "friend_approval", Auth(FriendApproval) },
 			{ "friend_release", Auth((r, u) => { long f = r.L("friend_id"); if (!u.Friends.Remove(f)) return Err(32001); if (users.TryGetValue(f, out User o)) o.Friends.Remove(u.Id); return Ok(null); }) },
-			{ "np_update", Auth((r, u) => { string np = r.F("np"); if (np.Length < 4 || np.Length > 16) return Err(30010); u.Password = np; return Ok(null); }) },
+			{ "np_update", Auth((r, u) => { string np = r.F("np"); if (np.Length < 6 || np.Length > 32) return Err(30010); u.Password = np; return Ok(null); }) },
 			{ "login_gameid", LoginGameId }, { "login_facebook", LoginFacebook }, { "login_facebook_account_change", FacebookAccountChange },
 			{ "serial_code_update", Auth(Serial) }, { "push_update", PushUpdate },
 			{ "invite_facebook_list", Auth((r, u) => Ok(null, "invite_list", u.Invites.Select(i => new Dictionary<string, object> { { "fbname", i } }).ToList())) },
@@ -342,7 +345,7 @@ namespace GameServer
 			JsonObject d = r.J("update_data");
 			if (d == null) return Err(20001);
 			long id = Num(d["shop_id"]);
-			var item = Shop.FirstOrDefault(s => s.id == id);
+			var item = Shop.FirstOrDefault(s => s.id == id && s.sale == 0 && string.CompareOrdinal(s.end, Now) > 0);
 			string receipt = Str(d["receipt"]);
 			if (item.id == 0) return Err(20002);
 			if (receipt == "" || receipt == "null" || !receipt.Contains(item.product)) return Err(20003);

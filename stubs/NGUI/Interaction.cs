@@ -142,8 +142,10 @@ public class UIInput : MonoBehaviour
 			if (l != null) l.text = mValue;
 		}
 	}
-	void OnInput(string text)
+	void OnInput(object typed)
 	{
+		// Typed digits arrive as a number.
+		string text = typed == null ? null : typed.ToString();
 		if (!enabled || text == null) return;
 		string v = mValue;
 		foreach (char c in text)

@@ -391,6 +391,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>The key is down in the next frame.</summary>
+		/// <summary>Forgets keys and touches, as a new run starts (frame numbers begin again).</summary>
+		internal static void Reset() { keyDown.Clear(); mouseDown.Clear(); mouseUp.Clear(); mouseHeld.Clear(); moveFrame = -1; }
 		public static void PressKey(KeyCode k) { keyDown[k] = Time.frameCount + 1; }
 		/// <summary>The finger (mouse button 0) goes down at a screen point in the next frame.</summary>
 		public static void TouchDown(Vector3 p) { mouse = lastMouse = p; mouseDown[0] = Time.frameCount + 1; mouseHeld.Add(0); }
@@ -414,26 +416,50 @@ namespace UnityEngine
 	public class GUILayoutOption { }
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
-	/// <summary>The on-screen debug GUI: nothing is drawn, so no button is ever pressed.</summary>
+	/// <summary>The on-screen debug GUI: nothing is drawn; a typed press answers true from the next button with
+	/// its label, and typed text is answered by the text field of that number (in drawing order) in the next pass.</summary>
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
-		public static bool Button(Rect r, string text) { return false; }
-		public static bool Button(Rect r, string text, GUIStyle style) { return false; }
+		static string pressed, typed;
+		static int typedField, fieldCount;
+		/// <summary>The next button with this label answers true once.</summary>
+		public static void Press(string label) { pressed = label; }
+		/// <summary>The text field numbered index (0 = first drawn) of the next pass answers this text once.</summary>
+		public static void Type(int index, string text) { typedField = index; typed = text; }
+		/// <summary>True while a press or typed text waits for its button or field.</summary>
+		public static bool Waiting { get { return pressed != null || typed != null; } }
+		public static void Clear() { pressed = typed = null; }
+		internal static void BeginPass() { fieldCount = 0; }
+		internal static bool Pressed(string text)
+		{
+			if (pressed == null || text != pressed) return false;
+			pressed = null;
+			return true;
+		}
+		static string Field(string text)
+		{
+			if (fieldCount++ != typedField || typed == null) return text;
+			text = typed;
+			typed = null;
+			return text;
+		}
+		public static bool Button(Rect r, string text) { return Pressed(text); }
+		public static bool Button(Rect r, string text, GUIStyle style) { return Pressed(text); }
 		public static void Label(Rect r, string text) { }
 		public static void Label(Rect r, string text, GUIStyle style) { }
 		public static void Label(Rect r, Texture image, GUIStyle style) { }
 		public static void Box(Rect r, string text) { }
-		public static string TextArea(Rect r, string text) { return text; }
-		public static string TextArea(Rect r, string text, GUIStyle style) { return text; }
-		public static string TextField(Rect r, string text) { return text; }
+		public static string TextArea(Rect r, string text) { return Field(text); }
+		public static string TextArea(Rect r, string text, GUIStyle style) { return Field(text); }
+		public static string TextField(Rect r, string text) { return Field(text); }
 		public static void DrawTexture(Rect r, Texture t) { }
 		public static void DrawTexture(Rect r, Texture t, ScaleMode mode) { }
 	}
 	public static class GUILayout
 	{
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }

@@ -48,6 +48,8 @@ namespace UnityEngine
 			roots.Clear(); toStart.Clear(); toDestroy.Clear(); endOfFrame.Clear(); prefabs.Clear();
 			loading = null; pendingLoad = null; frameCount = 0;
 			Time.Reset();
+			Input.Reset();
+			GUI.Clear();
 			Application.loadedLevel = -1;
 		}
 
@@ -64,6 +66,15 @@ namespace UnityEngine
 			yield return go;
 			foreach (Transform c in go.transform.children.ToArray())
 				foreach (GameObject g in Tree(c.gameObject)) yield return g;
+		}
+
+		// The object and those below it that are active themselves: an inactive child hides its whole subtree.
+		static IEnumerable<GameObject> ActiveTree(GameObject go)
+		{
+			yield return go;
+			foreach (Transform c in go.transform.children.ToArray())
+				if (c.gameObject.activeSelf)
+					foreach (GameObject g in ActiveTree(c.gameObject)) yield return g;
 		}
 
 		// ---- messages ----
@@ -126,9 +137,8 @@ namespace UnityEngine
 
 		internal static void ActivationChanged(GameObject go, bool now)
 		{
-			foreach (GameObject g in Tree(go))
+			foreach (GameObject g in ActiveTree(go))
 			{
-				if (g != go && !g.activeSelf) continue;
 				foreach (Component c in g.components.ToArray())
 				{
 					if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
@@ -203,19 +213,25 @@ namespace UnityEngine
 		}
 
 		// ---- the frame ----
-		/// <summary>Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, then deferred destroys and loads.</summary>
+		/// <summary>Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then deferred destroys and loads.</summary>
 		public static void Frame()
 		{
 			WWW.WaitForRequests();
 			frameCount++;
 			Time.Advance();
-			foreach (MonoBehaviour mb in toStart.ToArray())
+			// A behaviour switched on by another's Start also starts this frame, before any Update or Invoke.
+			for (bool again = true; again; )
 			{
-				if (mb.destroyed) { toStart.Remove(mb); continue; }
-				if (!mb.enabled || !mb.gameObject.activeInHierarchy) continue;
-				toStart.Remove(mb);
-				mb.started = true;
-				Call(mb, "Start");
+				again = false;
+				foreach (MonoBehaviour mb in toStart.ToArray())
+				{
+					if (mb.destroyed) { toStart.Remove(mb); continue; }
+					if (!mb.enabled || !mb.gameObject.activeInHierarchy) continue;
+					toStart.Remove(mb);
+					mb.started = true;
+					again = true;
+					Call(mb, "Start");
+				}
 			}
 			MonoBehaviour[] live = LiveBehaviours();
 			foreach (MonoBehaviour mb in live) if (Running(mb)) Call(mb, "Update");
@@ -232,6 +248,8 @@ namespace UnityEngine
 				foreach (Coroutine co in mb.coroutines.FindAll(c => !c.done))
 					if (!co.done && !(co.waitFor is WaitForEndOfFrame) && Ready(co.waitFor) && !mb.destroyed && mb.gameObject.activeInHierarchy) Step(co);
 			foreach (MonoBehaviour mb in live) if (Running(mb)) Call(mb, "LateUpdate");
+			GUI.BeginPass();
+			foreach (MonoBehaviour mb in live) if (Running(mb)) Call(mb, "OnGUI");
 			foreach (Coroutine co in endOfFrame.ToArray()) { endOfFrame.Remove(co); if (!co.done && !co.owner.destroyed) Step(co); }
 			EndOfFrame();
 		}
@@ -356,7 +374,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A line <c>@field = value, value</c> sets a field of the object above it: numbers, text,
-		/// enums, and objects named in the same text (their component of the field's type).</summary>
+		/// enums, and objects named in the same text (their component of the field's type); <c>None</c> leaves
+		/// a reference empty, not filled.</summary>
 		static void Assign(GameObject go, string text, List<GameObject> made)
 		{
 			int eq = text.IndexOf('=');
@@ -367,6 +386,7 @@ namespace UnityEngine
 				for (Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, All | BindingFlags.DeclaredOnly);
 				if (f == null) continue;
 				Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : ft;
+				if (value == "None" && typeof(Object).IsAssignableFrom(ft)) { unset.Add((c, f)); return; }
 				if (et == ft) { f.SetValue(c, Parse(value, ft, made)); return; }
 				string[] parts = value.Length == 0 ? new string[0] : value.Split(',').Select(v => v.Trim()).ToArray();
 				var arr = Array.CreateInstance(et, parts.Length);
@@ -381,7 +401,12 @@ namespace UnityEngine
 			if (t == typeof(string)) return v;
 			if (t.IsEnum) return Enum.Parse(t, v);
 			if (!typeof(Object).IsAssignableFrom(t)) return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
-			GameObject target = made.SelectMany(Tree).FirstOrDefault(g => g.name == v);
+			// "null" leaves an array entry empty; "A/B/C" is the child path B/C under the first object named A.
+			if (v == "null") return null;
+			int slash = v.IndexOf('/');
+			string first = slash < 0 ? v : v.Substring(0, slash);
+			GameObject target = made.SelectMany(Tree).Where(g => g.name == first)
+				.Select(g => slash < 0 ? g : g.transform.Find(v.Substring(slash + 1))?.gameObject).FirstOrDefault(g => g != null);
 			if (target == null) throw new ArgumentException("No object named " + v);
 			return typeof(Component).IsAssignableFrom(t) ? (object)target.GetComponent(t) : target;
 		}
@@ -394,6 +419,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !mb.destroyed && mb.gameObject.activeInHierarchy) Awake(mb);
 		}
 
+		static readonly HashSet<(Component, FieldInfo)> unset = new HashSet<(Component, FieldInfo)>();
 		static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 		internal static Type FindType(string name)
 		{
@@ -431,7 +457,7 @@ namespace UnityEngine
 			if (depth > 3 || !IsGame(c.GetType())) return;
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
-				if (!Serialized(f) || f.GetValue(c) as Object != null) continue;
+				if (!Serialized(f) || f.GetValue(c) as Object != null || unset.Remove((c, f))) continue;
 				Type ft = f.FieldType;
 				bool isGo = ft == typeof(GameObject);
 				if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Component) || ft == typeof(MonoBehaviour) || ft == typeof(Behaviour))) continue;

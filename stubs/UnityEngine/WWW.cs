@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: WWW and WWWForm over real HTTP (file:// reads the file), and
-// AssetBundle, whose file here is a zip archive of the assets as text files.
+// AssetBundle, whose file here is a zip archive of the assets as text files (a .wav entry is a blank AudioClip).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,6 +118,7 @@ namespace UnityEngine
 							byte[] b = s.ToArray();
 							bundle.assets[name] = e.Name.EndsWith(".prefab")
 								? (Object)Engine.Build(Encoding.UTF8.GetString(b), true)[0]
+								: e.Name.EndsWith(".wav") ? new AudioClip { name = name }
 								: new TextAsset { name = name, bytes = b, text = Encoding.UTF8.GetString(b) };
 						}
 					}

@@ -6,7 +6,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The main menu's home jobs, run by typed commands from a returning player's start.</summary>
+/// <summary>The main menu's home jobs, by typed commands, from the start of a returning player.</summary>
 [Collection("server")]
 public class HomeTests
 {
@@ -22,34 +22,178 @@ public class HomeTests
 		}
 	}
 
-	/// <summary>A player who registered before (register_tutorial, then register with the fields
-	/// MenuUserNameSetting sends) starts the game again: the saved ids lead Title to MainMenu.</summary>
-	static GameRun Returning(string extra = "")
+	/// <summary>A player who registered earlier (register_tutorial, then register with the fields
+	/// MenuUserNameSetting sends) starts the game again: the saved ids lead Title to MainMenu.
+	/// horoscopeDone: today's horoscope was already seen, so the menu opens on MenuHome.</summary>
+	static GameRun Start(bool horoscopeDone = true, long money = 500, int maxMonsters = 50)
 	{
 		long reg = Post("register_tutorial", "user_data", "{\"app_type\":0,\"app_version\":\"1.0.0\",\"tutorial_num\":100,\"tutorial_text\":\"\"}")["id"].GetInt64();
-		string unit = "1,1,5,0,0,0,1,0;";
-		var st = Post("register", "registration_id", reg.ToString(), "user_data", "{\"user_type\":0,\"user_name\":\"Tester\",\"lv\":3,\"exp\":0,\"max_stamina\":20,\"money\":500,\"area_id\":0," +
-			"\"use_deck\":1,\"deck1\":\"" + unit + "\",\"deck2\":\"\",\"deck3\":\"\",\"deck4\":\"\",\"deck5\":\"\",\"leader_monster\":\"" + unit + "\",\"monster_list_picture_books\":\"1\"," +
-			"\"monster_list_have\":\"" + unit + "\",\"max_monsters\":50,\"max_friends\":20,\"max_friends_add\":0,\"friend_points\":0,\"app_type\":0,\"app_version\":\"1.0.0\"," +
-			"\"tutorial_num\":100,\"tutorial_text\":\"\",\"zodiac_sign\":4,\"horoscope_rank\":3" + extra + "}");
-		long user = st["user_status"][0].GetProperty("user_id").GetInt64();
+		string box = "0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;";
+		var st = Post("register", "registration_id", reg.ToString(), "user_data", "{\"user_type\":0,\"user_name\":\"Tester\",\"lv\":3,\"exp\":0,\"max_stamina\":20,\"money\":" + money +
+			",\"area_id\":0,\"use_deck\":1,\"deck1\":\"" + box + "\",\"leader_monster\":\"0,1,5,0,0,0,1,0;\",\"monster_list_picture_books\":\"1,2\",\"monster_list_have\":\"" + box +
+			"\",\"max_monsters\":" + maxMonsters + ",\"max_friends\":20,\"friend_points\":0,\"tutorial_num\":100,\"zodiac_sign\":4,\"horoscope_rank\":3}");
+		string user = st["user_status"][0].GetProperty("user_id").GetInt64().ToString();
+		if (horoscopeDone) Post("horoscope_update", "user_id", user, "rank", "3");
 		var run = new GameRun();
-		run.Do("wait 0.5");
-		SaveUser.UserId = user.ToString();
+		SaveUser.UserId = user;
 		SaveUser.TutorialId = reg.ToString();
 		SaveUser.IsUserAgreement = true;
 		SaveUser.Single.Save();
-		run.Do("wait 0.5");
+		return Restart(run);
+	}
+
+	/// <summary>Quits the app and starts it again on the same device: Title, BtnStart, then MainMenu.</summary>
+	static GameRun Restart(GameRun run)
+	{
+		Engine.SendToAll("OnApplicationQuit");
 		run.Player.Boot();
+		run.Do("wait 6", "send TitleManager DiscButtonMessage BtnStart");
+		run.WaitForLog("Start UIC");
+		run.Do("wait 1");
 		return run;
 	}
 
+	static string Menu { get { return UIController.Instance.CurrentStringID; } }
+	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	static bool Active(string path) { return GameObject.Find(path) != null; }
+
 	[Fact]
-	public void Probe()
+	public void FooterTabsOpenTheirMenusAfterTheVersionCheck()
 	{
-		var run = Returning();
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
-		Console.WriteLine(Player.Show());
-		Assert.Equal("MainMenu", Application.loadedLevelName);
+		var run = Start();
+		Assert.Equal("MenuHome", Menu);
+		string[] menus = { "MenuHome", "MenuStage", "MenuMonster", "MenuShop", "MenuCapsuleToysPlay", "MenuFriend" };
+		foreach (int tab in new[] { 1, 2, 3, 4, 5, 0 })
+		{
+			run.Do("send Footer DiscButtonMessage " + tab, "wait 0.5");
+			Assert.Equal(menus[tab], Menu);
+			Assert.True(Active("MenuSystem/" + menus[tab]));
+		}
+	}
+
+	[Fact]
+	public void FullMonsterBoxSendsStageCapsuleToysAndStageBannersToBoxOver()
+	{
+		var run = Start(maxMonsters: 2);
+		run.Do("send Footer DiscButtonMessage 1", "wait 0.5");
+		Assert.Equal("MenuMonsterBoxOver", Menu);
+		Assert.Equal(Localization.Localize("MenuCapsuleToys_BoxOver"), Text("MenuMonsterBoxOver/labelInformation"));
+		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send Footer DiscButtonMessage 4", "wait 0.5");
+		Assert.Equal("MenuMonsterBoxOver", Menu);
+		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send CampaignBanner OnTapCurrentBanner", "wait 0.5");
+		Assert.Equal("MenuMonsterBoxOver", Menu);
+	}
+
+	[Fact]
+	public void HomeShowsThePartyAndALongPressOpensTheMonsterDetail()
+	{
+		var run = Start();
+		Assert.Equal("Ember Pup", Text("MonsterInfo/LabelName"));
+		Assert.Equal("5", Text("MemberInfo/Level/Num"));
+		Assert.True(Active("RotationCenter/0/Shell/MonsterIcon") && Active("RotationCenter/1/Shell/MonsterIcon"));
+		Assert.False(Active("RotationCenter/2/Shell/MonsterIcon"));
+		run.Do("send MenuHome OnPress true", "wait 0.3");
+		Assert.False(Active("MenuHome/MonsterDetailInfo"));
+		run.Do("wait 0.5", "send MenuHome OnPress false");
+		Assert.Equal("Ember Pup", Text("MenuHome/MonsterDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
+		Assert.False(Active("MenuHome/AnchorTop"));
+		run.Do("send DetailBackground OnClick", "wait 0.2");
+		Assert.False(Active("MenuHome/MonsterDetailInfo"));
+		Assert.True(Active("MenuHome/AnchorTop"));
+	}
+
+	[Fact]
+	public void NoticeAndPresentCountsFillTheBadgesAndReadNoticesStayRead()
+	{
+		var run = Start();
+		Assert.Equal("1", Text("BtnList/0/InfoNum/Label"));
+		Assert.Equal("2", Text("BtnList/1/InfoNum/Label"));
+		run.Do("send BtnList/0 OnClick", "wait 0.5");
+		Assert.Equal("MenuEtcInfo", Menu);
+		Assert.Contains("Welcome!", Text("MenuEtcInfo/InfoScroll/notice_text"));
+		Restart(run);
+		Assert.False(Active("BtnList/0/InfoNum"));
+		Assert.Equal("2", Text("BtnList/1/InfoNum/Label"));
+	}
+
+	[Fact]
+	public void LoginBonusShowsTheCalendarAndTodaysPopupUntilOk()
+	{
+		var run = Start();
+		run.Do("wait 3");
+		Assert.Equal(7, GameObject.Find("BonusItemList/ItemList").transform.childCount);
+		Assert.Equal("1000", Text("ItemList/0/LabelVal"));
+		Assert.Equal("連續登入第1天", Text("LogInBonusWindow/AnchorCenter/Result/TitleLabel"));
+		Assert.Contains("1000", Text("LogInBonusWindow/AnchorCenter/Result/ResultLabel"));
+		run.Do("send LogInBonusWindow TapPopUpOK", "wait 2");
+		Assert.False(Active("UIController/LogInBonusWindow"));
+	}
+
+	[Fact]
+	public void PresentBoxReceivesOneThenAllAndTheStatusFollows()
+	{
+		var run = Start();
+		run.Do("send BtnList/1 OnClick", "wait 1");
+		Assert.Equal("MenuHomePresentBox", Menu);
+		Assert.Equal("2/ 100", Text("Information/LabelNum"));
+		run.Do("send BtnApproval OnClick", "wait 1");
+		Assert.Equal("1/ 100", Text("Information/LabelNum"));
+		run.Do("send BtnGetAll OnClick", "wait 1");
+		Assert.Equal("0/ 100", Text("Information/LabelNum"));
+		Assert.True(Active("MenuHomePresentBox/AnchorTop/NoneWindow"));
+		Assert.Equal(1500, UserData.Money);
+		Assert.Equal(5, UserData.Crystal);
+	}
+
+	[Fact]
+	public void PresentThatWouldPassTheMoneyCapShowsTheCapPopup()
+	{
+		var run = Start(money: 999999500);
+		run.Do("send BtnList/1 OnClick", "wait 1", "send BtnGetAll OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("Presenterror_coin"), Text("PopUPPresentWindow/Base/LabelText"));
+		Assert.Equal("2/ 100", Text("Information/LabelNum"));
+		Assert.Equal(999999500, UserData.Money);
+		run.Do("send PopUPPresentWindow/Base/Button3 OnClick", "wait 1");
+		Assert.Equal("MenuMonsterBuildUp", Menu);
+	}
+
+	[Fact]
+	public void BannersLeadToThePanelTheirTypeNames()
+	{
+		var run = Start();
+		run.Do("send CampaignBanner OnTapCurrentBanner", "wait 0.5");
+		Assert.Equal("MenuStage", Menu);
+		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send BtnRight OnClick", "send BtnRight OnClick", "wait 0.5", "send CampaignBanner OnTapCurrentBanner", "wait 0.5");
+		Assert.Equal("MenuCapsuleToysPlay", Menu);
+		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send BtnRight OnClick", "wait 0.5", "send CampaignBanner OnTapCurrentBanner", "wait 0.5");
+		Assert.Equal("MenuMonsterBuildUp", Menu);
+		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send BtnLeft OnClick", "send BtnLeft OnClick", "wait 0.5", "send CampaignBanner OnTapCurrentBanner", "wait 0.5");
+		Assert.Equal("MenuStage", Menu);
+	}
+
+	[Fact]
+	public void DailyHoroscopeRevealsTheRankAndItsPopupLeadsHome()
+	{
+		var run = Start(horoscopeDone: false);
+		Assert.Equal("OtherZodiacPanel", Menu);
+		int rank = SOLNERENDivination.user_rankID;
+		run.Do("send objTitleLogo OnClick", "wait 1", "send objSkipButton OnClick", "wait 0.5");
+		Assert.Equal("HoroscopeResultPanel", Menu);
+		Assert.Equal(DivinationLibrary.GetRankString(rank), Text("HoroscopeResultPanel/userRank"));
+		Assert.Equal(DivinationLibrary.GetTextDivination(rank), Text("HoroscopeResultPanel/adviceLabel"));
+		Assert.Equal(DivinationLibrary.GetTextAdvice(rank), Text("HoroscopeResultPanel/fortunePointLabel"));
+		Assert.NotEqual("aaaaa", Text("HoroscopeResultPanel/adviceLabel"));
+		run.Do("send okButton OnClick", "wait 0.5");
+		string title = Text("PopUpWindow/Base/LabelTitle");
+		Assert.Equal(Localization.Localize(rank <= 1 ? "Effect_good_title" : rank <= 5 ? "Effect_normal_title" : "Effect_notgood_title"), title);
+		Assert.Contains("第" + rank + "名", Text("PopUpWindow/Base/LabelText"));
+		run.Do("send ButtonYes OnClick", "wait 1");
+		Assert.Equal("MenuHome", Menu);
+
+		run.Do("send BtnList/3 OnClick", "wait 0.5", "send Zodiac0 OnClick", "wait 0.5");
+		Assert.Equal(DivinationLibrary.GetRankString(1), Text("HoroscopeResultPanel/userRank"));
+		run.Do("send okButton OnClick", "wait 0.5");
+		Assert.Equal("MenuHome", Menu);
 	}
 }

@@ -51,21 +51,22 @@ public class TitleTests
 		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
 	}
 
-	/// <summary>A finished account on the server: its user id.</summary>
-	static string Account(string name)
+	/// <summary>A finished account on the server: its user_status row.</summary>
+	static JsonData Account(string name)
 	{
 		string reg = Api("register_tutorial", "user_data", "{}")["id"].ToString();
 		JsonData u = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"" + name + "\",\"use_deck\":2,"
 			+ "\"monster_list_have\":\"0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,1;\",\"deck2\":\"1,2,3,0,0,0,1,1;\",\"leader_monster\":\"1,2,3,0,0,0,1,1;\","
 			+ "\"monster_list_picture_books\":\"1,2;\"}");
-		return u["user_status"][0]["user_id"].ToString();
+		return u["user_status"][0];
 	}
 
 	/// <summary>Restarts the app on the same device (save folder) after the save holds these ids.</summary>
-	static GameRun Relaunch(GameRun run, string userId, string tutorialId = "")
+	static GameRun Relaunch(GameRun run, string userId, string tutorialId = "", string token = "")
 	{
 		SaveUser.UserId = userId;
 		SaveUser.TutorialId = tutorialId;
+		SaveUser.Token = token;
 		SaveUser.IsUserAgreement = true;
 		SaveUser.Single.SaveOnly();
 		run.Do("wait 0.1");
@@ -159,6 +160,7 @@ public class TitleTests
 		try
 		{
 			run.Do("send Toggle1 OnClick", "send Toggle2 OnClick", "send buttonAgree OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 2");
+			if (GameObject.Find("PopUpWindow") == null) Assert.Fail(Player.Show());
 			Assert.Equal(2, Find<PopUPWindow>("PopUpWindow").popupID);
 			Assert.StartsWith("通信に失敗しました", PopupText());
 		}
@@ -182,16 +184,119 @@ public class TitleTests
 	[Fact]
 	public void ASavedAccountResumesFromUserStatusIntoUserData()
 	{
-		string id = Account("Resumer");
+		string id = Account("Resumer")["user_id"].ToString();
 		GameRun run = Relaunch(Fresh().Do("wait 1"), id);
 		run.WaitForLog("GetUserStatusCallback");
 		Assert.Equal(uint.Parse(id), UserData.UserID);
 		Assert.Equal("Resumer", UserData.PlayerName);
 		run.Do("wait 8", "send BtnStart OnClick");
-		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
+		run.WaitForLog("CoroutineSceneOut", 20);
 		Assert.Equal(2, UserData.GetMonsterList().Count);
 		Assert.Equal(1, UserData.myParty.deckIndex);
 		Assert.Equal(new[] { 1, 2 }, UserData.myPictureBookList);
 		Assert.True(run.Logged("Error_code : 0"));
+		run.WaitForLog("SceneRoot:Awake MainMenu");
+	}
+
+	[Fact]
+	public void RestoreByGameIdRefusesAWrongPasswordAndOtherwiseReplacesTheLocalUser()
+	{
+		JsonData account = Account("Restorer");
+		string gid = account["game_id"].ToString(), uid = account["user_id"].ToString();
+		Api("np_update", "user_id", uid, "np", "pass1234");
+		string[] typeId = { "send box1_label OnInput \"" + gid.Substring(0, 3) + "\"", "send box2_label OnInput \"" + gid.Substring(3, 3) + "\"",
+			"send box3_label OnInput \"" + gid.Substring(6) + "\"" };
+		GameRun run = Title().Do("send BtnRestore OnClick", "wait 0.2").Do(typeId).Do("send passwd_lavel OnInput wrong123", "send ok_btn OnClick", "wait 0.5");
+		Assert.Equal(Localization.Localize("MenuEtcDR_RestoreNgStr"), PopupText());
+
+		run.Do("send back_btn OnClick", "wait 0.2", "send BtnRestore OnClick", "wait 0.2").Do(typeId).Do("send passwd_lavel OnInput pass1234", "send ok_btn OnClick");
+		run.WaitForLog("GetUserStatusCallback");
+		Assert.Equal(uid, SaveUser.UserId);
+		Assert.Equal("Restorer", UserData.PlayerName);
+		Assert.NotEqual("", SaveUser.Token);
+	}
+
+	[Fact]
+	public void FacebookLoginOfAnotherAccountAsksThenSwitchesToIt()
+	{
+		string uid = Account("FbOwner")["user_id"].ToString();
+		Api("login_facebook", "user_id", uid, "fbid", "700001");
+		Environment.SetEnvironmentVariable("FB_STUB_USER_ID", "700001");
+		try
+		{
+			GameRun run = Title().Do("send FaceBookLoginBtn OnClick", "wait 1");
+			Assert.Equal(36001, Find<PopUPWindow>("PopUpWindow").popupID);
+			run.Do("send ButtonYes OnClick");
+			run.WaitForLog("FacebookAccountChangeCallback");
+			Assert.Equal(uid, SaveUser.UserId);
+			Assert.Equal("700001", SaveUser.FacebookID);
+			Assert.Equal("FbOwner", UserData.PlayerName);
+			run.Do("wait 1", "send BtnStart OnClick");
+			run.WaitForLog("SceneRoot:Awake MainMenu", 20);
+		}
+		finally { Environment.SetEnvironmentVariable("FB_STUB_USER_ID", null); FB.Logout(); }
+	}
+
+	[Fact]
+	public void FacebookLoginOfATutorialFromAnOlderAppResetsItsTutorialOnTheServer()
+	{
+		string reg = Api("register_tutorial", "user_data", "{\"app_version\":\"0.9.0\",\"tutorial_num\":5}")["id"].ToString();
+		Environment.SetEnvironmentVariable("FB_STUB_USER_ID", "700002");
+		try
+		{
+			GameRun run = Relaunch(Fresh().Do("wait 1"), "", reg);
+			run.WaitForLog("Title Manager switching");
+			run.Do("wait 4", "send FaceBookLoginBtn OnClick");
+			run.WaitForLog("Tutorial Update Api callback calling.");
+			JsonData row = Api("user_registration_get", "registration_id", reg)["user_registration"][0];
+			Assert.Equal("1.0.0", row["app_version"].ToString());
+			Assert.Equal("0", row["tutorial_num"].ToString());
+		}
+		finally { Environment.SetEnvironmentVariable("FB_STUB_USER_ID", null); FB.Logout(); }
+	}
+
+	[Fact]
+	public void ATokenTheServerNoLongerKnowsClearsTheDataAndRestarts()
+	{
+		JsonData account = Account("Moved");
+		string uid = account["user_id"].ToString();
+		Api("np_update", "user_id", uid, "np", "pass1234");
+		Api("login_gameid", "game_id", account["game_id"].ToString(), "lp", "pass1234");
+		GameRun run = Relaunch(Fresh().Do("wait 1"), uid, "", "old-token");
+		run.WaitForLog("Token error 99007");
+		run.Do("wait 1");
+		Assert.Equal(string.Format(Localization.Localize("DataClear_ID_Pas"), UserData.PlayerName), PopupText());
+		run.Do("send ButtonYes OnClick");
+		run.WaitForLog("SceneRoot:Awake DeleteScene");
+		run.WaitForLog("Title Manager switching");
+		Assert.NotEqual(uid, SaveUser.UserId);
+		Assert.Equal("", SaveUser.Token);
+	}
+
+	[Fact]
+	public void OnlyAPauseOfMoreThanThreeHoursRestartsTheGame()
+	{
+		GameRun run = Title().Do("pause 2", "wait 0.5");
+		Assert.False(run.Logged("SceneRoot:Awake DeleteScene"));
+		Engine.SendToAll("OnApplicationPause", true);
+		// The device clock moves on five hours while the app sleeps.
+		ResumeManager resume = Find<ResumeManager>("ResumeManager");
+		typeof(ResumeManager).GetField("PauseStartTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(resume, DateTime.Now.AddHours(-5));
+		Engine.SendToAll("OnApplicationPause", false);
+		run.WaitForLog("SceneRoot:Awake DeleteScene");
+		run.WaitForLog("SceneRoot:Awake Title");
+	}
+
+	[Fact]
+	public void TheBackKeyAtTheTitleAsksToQuitAndWorksAgainAfterNo()
+	{
+		GameRun run = Title().Do("key Escape", "wait 1");
+		Assert.Equal("ゲームを終了しますか？", PopupText());
+		run.Do("send ButtonNo OnClick", "wait 1.5");
+		Assert.Null(GameObject.Find("PopUpWindow"));
+		run.Do("key Escape", "wait 1");
+		Assert.Equal("ゲームを終了しますか？", PopupText());
+		run.Do("send ButtonYes OnClick");
+		Assert.True(run.Player.Quit);
 	}
 }

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The save file through the Player, the debug menu pages and the test scenes.</summary>
+[Collection("server")]
+public class DebugTests
+{
+	static JsonData Api(string name, params string[] kv)
+	{
+		using var http = new HttpClient();
+		var form = new Dictionary<string, string>();
+		for (int i = 0; i + 1 < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
+		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	/// <summary>A player registered on the server starts the game again and goes from the title to the main menu.</summary>
+	static GameRun Home()
+	{
+		string reg = Api("register_tutorial", "user_data", "{}")["id"].ToString();
+		string unit = "1,1,5,0,0,0,1,0;";
+		JsonData st = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"Debugger\",\"money\":500,\"use_deck\":1,\"deck1\":\"" + unit
+			+ "\",\"leader_monster\":\"" + unit + "\",\"monster_list_have\":\"" + unit + "\",\"monster_list_picture_books\":\"1\",\"tutorial_num\":100}");
+		UserData.Clear();
+		var run = new GameRun();
+		SaveUser.UserId = st["user_status"][0]["user_id"].ToString();
+		SaveUser.TutorialId = reg;
+		SaveUser.IsUserAgreement = true;
+		SaveUser.Single.SaveOnly();
+		run.Do("wait 0.1");
+		run.Player.Boot();
+		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		return run;
+	}
+
+	/// <summary>Starts the game again on the same device and goes from the title to the main menu.</summary>
+	static void Restart(GameRun run)
+	{
+		run.Player.Boot();
+		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
+	}
+
+	[Fact]
+	public void PauseAndQuitSaveTheUserFileAndARestartResumesTheAccount()
+	{
+		GameRun run = Home();
+		uint user = UserData.UserID;
+		SaveUser.Token = "kept on pause";
+		run.Do("pause 0");
+		UserData.Clear();
+		Restart(run);
+		Assert.Equal("kept on pause", SaveUser.Token);
+		Assert.True(run.Logged("GetUserStatusCallback"));
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(user, UserData.UserID);
+		Assert.Equal("Debugger", UserData.PlayerName);
+
+		SaveUser.Token = "kept on quit";
+		run.Do("quit");
+		Assert.True(run.Player.Quit);
+		run.Player.Boot();
+		Assert.Equal("kept on quit", SaveUser.Token);
+	}
+
+	static string Last(string start) { lock (Debug.History) return Debug.History.LastOrDefault(l => l.StartsWith(start)); }
+
+	[Fact]
+	public void ADebugPageButtonPostsToUserStatusUpdate()
+	{
+		GameRun run = Home().Do("send DebugMenu List");
+		Assert.True(run.Logged("DebugMenu: ETO_DebugMenu(Money+Crystal+FriendPoint)"));
+		long money = UserData.Money;
+		Assert.Equal("", run.Player.Command("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)"));
+		Assert.Equal("", run.Player.Command("guitext 0 700"));
+		Assert.Equal("", run.Player.Command("gui addCoin"));
+		run.WaitForLog("result:::");
+		Assert.Equal(money + 700, UserData.Money);
+		Assert.Equal(money + 700, (int)JsonMapper.ToObject(Last("result:::").Substring(9))["user_status"][0]["money"]);
+	}
+
+	static GameObject Find(string path) { return GameObject.Find(path); }
+
+	[Fact]
+	public void EachTestSceneLoadsAndRunsItsOwnWork()
+	{
+		// The title's download brings the tables and bundles the test scenes use.
+		GameRun run = Home();
+		int start;
+		lock (Debug.History) start = Debug.History.Count;
+		string Load(string scene) { string a = run.Player.Command("send _SceneManager LoadLevel " + scene); run.Do("wait 0.2"); Assert.Equal(scene, Application.loadedLevelName); return a; }
+
+		Load("SoundTest");
+		Assert.Equal("", run.Player.Command("send SoundManager SetSound"));
+		Assert.Equal("", run.Player.Command("gui SE01"));
+		Assert.Equal(new[] { "SE01" }, Find("SoundUtil").GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
+
+		Load("BossEffectTest");
+		Assert.False(Find("BossEffectObjects") != null);
+		run.Do("gui 演出開始", "wait 0.5");
+		Assert.True(Find("BossEffectObjects/FeedRed").GetComponent<UISprite>().alpha > 0.5f);
+
+		Load("ClearEffectTest");
+		Assert.False(run.Logged("ClearEffectScript Awake()"));
+		run.Do("gui 演出開始", "wait 0.3");
+		Assert.True(run.Logged("ClearEffectScript Awake()"));
+		Assert.True(Find("ClearEffect/ClearStringSprite").activeSelf);
+
+		Load("EnemyObjectTest");
+		Assert.Equal("enemy_M_97", Find("AllObject/EnemyObject/EnemySprite").GetComponent<UISprite>().spriteName);
+		run.Do("gui 演出開始", "wait 0.2");
+		Assert.True(Find("AllObject/EnemyObject/DeadLights").activeSelf);
+		Assert.Null(Find("AllObject/EnemyObject/EnemySprite"));
+
+		Load("TimerTest");
+		Assert.Equal("countdown_5", Find("TimerObjects/TimerNum").GetComponent<UISprite>().spriteName);
+
+		Load("ReadyGoTest");
+		Assert.NotNull(Find("ReadyGoTest").GetComponent<ReadyGoTest>());
+
+		Load("Tutotest");
+		Assert.True(run.Logged("System.Int32[]"));
+		run.Do("send Tutotest Button9");
+		Assert.True(run.Logged("flag : "));
+		lock (Debug.History) Assert.DoesNotContain(Debug.History.Skip(start), l => l.StartsWith("Exception"));
+	}
+}

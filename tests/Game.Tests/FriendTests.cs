@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Friends, Facebook, the Etc menu and the tutorial's registration panels, typed as the player would.</summary>
+[Collection("server")]
+public class FriendTests
+{
+	static readonly HttpClient http = new HttpClient();
+
+	/// <summary>A request to the server stand-in, with the form fields the client sends.</summary>
+	static JsonData Api(string name, params string[] kv)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
+		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	/// <summary>An account registered as the tutorial does it (register_tutorial, then register with
+	/// MenuUserNameSetting's fields): its registration id, user id and game id.</summary>
+	static long[] Account(string name)
+	{
+		string reg = Api("register_tutorial", "user_data", "{\"app_type\":0,\"app_version\":\"1.0.0\",\"tutorial_num\":0,\"tutorial_text\":\"\"}")["id"].ToString();
+		string unit = "1,1,5,0,0,0,1,0;";
+		JsonData st = Api("register", "registration_id", reg, "user_data", "{\"user_type\":0,\"user_name\":\"" + name + "\",\"lv\":3,\"exp\":0,\"max_stamina\":20,\"money\":500,\"area_id\":0,"
+			+ "\"use_deck\":1,\"deck1\":\"" + unit + "\",\"deck2\":\"\",\"deck3\":\"\",\"deck4\":\"\",\"deck5\":\"\",\"leader_monster\":\"" + unit + "\",\"monster_list_picture_books\":\"1\","
+			+ "\"monster_list_have\":\"" + unit + "\",\"max_monsters\":50,\"max_friends\":20,\"max_friends_add\":0,\"friend_points\":0,\"app_type\":0,\"app_version\":\"1.0.0\","
+			+ "\"tutorial_num\":100,\"tutorial_text\":\"\",\"zodiac_sign\":4,\"horoscope_rank\":3}")["user_status"][0];
+		return new[] { long.Parse(reg), long.Parse(st["user_id"].ToString()), long.Parse(st["game_id"].ToString()) };
+	}
+
+	/// <summary>The account's owner starts the game on a device whose save holds its ids, and reaches the main menu.</summary>
+	static GameRun Play(long[] account)
+	{
+		UserData.Clear();
+		var run = new GameRun();
+		run.Do("wait 0.5");
+		SaveUser.UserId = account[1].ToString();
+		SaveUser.TutorialId = account[0].ToString();
+		SaveUser.IsUserAgreement = true;
+		SaveUser.Single.Save();
+		run.Do("wait 0.5");
+		UserData.Clear();
+		run.Player.Boot();
+		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
+		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
+		// The monster table made at start-up, before the data list was read, stays empty (the real app
+		// read its first data from StreamingAssets); it is dropped so that the next use reads the data.
+		TableCharacterParameter.single.Release();
+		run.Do("wait 2", "send OtherZodiacPanel DiscButtonMessage BackButton", "wait 1");
+		return run;
+	}
+
+	static T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
+	static string Text(string path) { return Find<UILabel>(path).text; }
+
+	static void Dump(GameRun run)
+	{
+		lock (Debug.History) System.IO.File.WriteAllText("/tmp/f11/out.txt", Player.Show() + "\n----\n" + string.Join("\n", Debug.History.Where(l => !l.Contains("mons[") && !l.Contains("Update_Wait"))));
+	}
+
+	static string Id(long[] account) { return account[1].ToString(); }
+
+	[Fact]
+	public void TheFriendListApprovesDeniesAndDeletesFromItsRows()
+	{
+		long[] a = Account("Alice"), b = Account("Bob"), c = Account("Carol");
+		Api("friend_request", "user_id", Id(b), "friend_id", Id(a));
+		Api("friend_request", "user_id", Id(c), "friend_id", Id(a));
+		GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1");
+		Assert.Equal("2/20", Text("MenuFriend/AnchorTop/LabelFriendNum"));
+		Assert.Equal("Bob", Text("FriendList/0/LabelName"));
+		Assert.True(GameObject.Find("FriendList/0/BtnApproval").activeSelf);
+
+		run.Do("send FriendList/0/BtnApproval OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("MenuFriend_ApprovalCompletionStr"), Text("ConfDlg/LabelStr"));
+		run.Do("send ConfDlg/BtnOk2 OnClick", "wait 1");
+		// Carol's request first, then the friend Bob with a delete button.
+		Assert.Equal("Carol", Text("FriendList/0/LabelName"));
+		Assert.Equal("Bob", Text("FriendList/1/LabelName"));
+		Assert.True(GameObject.Find("FriendList/1/BtnDel").activeSelf);
+		Assert.Single(Api("friend_list", "user_id", Id(b))["friend_list"]);
+
+		run.Do("send FriendList/0/BtnDenial OnClick", "wait 0.5", "send ConfDlg/BtnOk1 OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("MenuFriendRq_DelRequestComplete"), Text("Confpop/LabelTitle"));
+		Assert.Equal(0, Api("friend_list", "user_id", Id(c))["friend_requests"].Count);
+		run.Do("send Confpop/BtnOk3 OnClick", "wait 1");
+		Assert.Equal("1/20", Text("MenuFriend/AnchorTop/LabelFriendNum"));
+
+		run.Do("send FriendList/0/BtnDel OnClick", "wait 0.5");
+		Assert.Equal(Localization.Localize("MenuFriend_DelFriendConf"), Text("ConfDlg/LabelStr"));
+		run.Do("send ConfDlg/BtnOk1 OnClick", "wait 1");
+		Assert.Equal("0/20", Text("MenuFriend/AnchorTop/LabelFriendNum"));
+		Assert.Equal(0, Api("friend_list", "user_id", Id(b))["friend_list"].Count);
+	}
+
+	[Fact]
+	public void ASentRequestIsCancelledFromTheRequestList()
+	{
+		long[] a = Account("Alice"), d = Account("Dave");
+		Api("friend_request", "user_id", Id(a), "friend_id", Id(d));
+		GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1", "send MenuFriend/AnchorTop/BtnRequest OnClick", "wait 1");
+		const string list = "MenuFriendRequest/AnchorTop/FriendListArea/FriendList/";
+		Assert.Equal("Dave", Text(list + "0/LabelName"));
+		Assert.Equal("1/50", Text("MenuFriendRequest/AnchorTop/LabelFriendNum"));
+		run.Do("send " + list + "0/BtnDel OnClick", "wait 0.5", "send MenuFriendRequest/AnchorTop/ConfDlg/BtnOk OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("MenuFriendRq_DelRequestComplete"), Text("MenuFriendRequest/AnchorTop/Confpop/LabelTitle"));
+		Assert.Equal("0/50", Text("MenuFriendRequest/AnchorTop/LabelFriendNum"));
+		Assert.Equal(0, Api("friend_list", "user_id", Id(d))["friend_approval"].Count);
+	}
+
+	[Fact]
+	public void SearchFindsAPlayerByGameIdAndSendsTheRequest()
+	{
+		long[] a = Account("Alice"), e = Account("Eve");
+		GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1", "send MenuFriend/AnchorTop/BtnSearch OnClick", "wait 0.5",
+			"send serach_Btn OnClick", "wait 0.5", "send FriendIdInput OnInput " + e[2], "send MenuFriendSearch/AncherTop/BtnSearch OnClick", "wait 1");
+		Dump(run);
+		Assert.Equal("Eve", Text("FriendConfDlg(Clone)/FriendDataTab/LabelName"));
+		Assert.Equal(Localization.Localize("MenuFriendSc_FriendRequestConf"), Text("FriendConfDlg(Clone)/LabelStr"));
+		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("MenuFriend_Application"), Text("FriendConfDlg(Clone)/LabelStr"));
+		Assert.Single(Api("friend_list", "user_id", Id(e))["friend_approval"]);
+		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
+		Assert.Equal("Eve", Text("MenuFriendRequest/AnchorTop/FriendListArea/FriendList/0/LabelName"));
+	}
+}
