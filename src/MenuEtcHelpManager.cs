@@ -35,15 +35,10 @@ public class MenuEtcHelpManager : UISubController {
 			TableGenerator.single.GenerateTable<TableHelp>();
 			th					= TableHelp.single;
 		}
-		// Counts the consecutive keys Title0, Title1, ... present in the table. Because the order
-		// of hash keys is not fixed, a key that appears before its predecessor is missed, so the
-		// count can come out short.
-		foreach( string key in th.getHash.Keys )
+		// Counts the consecutive keys Title0, Title1, ... present in the table.
+		while( th.getHash.ContainsKey("Title" + MenuNum.ToString()) )
 		{
-			if( key == ("Title" + MenuNum.ToString()) )
-			{
-				MenuNum++;
-			}
+			MenuNum++;
 		}
 		// Arrays get one spare slot; loops only ever use indices below MenuNum.
 		objButton				= new GameObject[MenuNum+1];			// ボタンオブジェクト

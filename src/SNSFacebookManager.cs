@@ -148,6 +148,22 @@ public class SNSFacebookManager : Singleton<SNSFacebookManager>
 		facebook.OnGetMeComplete += facebook_e_f_OnGetMeComplete;
 		facebook.PostPictureError += facebook_e_f_PostPictureError;
 		facebook.PostPictureComplete += facebook_e_f_PostPictureComplete;
+		facebook.InivitableRequestComplete += facebook_e_f_InivitableRequestComplete;
+		facebook.InivitableRequestError += facebook_e_f_InivitableRequestError;
+	}
+	
+	private void facebook_e_f_InivitableRequestComplete( object result )
+	{
+		if( dialogComplete != null ) {
+			dialogComplete.Execute(result);
+		}
+	}
+	
+	private void facebook_e_f_InivitableRequestError( string error )
+	{
+		if( dialogFailed != null ) {
+			dialogFailed.Execute(error);
+		}
 	}
 	
 	private void facebook_e_f_dialogCompletedWithUrlEvent( string obj )
@@ -285,6 +301,8 @@ public class SNSFacebookManager : Singleton<SNSFacebookManager>
 			facebook.OnGetMeComplete -= facebook_e_f_OnGetMeComplete;
 			facebook.PostPictureError -= facebook_e_f_PostPictureError;
 			facebook.PostPictureComplete -= facebook_e_f_PostPictureComplete;
+			facebook.InivitableRequestComplete -= facebook_e_f_InivitableRequestComplete;
+			facebook.InivitableRequestError -= facebook_e_f_InivitableRequestError;
 		}
 	}
 	public void Clear()

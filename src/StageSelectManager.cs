@@ -1321,16 +1321,17 @@ public class StageSelectManager : UISubController
 			{
 				// For the stage in progress the text counts cleared areas from the area progress
 				// rather than the displayed count.
+				int cleared;
 				if(stageId == UserData.GetStageProgress()) {
 					Debug.Log( "now stage "  );
-					num = UserData.GetAreaProgress();
+					cleared = UserData.GetAreaProgress();
 				}
 				else {
-					num = UserData.GetDispAreaNum(stageId);
+					cleared = UserData.GetDispAreaNum(stageId);
 				}
 				
 				progress.text = Localization.Localize("MenuStageAS_StageProgress");
-				progress.text += " " + num + " / " + areaList.Count;
+				progress.text += " " + cleared + " / " + areaList.Count;
 			}
 			else
 			{

@@ -3302,8 +3302,8 @@ public class UserData
         if (userDic.ContainsKey("max_friends"))
         {
             // The MaxFriend getter adds AddFriendSum, so it is taken off here to keep the total
-            // equal to max_friends. This relies on AddFriendSum being current, and it is set only
-            // in the next block.
+            // equal to max_friends. The max_friends_add sent with it is taken first.
+            if (userDic.ContainsKey("max_friends_add")) AddFriendSum = int.Parse(userDic["max_friends_add"].ToString());
             MaxFriend = int.Parse(userDic["max_friends"].ToString()) - AddFriendSum;
         }
         if (userDic.ContainsKey("max_friends_add"))

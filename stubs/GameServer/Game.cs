@@ -156,14 +156,15 @@ namespace GameServer
 			return null;
 		}
 
-		// Monster records "no,id,lv,exp,hp,atk,skill,fav;" that a request uses up must be in the box the server holds.
+		// Monster records "no,id,lv,exp,hp,atk,skill,fav;" that a request uses up must be in the box the server holds,
+		// matched by monster id (the client renumbers "no" as it takes each one out of its box).
 		static object Owns(User u, JsonObject data, params string[] keys)
 		{
 			if (data == null) return Err(10002);
-			var box = new HashSet<string>(Units(u.T("monster_list_have")).Select(x => x[0] + "," + x[1]));
+			var box = Units(u.T("monster_list_have")).Select(x => x[1]).ToList();
 			foreach (string k in keys)
 				foreach (string[] x in Units(Str(data[k])))
-					if (!box.Contains(x[0] + "," + x[1])) return Err(14001);
+					if (!box.Remove(x[1])) return Err(14001);
 			return null;
 		}
 		static IEnumerable<string[]> Units(string list) { return list.Split(';').Select(s => s.Split(',')).Where(x => x.Length >= 2 && x[0] != ""); }

@@ -25,7 +25,6 @@ public abstract class UITweener : MonoBehaviour
 	public void Play(bool forward)
 	{
 		mDirection = forward ? 1f : -1f;
-		mStarted = false;
 		enabled = true;
 	}
 	public void PlayForward() { Play(true); }

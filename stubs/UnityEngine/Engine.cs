@@ -325,6 +325,10 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scenes[index].Key;
 			Build(scenes[index].Value, false);
+			// What the new scene's Awake destroyed (a second copy of a kept singleton) is gone before it hears of the load.
+			foreach (var d in toDestroy.ToArray())
+				if (d.Value <= Time.time) { toDestroy.Remove(d); DestroyNow(d.Key); }
+			toStart.RemoveAll(m => m.destroyed);
 			SendToAll("OnLevelWasLoaded", index);
 		}
 

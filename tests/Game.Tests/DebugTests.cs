@@ -33,8 +33,7 @@ public class DebugTests
 		SaveUser.IsUserAgreement = true;
 		SaveUser.Single.SaveOnly();
 		run.Do("wait 0.1");
-		run.Player.Boot();
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
+		Restart(run);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		return run;
 	}
@@ -93,7 +92,7 @@ public class DebugTests
 		GameRun run = Home();
 		int start;
 		lock (Debug.History) start = Debug.History.Count;
-		string Load(string scene) { string a = run.Player.Command("send _SceneManager LoadLevel " + scene); run.Do("wait 0.2"); Assert.Equal(scene, Application.loadedLevelName); return a; }
+		void Load(string scene) { run.Do("send _SceneManager LoadLevel " + scene, "wait 0.2"); Assert.Equal(scene, Application.loadedLevelName); }
 
 		Load("SoundTest");
 		Assert.Equal("", run.Player.Command("send SoundManager SetSound"));
@@ -101,7 +100,7 @@ public class DebugTests
 		Assert.Equal(new[] { "SE01" }, Find("SoundUtil").GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 
 		Load("BossEffectTest");
-		Assert.False(Find("BossEffectObjects") != null);
+		Assert.Null(Find("BossEffectObjects"));
 		run.Do("gui 演出開始", "wait 0.5");
 		Assert.True(Find("BossEffectObjects/FeedRed").GetComponent<UISprite>().alpha > 0.5f);
 

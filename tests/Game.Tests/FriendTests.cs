@@ -23,13 +23,13 @@ public class FriendTests
 
 	/// <summary>An account registered as the tutorial does it (register_tutorial, then register with
 	/// MenuUserNameSetting's fields): its registration id, user id and game id.</summary>
-	static long[] Account(string name)
+	static long[] Account(string name, int maxFriends = 20)
 	{
 		string reg = Api("register_tutorial", "user_data", "{\"app_type\":0,\"app_version\":\"1.0.0\",\"tutorial_num\":0,\"tutorial_text\":\"\"}")["id"].ToString();
 		string unit = "1,1,5,0,0,0,1,0;";
 		JsonData st = Api("register", "registration_id", reg, "user_data", "{\"user_type\":0,\"user_name\":\"" + name + "\",\"lv\":3,\"exp\":0,\"max_stamina\":20,\"money\":500,\"area_id\":0,"
 			+ "\"use_deck\":1,\"deck1\":\"" + unit + "\",\"deck2\":\"\",\"deck3\":\"\",\"deck4\":\"\",\"deck5\":\"\",\"leader_monster\":\"" + unit + "\",\"monster_list_picture_books\":\"1\","
-			+ "\"monster_list_have\":\"" + unit + "\",\"max_monsters\":50,\"max_friends\":20,\"max_friends_add\":0,\"friend_points\":0,\"app_type\":0,\"app_version\":\"1.0.0\","
+			+ "\"monster_list_have\":\"" + unit + "\",\"max_monsters\":50,\"max_friends\":" + maxFriends + ",\"max_friends_add\":0,\"friend_points\":0,\"app_type\":0,\"app_version\":\"1.0.0\","
 			+ "\"tutorial_num\":100,\"tutorial_text\":\"\",\"zodiac_sign\":4,\"horoscope_rank\":3}")["user_status"][0];
 		return new[] { long.Parse(reg), long.Parse(st["user_id"].ToString()), long.Parse(st["game_id"].ToString()) };
 	}
@@ -120,7 +120,6 @@ public class FriendTests
 		long[] a = Account("Alice"), e = Account("Eve");
 		GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1", "send MenuFriend/AnchorTop/BtnSearch OnClick", "wait 0.5",
 			"send serach_Btn OnClick", "wait 0.5", "send FriendIdInput OnInput " + e[2], "send MenuFriendSearch/AncherTop/BtnSearch OnClick", "wait 1");
-		Dump(run);
 		Assert.Equal("Eve", Text("FriendConfDlg(Clone)/FriendDataTab/LabelName"));
 		Assert.Equal(Localization.Localize("MenuFriendSc_FriendRequestConf"), Text("FriendConfDlg(Clone)/LabelStr"));
 		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
@@ -128,5 +127,70 @@ public class FriendTests
 		Assert.Single(Api("friend_list", "user_id", Id(e))["friend_approval"]);
 		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
 		Assert.Equal("Eve", Text("MenuFriendRequest/AnchorTop/FriendListArea/FriendList/0/LabelName"));
+	}
+
+	[Fact]
+	public void AnUnknownIdAndAFullFriendListShowTheirDialogs()
+	{
+		long[] a = Account("Alice", 0), e = Account("Eve");
+		string id = e[2].ToString();
+		GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1", "send MenuFriend/AnchorTop/BtnSearch OnClick", "wait 0.5",
+			"send serach_Btn OnClick", "wait 0.5", "send FriendIdInput OnInput " + id.Substring(0, 8), "send MenuFriendSearch/AncherTop/BtnSearch OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("MenuFriend_Unexisted"), Text("FriendConfDlg(Clone)/LabelStr"));
+		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
+
+		run.Do("send FriendIdInput OnInput " + id.Substring(8), "send MenuFriendSearch/AncherTop/BtnSearch OnClick", "wait 1", "send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
+		Assert.Equal(Localization.Localize("MenuFriend_MyFriend_Extension"), Text("FriendConfDlg(Clone)/LabelStr"));
+		Assert.Equal(0, Api("friend_list", "user_id", Id(e))["friend_approval"].Count);
+		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1");
+		Assert.Equal("MenuShop", UIController.Instance.CurrentStringID);
+	}
+
+	/// <summary>Runs with the Facebook stand-in signed in as this account; signs out after.</summary>
+	static void WithFacebook(string id, string name, string invitable, Action act)
+	{
+		Environment.SetEnvironmentVariable("FB_STUB_USER_ID", id);
+		Environment.SetEnvironmentVariable("FB_STUB_USER_NAME", name);
+		Environment.SetEnvironmentVariable("FB_STUB_INVITABLE", invitable);
+		try { act(); }
+		finally
+		{
+			Environment.SetEnvironmentVariable("FB_STUB_USER_ID", null);
+			Environment.SetEnvironmentVariable("FB_STUB_USER_NAME", null);
+			Environment.SetEnvironmentVariable("FB_STUB_INVITABLE", null);
+			FB.Logout();
+		}
+	}
+
+	[Fact]
+	public void InvitingAFacebookFriendLogsInLinksAndReportsTheInvite()
+	{
+		long[] a = Account("Alice");
+		WithFacebook("7001", "Alice Smith", "8001:Hana Mori,8002:Ken Ito", () =>
+		{
+			GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1", "send MenuFriend/AnchorTop/BtnSearch OnClick", "wait 0.5",
+				"send SNS_friend_Request_btn OnClick", "wait 2");
+			Assert.Equal("7001", SaveUser.FacebookID);
+			const string grid = "MenuFriendSNSRequest/AncherTop/FriendArea/grid/";
+			Assert.Equal("Ken Ito", Text(grid + "1/name"));
+			run.Do("send " + grid + "1 OnClick", "wait 1");
+			Assert.Equal(string.Format(Localization.Localize("Invitationconfirmation"), "Ken Ito"), Text("LabelText"));
+			JsonData invites = Api("invite_facebook_list", "user_id", Id(a))["invite_list"];
+			Assert.Equal("Ken Ito", invites[0]["fbname"].ToString());
+		});
+	}
+
+	[Fact]
+	public void ProbeEtc()
+	{
+		long[] a = Account("Alice");
+		GameRun run = Play(a).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/5 OnClick", "wait 1");
+		Dump(run);
+		var d = GameObject.Find("HelpList/1").GetComponent<UIButtonArgDelivery>();
+		Debug.Log("PROBE " + d);
+		Debug.Log("PROBE " + d.targetObject + " " + d.postStr + " " + d.type + " " + d.button);
+		Debug.Log("PROBE " + d.GetComponent<TweenPosition>().tweenFactor);
+		run.Do("send HelpList/1 OnClick", "wait 3");
+		Dump(run);
 	}
 }

@@ -175,6 +175,8 @@ public class HomeTests
 	[Fact]
 	public void DailyHoroscopeRevealsTheRankAndItsPopupLeadsHome()
 	{
+		// The readings are read once a process; a new Player process starts without them.
+		typeof(DivinationLibrary).GetField("isLoad", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, false);
 		var run = Start(horoscopeDone: false);
 		Assert.Equal("OtherZodiacPanel", Menu);
 		int rank = SOLNERENDivination.user_rankID;

@@ -45,19 +45,104 @@ public class MonsterTests
 		return run;
 	}
 
+	static JsonData Status() { return Api("user_status_get", "user_id", SaveUser.UserId)["user_status"][0]; }
+
+	const string Slot = "Party0/WindowParty/MonsterInfoList/", Empty = "-1,-1,0,0,0,0,1,0;";
+
 	[Fact]
-	public void Probe()
+	public void PartyEditPutsABoxMonsterInTheDeckMakesItLeaderAndSavesOnBack()
 	{
 		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,7,1,0,0,0,1,0;");
-		int mark = Debug.History.Count;
-		for (int d = 0; d < 2; d++) foreach (var m in UserData.myParty.deckList[d]) Console.WriteLine("PRE " + d + " " + (m == null ? "null" : m.no + " " + m.monsterID + " '" + m.iconSpriteName + "' '" + m.spriteName + "'"));
-		run.Do("send Footer/2 OnClick", "wait 1", "send MenuBtnPartyEdit OnClick", "wait 1");
-		foreach (var m in UserData.GetMonsterList()) Console.WriteLine("MON " + m.no + " " + m.monsterID + " '" + m.iconSpriteName + "' '" + m.spriteName + "' " + m.name + " lv" + m.level + "/" + m.levelMax);
-		for (int d = 0; d < 5; d++) foreach (var m in UserData.myParty.deckList[d]) Console.WriteLine("DECK " + d + " " + (m == null ? "null" : m.no + " " + m.monsterID + " '" + m.iconSpriteName + "' '" + m.spriteName + "'"));
-		try { GameObject.Find("Party0/WindowParty/MonsterInfoList/0").GetComponent<MonsterIconFunc>().Param = UserData.GetMonsterList()[0]; Console.WriteLine("SETOK"); } catch (Exception e) { Console.WriteLine("SETFAIL " + e); }
-		Console.WriteLine("ATL " + AssetBundleManager.Instance.GetObject("CharacterIconAtlas_0") + " | " + AssetBundleManager.Instance.GetObject("AtlasBanner") + " | " + (FieldAndBattle.AtlasData.Single.GetEnemyIconAtlas("icon_001") == null));
-		var b = GameObject.Find("Party0/WindowParty/MonsterInfoList/0").GetComponent<UIMultiEventButton>();
-		Console.WriteLine("TCT " + (b.tweenColorTarget == null ? "null" : b.tweenColorTarget.Length + " " + (b.tweenColorTarget[0] == null)) + " now:" + (b.GetComponentInChildren<UIWidget>() == null) + " " + b.isEnabled_Tap);
-		foreach (var l in Debug.History.Skip(mark)) Console.WriteLine("LOG " + l);
+		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnPartyEdit OnClick", "wait 0.5",
+			"send ListMonster_01 OnClick", "send " + Slot + "1 OnClick", "send " + Slot + "0 OnClick", "send " + Slot + "1 OnClick",
+			"send MenuMonsterPartyEdit/BtnBack OnClick", "wait 1");
+		Assert.Equal("1,2,3,0,0,0,1,0;0,1,5,0,0,0,1,0;" + Empty + Empty, Status()["deck1"].ToString());
+		Assert.Equal("1,2,3,0,0,0,1,0;", Status()["leader_monster"].ToString());
+		Assert.Equal("MenuMonster", UIController.Instance.CurrentStringID);
+	}
+
+	[Fact]
+	public void LeavingPartyEditByTheFooterSavesFirst()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;");
+		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnPartyEdit OnClick", "wait 0.5",
+			"send ListMonster_01 OnClick", "send " + Slot + "2 OnClick", "send Footer/0 OnClick", "wait 1");
+		Assert.Equal("0,1,5,0,0,0,1,0;" + Empty + "1,2,3,0,0,0,1,0;" + Empty, Status()["deck1"].ToString());
+		Assert.Equal("MenuHome", UIController.Instance.CurrentStringID);
+	}
+
+	static readonly string[] ToMaterials = { "send Footer/2 OnClick", "wait 0.5", "send MenuBtnBuildUp OnClick", "wait 0.5", "send ListMonster_01 OnClick", "send BtnSel OnClick", "wait 0.2" };
+
+	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void StrengthenFeedsTheMaterialToTheBaseForMoneyAndShowsTheResult()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,7,1,0,0,0,1,0;");
+		run.Do(ToMaterials).Do("send ListMonster_02 OnClick", "send BtnBuildUp OnClick", "wait 0.5", "send BtnSkip OnClick", "wait 0.1");
+		JsonData st = Status();
+		Assert.Equal("700", st["money"].ToString());
+		string[] box = st["monster_list_have"].ToString().Split(';');
+		Assert.Equal(3, box.Length);
+		Assert.StartsWith("1,2,", box[1]);
+		int level = int.Parse(box[1].Split(',')[2]);
+		Assert.True(level > 3);
+		Assert.Equal(level.ToString(), Label("BuildUpEffect/Base/Monster/LabelLv"));
+		Assert.Equal("+" + (level - 3), Label("BuildUpEffect/After/Monster/LabelLv"));
+	}
+
+	[Fact]
+	public void StrengthenAsksAgainForARank4MaterialAndIsRefusedWithoutTheMoney()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,10,1,0,0,0,1,0;");
+		run.Do(ToMaterials).Do("send ListMonster_02 OnClick", "send BtnBuildUp OnClick", "wait 0.5");
+		Assert.Equal(Localization.Localize("MenuMonsterBU_RareConf"), Label("LabelText"));
+		Assert.Equal("1000", Status()["money"].ToString());
+		run.Do("send ButtonYes OnClick", "wait 0.5");
+		Assert.Equal("700", Status()["money"].ToString());
+
+		run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,7,1,0,0,0,1,0;", 299);
+		run.Do(ToMaterials).Do("send ListMonster_02 OnClick", "send BtnBuildUp OnClick", "wait 0.5");
+		Assert.False(run.Logged("strength_result"));
+		Assert.Equal("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,7,1,0,0,0,1,0;", Status()["monster_list_have"].ToString());
+	}
+
+	[Fact]
+	public void SellingOneMonsterAsksTwiceForRank2AndPaysItsPrice()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,7,1,0,0,0,1,0;");
+		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnBox OnClick", "wait 0.5",
+			"send ListMonster_02 OnClick", "send BtnSel OnClick", "wait 0.2", "send ButtonYes OnClick", "wait 0.5");
+		Assert.Equal("1050", Status()["money"].ToString());
+		Assert.Equal("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;", Status()["monster_list_have"].ToString());
+		Assert.Equal(2, UserData.GetMonsterList().Count);
+		run.Do("send ListMonster_01 OnClick", "send BtnSel OnClick", "wait 0.2", "send ButtonYes OnClick", "wait 0.2");
+		Assert.Equal(Localization.Localize("MenuMonsterBox_BundleSaleRareConf"), Label("LabelText"));
+		Assert.Equal("1050", Status()["money"].ToString());
+		run.Do("send ButtonYes OnClick", "wait 0.5");
+		Assert.Equal("1200", Status()["money"].ToString());
+		Assert.Equal(1200, UserData.Money);
+	}
+
+	[Fact]
+	public void BatchSaleSellsTheCheckedMonstersButNotOneInADeck()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,7,3,0,0,0,1,0;2,8,1,0,0,0,1,0;");
+		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnBox OnClick", "wait 0.5", "send ListMonster_00 OnClick", "send BtnSel OnClick", "wait 0.2");
+		Assert.Null(GameObject.Find("PopUpWindow"));
+		run.Do("send BtnBack OnClick", "send BundleSaleButton OnClick", "send ListMonster_00 OnClick", "send ListMonster_01 OnClick", "send ListMonster_02 OnClick",
+			"send BtnOk OnClick", "send BtnYes OnClick", "wait 0.5");
+		Assert.Equal("1100", Status()["money"].ToString());
+		Assert.Equal("0,1,5,0,0,0,1,0;", Status()["monster_list_have"].ToString());
+	}
+
+	[Fact]
+	public void PictureBookOpensTheDetailOfAnOwnedIdOnly()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;");
+		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnPictureBook OnClick", "wait 0.5", "send Monster_0001 OnClick", "wait 0.2");
+		Assert.Null(GameObject.Find("MonsterDetailInfo"));
+		run.Do("send Monster_0000 OnClick", "wait 0.2");
+		Assert.Equal("Ember Pup", Label("MonsterDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
 	}
 }

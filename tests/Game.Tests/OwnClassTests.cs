@@ -52,4 +52,15 @@ public class OwnClassTests
 		Assert.Equal(new[] { "crystal_001", "crystal_002", "crystal_003", "crystal_004", "crystal_005", "crystal_006" }, am.itemIdList);
 		Assert.Equal(new[] { 6, 31, 65, 135, 350, 720 }, am.info.Select(i => i.num));
 	}
+
+	[Fact]
+	public void JsonDecoderGivesNestedTablesByKeyAndNothingForBrokenText()
+	{
+		var hash = (System.Collections.Hashtable)JsonDecoder.JsonDecode("{\"1\":{\"mID\":1,\"m_divstr_rank01\":\"a\\u3042\",\"list\":[2,3.5,true,null,],},}");
+		System.Collections.Hashtable row = JsonTxtDecoder.GetTableFromID("1", hash);
+		Assert.Equal("1", row["mID"].ToString());
+		Assert.Equal("a\u3042", row["m_divstr_rank01"]);
+		Assert.Equal(new object[] { 2L, 3.5, true, null }, ((System.Collections.ArrayList)row["list"]).ToArray());
+		Assert.Null(JsonDecoder.JsonDecode("{\"1\":{\"mID\":1}"));
+	}
 }
