@@ -181,16 +181,25 @@ public class FriendTests
 	}
 
 	[Fact]
-	public void ProbeEtc()
+	public void TheEtcMenuReachesNoticesHelpAndTheOutsideLinks()
 	{
-		long[] a = Account("Alice");
-		GameRun run = Play(a).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/5 OnClick", "wait 1");
-		Dump(run);
-		var d = GameObject.Find("HelpList/1").GetComponent<UIButtonArgDelivery>();
-		Debug.Log("PROBE " + d);
-		Debug.Log("PROBE " + d.targetObject + " " + d.postStr + " " + d.type + " " + d.button);
-		Debug.Log("PROBE " + d.GetComponent<TweenPosition>().tweenFactor);
-		run.Do("send HelpList/1 OnClick", "wait 3");
-		Dump(run);
+		GameRun run = Play(Account("Alice")).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/0 OnClick", "wait 1");
+		Assert.Equal("MenuEtcInfo", UIController.Instance.CurrentStringID);
+		run.Do("send InfoBtnBack OnClick", "wait 1", "send MenuEtc/AnchorTop/BtnList/5 OnClick", "wait 1");
+		Assert.Equal("Evolution", Text("HelpList/2/Label"));
+		run.Do("send HelpList/2 OnClick", "wait 3");
+		Assert.Equal("Evolution", Text("ScrollWindow(Clone)/labelTitle"));
+		Assert.StartsWith("A monster with the listed materials", Text("ScrollWindow(Clone)/ScrollArea/labelText"));
+		run.Do("send MenuEtcHelp/AnchorTop/BtnBack OnClick", "wait 2", "send MenuEtcHelp/AnchorTop/BtnBack OnClick", "wait 1");
+		Assert.Null(GameObject.Find("ScrollWindow(Clone)"));
+		Assert.Equal("MenuEtc", UIController.Instance.CurrentStringID);
+
+		run.Do("send MenuEtc/AnchorTop/BtnList/6 OnClick", "wait 0.5");
+		Assert.EndsWith("support@mail.publisher.example", Text("LabelText"));
+		run.Do("send ButtonYes OnClick", "wait 0.5", "send MenuEtc/AnchorTop/BtnList/7 OnClick", "wait 0.5");
+		Assert.Equal(Localization.Localize("External_Links"), Text("LabelText"));
+		run.Do("send ButtonYes OnClick", "wait 0.5", "send MenuEtc/AnchorTop/BtnList/9 OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 0.5");
+		Assert.True(run.Logged("Application.OpenURL: http://203.0.113.10/eto/web/view/terms/Terms_01.html"));
+		Assert.True(run.Logged("Application.OpenURL: https://www.facebook.com/ExampleGamePage"));
 	}
 }
