@@ -37,6 +37,12 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
+	// A new run of the Player is a new process to the game: the last run's listeners are gone.
+	static GoogleIABManager()
+	{
+		Engine.Resetting += () => { billingSupportedEvent = null; billingNotSupportedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
+			purchaseCompleteAwaitingVerificationEvent = null; purchaseSucceededEvent = null; purchaseFailedEvent = null; consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null; };
+	}
 	internal static void BillingSupported() { PluginMessages.Post(() => { if (billingSupportedEvent != null) billingSupportedEvent(); }); }
 	internal static void QueryInventorySucceeded(List<GooglePurchase> p, List<GoogleSkuInfo> s) { PluginMessages.Post(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(p, s); }); }
 	internal static void QueryInventoryFailed(string e) { PluginMessages.Post(() => { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(e); }); }

@@ -39,9 +39,13 @@ namespace UnityEngine
 		internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.Key == name); }
 		internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].Key : null; }
 
+		/// <summary>Raised by Reset, for stand-ins that keep a run's listeners in statics.</summary>
+		public static event Action Resetting;
+
 		/// <summary>Forgets every object and all engine state, so a run can begin anew.</summary>
 		public static void Reset()
 		{
+			if (Resetting != null) Resetting();
 			// Statics of the game that still point at the old objects must see them as destroyed.
 			foreach (GameObject g in AllLive().ToArray()) { foreach (Component c in g.components) c.destroyed = true; g.destroyed = true; }
 			lock (Debug.History) Debug.History.Clear();

@@ -8,8 +8,18 @@ using Xunit;
 
 /// <summary>Friends, Facebook, the Etc menu and the tutorial's registration panels, typed as the player would.</summary>
 [Collection("server")]
-public class FriendTests
+public class FriendTests : IDisposable
 {
+	GameRun last;
+
+	/// <summary>Leaves the monster table as a start-up makes it for the tests that follow.</summary>
+	public void Dispose()
+	{
+		if (last == null || TableCharacterParameter.single == null) return;
+		TableCharacterParameter.single.Release();
+		last.Do("wait 0.1");
+	}
+
 	static readonly HttpClient http = new HttpClient();
 
 	/// <summary>A request to the server stand-in, with the form fields the client sends.</summary>
@@ -35,10 +45,10 @@ public class FriendTests
 	}
 
 	/// <summary>The account's owner starts the game on a device whose save holds its ids, and reaches the main menu.</summary>
-	static GameRun Play(long[] account)
+	GameRun Play(long[] account)
 	{
 		UserData.Clear();
-		var run = new GameRun();
+		var run = last = new GameRun();
 		run.Do("wait 0.5");
 		SaveUser.UserId = account[1].ToString();
 		SaveUser.TutorialId = account[0].ToString();
@@ -59,10 +69,8 @@ public class FriendTests
 	static T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 	static string Text(string path) { return Find<UILabel>(path).text; }
 
-	static void Dump(GameRun run)
-	{
-		lock (Debug.History) System.IO.File.WriteAllText("/tmp/f11/out.txt", Player.Show() + "\n----\n" + string.Join("\n", Debug.History.Where(l => !l.Contains("mons[") && !l.Contains("Update_Wait"))));
-	}
+	/// <summary>Typing digits one key at a time (a typed "007" would arrive as the number 7).</summary>
+	static string[] Type(string input, string text) { return text.Select(c => "send " + input + " OnInput " + c).ToArray(); }
 
 	static string Id(long[] account) { return account[1].ToString(); }
 
@@ -201,5 +209,51 @@ public class FriendTests
 		run.Do("send ButtonYes OnClick", "wait 0.5", "send MenuEtc/AnchorTop/BtnList/9 OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 0.5");
 		Assert.True(run.Logged("Application.OpenURL: http://203.0.113.10/eto/web/view/terms/Terms_01.html"));
 		Assert.True(run.Logged("Application.OpenURL: https://www.facebook.com/ExampleGamePage"));
+	}
+
+	[Fact]
+	public void DataTransferSetsAPasswordAndAnotherDeviceRestoresWithIt()
+	{
+		long[] a = Account("Alice"), b = Account("Bob");
+		GameRun run = Play(a).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/1 OnClick", "wait 1",
+			"send MenuBtnList/0 OnClick", "wait 0.5");
+		string gid = a[2].ToString();
+		Assert.Equal(gid.Substring(0, 3) + "-" + gid.Substring(3, 3) + "-" + gid.Substring(6), Text("GameId/SpTextBoxGameId/Label"));
+		run.Do("send BtnResetPassword OnClick", "wait 0.5", "send PasswordReset/SpTextBoxPassword OnInput a12345", "send BtnEnter OnClick", "wait 0.5");
+		Assert.StartsWith(Localization.Localize("MenuEtcDR_PassResetTerms1"), Text("LabelText"));
+		run.Do("send ButtonYes OnClick", "wait 0.5");
+		Assert.Equal(30003, (int)Api("login_gameid", "game_id", gid, "lp", "a12345")["error_code"]);
+		// One more letter makes the typed "a12345b" a password the code accepts.
+		run.Do("send PasswordReset/SpTextBoxPassword OnInput b", "send BtnEnter OnClick", "wait 2");
+		Assert.Equal("a12345b", UserData.Password);
+		Assert.Equal("*******", Text("GameId/SpTextBoxPassword/Label"));
+
+		run = Play(b).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/1 OnClick", "wait 1",
+			"send MenuBtnList/1 OnClick", "wait 0.5").Do(Type("SpTextBoxGameId1", gid.Substring(0, 3))).Do(Type("SpTextBoxGameId2", gid.Substring(3, 3)))
+			.Do(Type("SpTextBoxGameId3", gid.Substring(6))).Do("send DataRestore/SpTextBoxPassword OnInput a12345b", "send BtnDataRestore OnClick", "wait 2");
+		Assert.Equal(Localization.Localize("MenuEtcDR_RestoreOkStr"), Text("RestoreWait/LabelInfo"));
+		Assert.Equal((uint)a[1], UserData.UserID);
+		Assert.Equal("Alice", UserData.PlayerName);
+		run.Do("send RestoreWait/Btn OnClick");
+		run.WaitForLog("SceneRoot:Awake Title");
+	}
+
+	[Fact]
+	public void SerialCodesShowTheirBonusOrWhyTheyAreRefused()
+	{
+		long[] a = Account("Alice");
+		GameRun run = Play(a).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/4 OnClick", "wait 2");
+		Func<string, string> redeem = code =>
+		{
+			run.Do("send SerialInput OnInput " + code, "send InputWindow/BtnOK OnClick", "wait 3");
+			string shown = Text("ResultWindow/label_result");
+			run.Do("send ResultWindow/BtnOK OnClick", "wait 3");
+			return shown;
+		};
+		Assert.StartsWith("5000" + Localization.Localize("Coin") + "\n", redeem("WELCOME"));
+		Assert.Contains(Api("present_list", "user_id", Id(a))["present_list"].Cast<JsonData>(), p => p["money"].ToString() == "5000");
+		Assert.Equal(Localization.Localize("MenuSerialcode_you_got"), redeem("WELCOME"));
+		Assert.Equal(Localization.Localize("MenuSerialcode_time_over"), redeem("OLDCODE"));
+		Assert.Equal(Localization.Localize("MenuSerialcode_nothing"), redeem("NOSUCHCODE"));
 	}
 }

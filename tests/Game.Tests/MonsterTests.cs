@@ -42,6 +42,8 @@ public class MonsterTests
 		run.Do("wait 4", "send BtnStart OnClick");
 		run.WaitForLog("SceneRoot:Awake MainMenu", 30);
 		run.Do("wait 2");
+		// The sign ranked first today pays 70%; the player's sign (kept from earlier runs) is set to one that is not, so prices are fixed.
+		SOLNERENDivination.SetBirthday(Enumerable.Range(0, 12).Select(i => (SOLNERENDivination.CONSTELLATION)i).First(c => DivinationLibrary.GetRank((int)c + 1) != 1));
 		return run;
 	}
 
@@ -144,5 +146,51 @@ public class MonsterTests
 		Assert.Null(GameObject.Find("MonsterDetailInfo"));
 		run.Do("send Monster_0000 OnClick", "wait 0.2");
 		Assert.Equal("Ember Pup", Label("MonsterDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
+	}
+
+	[Fact]
+	public void EvolutionIsRefusedBelowMaxLevelThenTheStrengthenedBaseAndItsMaterialsBecomeTheNextForm()
+	{
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,10,2,0,0,0,1,0;2,7,1,0,0,0,1,0;3,8,1,0,0,0,1,0;");
+		string[] evolve = { "send Footer/2 OnClick", "wait 0.5", "send MenuBtnEvolution OnClick", "wait 0.5", "send ListMonster_00 OnClick", "send BtnSel OnClick", "wait 0.2", "send BtnEvolution OnClick", "wait 0.5" };
+		run.Do(evolve);
+		Assert.Equal(Localization.Localize("MenuMonsterEV_NoLv"), Label("LabelText"));
+		Assert.False(run.Logged("MonsterEvolutionRestore"));
+		run.Do("send ButtonYes OnClick", "send Footer/2 OnClick", "wait 0.5", "send MenuBtnBuildUp OnClick", "wait 0.5", "send ListMonster_00 OnClick", "send BtnSel OnClick", "wait 0.2",
+			"send ListMonster_01 OnClick", "send BtnBuildUp OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 0.5", "send BtnSkip OnClick", "wait 0.1", "send BtnEnd OnClick", "wait 0.5");
+		Assert.StartsWith("0,1,10,", Status()["monster_list_have"].ToString());
+		run.Do(evolve).Do("wait 0.5");
+		Assert.Equal("MenuMonsterEvolutionEffect", UIController.Instance.CurrentStringID);
+		Assert.Equal("0", Status()["money"].ToString());
+		Assert.Equal("0,4,1,0,0,0,1,0;", Status()["monster_list_have"].ToString());
+		run.Do("wait 8", "send Touch_Btn OnClick", "wait 0.5");
+		Assert.Equal("Blaze Hound", Label("MonsterDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
+	}
+
+	[Fact]
+	public void AFullBoxStopsTheStageAndLinksToExtendStrengthenAndSell()
+	{
+		GameRun run = MainMenu(string.Concat(Enumerable.Range(0, 50).Select(i => i + ",1,1,0,0,0,1,0;")));
+		run.Do("send Footer/1 OnClick", "wait 0.5");
+		Assert.Equal("MenuMonsterBoxOver", UIController.Instance.CurrentStringID);
+		Assert.Equal(Localization.Localize("MenuCapsuleToys_BoxOver"), GameObject.Find("MenuMonsterBoxOver/labelInformation").GetComponent<UILabel>().text);
+		string[] links = { "MenuShopExtMonsterBox", "MenuMonsterBuildUp", "MenuMonsterBox" };
+		for (int i = 0; i < 3; i++)
+		{
+			run.Do("send Footer/1 OnClick", "wait 0.5", "send BoxOverAdd" + i + " OnClick", "wait 0.5");
+			Assert.Equal(links[i], UIController.Instance.CurrentStringID);
+		}
+		run.Do("send ListMonster_01 OnClick", "send BtnSel OnClick", "wait 0.2", "send ButtonYes OnClick", "wait 0.2", "send ButtonYes OnClick", "wait 0.5", "send Footer/1 OnClick", "wait 0.5");
+		Assert.Equal("MenuStage", UIController.Instance.CurrentStringID);
+	}
+
+	[Fact]
+	public void SortingTheBoxByLevelReordersTheListThatTapsPickFrom()
+	{
+		GameRun run = MainMenu("0,1,3,0,0,0,1,0;1,7,1,0,0,0,1,0;2,8,4,0,0,0,1,0;");
+		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnBox OnClick", "wait 0.5", "send BoxMember/SortBtn OnClick", "wait 0.2", "send Base/BtnList/1 OnClick", "wait 0.2");
+		Assert.Equal(Localization.Localize("Sort_Lv"), Label("BoxMember/SortBtn/Label"));
+		run.Do("send ListMonster_02 OnClick", "send BtnSel OnClick", "wait 0.2", "send ButtonYes OnClick", "wait 0.5");
+		Assert.Equal(new[] { "1", "8" }, Status()["monster_list_have"].ToString().Split(';', StringSplitOptions.RemoveEmptyEntries).Select(m => m.Split(',')[1]).OrderBy(x => x));
 	}
 }
