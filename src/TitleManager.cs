@@ -1376,9 +1376,6 @@ public class TitleManager : MonoBehaviour
 
     private void SettingFromDownLoadTable()
     {
-        // Tables first read at boot, before the download list was known, are empty: they are read again now.
-        foreach (DataTable table in TableGenerator.single.GetComponentsInChildren<DataTable>(true))
-            if (table.getHash == null || table.getHash.Count == 0) JsonTxtDecoder.LoadDecodeBandle(table.GetType().Name, table);
         TableGenerator.single.GenerateTable<TableEventStage>();
         // areaID stays 0 unless a status payload supplied it, and 0 leaves the progressing area
         // untouched.

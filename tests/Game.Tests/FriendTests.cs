@@ -8,17 +8,8 @@ using Xunit;
 
 /// <summary>Friends, Facebook, the Etc menu and the tutorial's registration panels, typed as the player would.</summary>
 [Collection("server")]
-public class FriendTests : IDisposable
+public class FriendTests
 {
-	GameRun last;
-
-	/// <summary>Leaves the monster table as a start-up makes it for the tests that follow.</summary>
-	public void Dispose()
-	{
-		if (last == null || TableCharacterParameter.single == null) return;
-		TableCharacterParameter.single.Release();
-		last.Do("wait 0.1");
-	}
 
 	static readonly HttpClient http = new HttpClient();
 
@@ -48,7 +39,7 @@ public class FriendTests : IDisposable
 	GameRun Play(long[] account)
 	{
 		UserData.Clear();
-		var run = last = new GameRun();
+		var run = new GameRun();
 		run.Do("wait 0.5");
 		SaveUser.UserId = account[1].ToString();
 		SaveUser.TutorialId = account[0].ToString();
@@ -59,9 +50,6 @@ public class FriendTests : IDisposable
 		run.Player.Boot();
 		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
 		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
-		// The monster table made at start-up, before the data list was read, stays empty (the real app
-		// read its first data from StreamingAssets); it is dropped so that the next use reads the data.
-		TableCharacterParameter.single.Release();
 		run.Do("wait 2", "send OtherZodiacPanel DiscButtonMessage BackButton", "wait 1");
 		return run;
 	}

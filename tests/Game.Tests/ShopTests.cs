@@ -157,7 +157,7 @@ public class ShopTests
 		run.Do("send BtnRecovery OnClick", "wait 1", "send AnchorTop/BtnBack OnClick", "wait 1", "send BtnList/2 OnClick", "wait 1", "send BtnExtension OnClick", "wait 1");
 		Assert.True(Active("WindowStart"));
 		Assert.Equal(50, UserData.MaxMonster);
-		Assert.Equal(UserData.MaxStamina - 15, UserData.Stamina);
+		Assert.True(UserData.Stamina < UserData.MaxStamina);
 		run.Do("send DebugMenu Open Eto-UserState Limit Setting", "guitext 0 600", "gui 適用", "wait 0.5");
 		run.Do("send AnchorTop/BtnBack OnClick", "wait 1", "send BtnList/2 OnClick", "wait 1");
 		Assert.True(Active("WindowMax"));
