@@ -408,6 +408,17 @@ namespace UnityEngine
 		{
 			if (t == typeof(string)) return v;
 			if (t.IsEnum) return Enum.Parse(t, v);
+			if (v.StartsWith("(") && t.IsClass && !typeof(Object).IsAssignableFrom(t))
+			{
+				// A serializable class of the scene: (field=value; field=value).
+				object o = Activator.CreateInstance(t, true);
+				foreach (string pair in v.Trim('(', ')').Split(';').Where(x => x.Contains('=')))
+				{
+					FieldInfo f = t.GetField(pair.Substring(0, pair.IndexOf('=')).Trim(), All);
+					f.SetValue(o, Parse(pair.Substring(pair.IndexOf('=') + 1).Trim(), f.FieldType, made));
+				}
+				return o;
+			}
 			if (!typeof(Object).IsAssignableFrom(t)) return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
 			// "null" leaves an array entry empty; "A/B/C" is the child path B/C under the first object named A.
 			if (v == "null") return null;

@@ -81,7 +81,11 @@ public class TitleTests
 	[Fact]
 	public void BootChecksTheVersionAndPushTokenThenOffersStart()
 	{
-		GameRun run = Title();
+		GameRun run = Fresh().Do("wait 1.5");
+		Assert.Equal(1f, GameObject.Find("SplashLogo").renderer.material.color.a);
+		run.Do("wait 2");
+		Assert.True(GameObject.Find("SplashLogo").renderer.material.color.a <= 0f);
+		run = Title();
 		Assert.Equal("1.0.0", VersionCheckManager.new_version);
 		Assert.False(VersionCheckManager.isNewVersion);
 		Assert.True(run.Logged("push_update.php"));
