@@ -57,6 +57,7 @@ namespace GameServer
 			{ "monster_list_picture_books", "" }, { "max_friends", 20L }, { "max_friends_add", 0L }, { "friend_points", 0L }, { "zodiac_sign", 0L }, { "ticket", 0L } };
 
 		// Login bonus: (type, amount) per day; type 1 money, 2 crystals, 3 friend points, 4 monster, 5 ticket.
+		const int LoopDays = 3;
 		static readonly (int type, int val)[] BonusDays = { (1, 1000), (3, 50), (2, 1), (1, 2000), (3, 100), (1, 3000), (2, 3) };
 		static readonly (int days, int type, int val)[] BonusTotals = { (5, 2, 5), (10, 2, 5), (30, 2, 10) };
 		// Shop rows: an offer that has ended (7) and one off sale (sale_flg 1, 8) are listed but not sold.
@@ -292,7 +293,8 @@ namespace GameServer
 			u.BonusCount = u.BonusDay == DateTime.Today.AddDays(-1) ? u.BonusCount + 1 : 1;
 			u.BonusTotal++;
 			u.BonusDay = DateTime.Today;
-			int day = (u.BonusCount - 1) % BonusDays.Length;
+			// The first days follow the original list; after it the last LoopDays of it repeat.
+			int day = u.BonusCount <= BonusDays.Length ? u.BonusCount - 1 : BonusDays.Length - LoopDays + (u.BonusCount - BonusDays.Length - 1) % LoopDays;
 			var b = BonusDays[day];
 			long[] got = Reward(b.type, b.val);
 			Give(u, "Login bonus day " + u.BonusCount, got[0], got[1], got[2], got[3], got[4]);
@@ -305,7 +307,7 @@ namespace GameServer
 				total = new List<object> { new Dictionary<string, object> { { "total_days", t.days }, { "money", tg[0] }, { "crystals_free", tg[1] }, { "friend_points", tg[2] }, { "ticket", tg[3] }, { "monster_id", Math.Max(tg[4], 0) } } };
 			}
 			return Ok(null, "user_bonus_count", u.BonusCount, "user_bonus_count_total", u.BonusTotal,
-				"login_bonus_every_days", new List<object> { new Dictionary<string, object> { { "original_days", BonusDays.Length }, { "loop_days", BonusDays.Length }, { "original_bonuses_list", list }, { "loop_bonuses_list", list } } },
+				"login_bonus_every_days", new List<object> { new Dictionary<string, object> { { "original_days", BonusDays.Length }, { "loop_days", LoopDays }, { "original_bonuses_list", list }, { "loop_bonuses_list", BonusDays.Skip(BonusDays.Length - LoopDays).Select((x, i) => (object)new Dictionary<string, object> { { "order", i + 1 }, { "type", x.type }, { "id_or_num", x.val } }).ToList() } } },
 				"get_login_bonus_every_days", new List<object> { new Dictionary<string, object> { { "order", day + 1 }, { "money", got[0] }, { "crystals_free", got[1] }, { "friend_points", got[2] }, { "ticket", got[3] }, { "monster_id", Math.Max(got[4], 0) } } },
 				"get_login_bonus_total_days", total);
 		}

@@ -177,6 +177,35 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void TheEtcMenuLinksUnlinksAndSwitchesToTheAccountOfAnotherFacebookId()
+	{
+		long[] a = Account("Alice"), b = Account("Bob");
+		Api("login_facebook", "user_id", Id(b), "fbid", "7102");
+		WithFacebook("7101", "Alice Smith", "", () =>
+		{
+			GameRun run = Play(a).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/2 OnClick", "wait 2");
+			Assert.Equal("7101", SaveUser.FacebookID);
+			Assert.False(GameObject.Find("MenuEtc/AnchorTop/BtnList/1").activeSelf);
+			run.Do("send MenuEtc/AnchorTop/BtnList/3 OnClick", "wait 0.5");
+			Assert.Equal(Localization.Localize("FacebookLogoutConfirmation"), Text("LabelText"));
+			run.Do("send ButtonYes OnClick", "wait 0.5");
+			Assert.Equal("", SaveUser.FacebookID);
+			Assert.False(FB.IsLoggedIn);
+			Assert.True(GameObject.Find("MenuEtc/AnchorTop/BtnList/1").activeSelf);
+
+			Environment.SetEnvironmentVariable("FB_STUB_USER_ID", "7102");
+			run.Do("send MenuEtc/AnchorTop/BtnList/2 OnClick", "wait 2");
+			Assert.Equal("", SaveUser.FacebookID);
+			Assert.StartsWith("このアカウントには別のデータ", Text("LabelText"));
+			run.Do("send ButtonYes OnClick");
+			run.WaitForLog("SceneRoot:Awake Title");
+			Assert.Equal((uint)b[1], UserData.UserID);
+			Assert.Equal("Bob", UserData.PlayerName);
+			Assert.Equal("7102", SaveUser.FacebookID);
+		});
+	}
+
+	[Fact]
 	public void TheEtcMenuReachesNoticesHelpAndTheOutsideLinks()
 	{
 		GameRun run = Play(Account("Alice")).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/0 OnClick", "wait 1");
