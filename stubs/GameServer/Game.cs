@@ -388,7 +388,7 @@ namespace GameServer
 		static object HelperList(Req r, User u)
 		{
 			var friends = u.Friends.Where(users.ContainsKey).Select(f => { var d = Brief(users[f]); d["category"] = 1; return d; }).ToList();
-			var helpers = users.Values.Where(x => x != u && !u.Friends.Contains(x.Id)).OrderBy(x => rnd.Next()).Take(10)
+			var helpers = users.Values.Where(x => x != u && !u.Friends.Contains(x.Id) && x.T("leader_monster") != "").OrderBy(x => rnd.Next()).Take(10)
 				.Select(x => { var d = Brief(x); d["category"] = 0; return d; }).ToList();
 			return Ok(null, "friend_list", friends, "helper_list", helpers);
 		}

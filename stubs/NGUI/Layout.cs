@@ -126,6 +126,8 @@ public class UICenterOnChild : MonoBehaviour
 	public GameObject mCenteredObject;
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
+	void OnEnable() { Recenter(); }
+
 	public void CenterOn(Transform target)
 	{
 		UIPanel panel = GetComponentInParent<UIPanel>();

@@ -252,6 +252,8 @@ namespace UnityEngine
 				foreach (Coroutine co in mb.coroutines.FindAll(c => !c.done))
 					if (!co.done && !(co.waitFor is WaitForEndOfFrame) && Ready(co.waitFor) && !mb.destroyed && mb.gameObject.activeInHierarchy) Step(co);
 			foreach (MonoBehaviour mb in live) if (Running(mb)) Call(mb, "LateUpdate");
+			// An enabled camera "renders" here: the scripts on its object get OnPostRender.
+			foreach (MonoBehaviour mb in live) if (Running(mb) && mb.GetComponent<Camera>() is Camera cam && cam.enabled) Call(mb, "OnPostRender");
 			GUI.BeginPass();
 			foreach (MonoBehaviour mb in live) if (Running(mb)) Call(mb, "OnGUI");
 			foreach (Coroutine co in endOfFrame.ToArray()) { endOfFrame.Remove(co); if (!co.done && !co.owner.destroyed) Step(co); }

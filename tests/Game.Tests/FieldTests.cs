@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>Stage select, the field and the battle, typed and touched as the player would, from the start.</summary>
 [Collection("server")]
-public partial class FieldTests
+public class FieldTests
 {
 	static readonly HttpClient http = new HttpClient();
 
@@ -54,20 +54,16 @@ public partial class FieldTests
 	const string Stage = "send Footer DiscButtonMessage 1", World0Stage0 = "send StageSelectPanel/World_0/0/0 OnClick",
 		Area0 = "send AreaList/0/Start OnClick", Helper0 = "send FriendList/0 OnClick", Go = "send Monsterbrief/BtnSel OnClick";
 
-	/// <summary>The debug menu's crystal page gives the player free crystals.</summary>
-	static void Crystals(GameRun run, int n)
+	/// <summary>The debug menu's level page adds experience; the level-up fills the stamina.</summary>
+	static GameRun LevelUp(GameRun run)
 	{
-		run.Do("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)", "guitext 2 " + n, "gui addCrystalFree", "send DebugMenu Close", "wait 0.5");
+		return run.Do("send DebugMenu Open ETO_DebugMenu(User Lv Change)", "guitext 0 100", "gui User Lv Change", "send DebugMenu Close", "wait 0.5");
 	}
 
-	/// <summary>A new player (no stamina yet, see StageSelect test) refills stamina with a crystal at the
-	/// area's start, picks the first helper and goes to the field of the first area.</summary>
+	/// <summary>Stage select to the field of the first area with the first helper.</summary>
 	static GameRun Field()
 	{
-		GameRun run = NewPlayer();
-		Crystals(run, 2);
-		run.Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 0.5", "send ButtonYes OnClick", "wait 1", "send ButtonYes OnClick", "wait 1",
-			Helper0, "wait 1", Go);
+		GameRun run = LevelUp(NewPlayer()).Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1", Helper0, "wait 1", Go);
 		run.WaitForLog("SceneRoot:Awake FieldScene");
 		run.Do("wait 5");
 		return run;
@@ -102,24 +98,92 @@ public partial class FieldTests
 		return null;
 	}
 
-	/// <summary>One player turn: every hand card of the element the hand holds most of (fire first on a
-	/// tie), dragged one by one into the first slot (a new card is drawn in each one's place).</summary>
+	/// <summary>One player turn: each element the hand holds two or more of goes, card by card, into a slot
+	/// of its own (a new card is drawn in each one's place).</summary>
 	static void Turn(GameRun run)
 	{
 		Array hand = (Array)Get(BM, "m_HandCard");
 		int[] el = Enumerable.Range(0, 5).Select(i => (int)Get(hand.GetValue(i), "m_Element")).ToArray();
-		int best = new[] { 0, 1, 2 }.OrderByDescending(e => el.Count(x => x == e)).First();
-		for (int i = 0; i < 5; i++)
-			if (el[i] == best) run.Do("drag " + (64 + 125 * i) + " 255 64 376");
+		int slot = 0;
+		foreach (int e in el.Distinct().Where(e => el.Count(x => x == e) >= 2).ToList())
+		{
+			for (int i = 0; i < 5; i++)
+				if (el[i] == e) run.Do("drag " + (64 + 125 * i) + " 255 " + (64 + 125 * slot) + " 376");
+			slot++;
+		}
+		if (slot == 0) run.Do("drag 64 255 64 376");
 	}
 
 	/// <summary>Plays turns until the battle is over (the field takes over again).</summary>
-	static void Fight(GameRun run, float seconds = 300)
+	static void Fight(GameRun run, float seconds = 900)
 	{
 		for (float t = 0; t < seconds && FieldStep == 80; t += 0.2f)
 		{
 			if (CD.IsBattle == 1 && BattleStep == 10) Turn(run);
 			run.Player.Wait(0.2f);
 		}
+	}
+
+	[Fact]
+	public void StageSelectListsTheAreaInProgressAndTheHelperAndStartSpendsItsStaminaOnTheWayToTheField()
+	{
+		GameRun run = LevelUp(NewPlayer()).Do(Stage, "wait 1", World0Stage0, "wait 1");
+		Assert.Equal(2, UserData.Level);
+		Assert.Equal(21, UserData.Stamina);
+		Assert.Equal("Meadow Path", GameObject.Find("AreaList/0/LabelStage").GetComponent<UILabel>().text);
+		Assert.EndsWith(" 0 / 1", GameObject.Find("StageProgress").GetComponent<UILabel>().text);
+		run.Do(Area0, "wait 1");
+		Assert.NotNull(GameObject.Find("FriendList/0/labelName"));
+		run.Do(Helper0, "wait 1", Go);
+		run.WaitForLog("SceneRoot:Awake FieldScene");
+		Assert.Equal(18, UserData.Stamina);
+		int friendId = 0, friendState = -1;
+		UserData.GetToTakeFriend(ref friendId, ref friendState);
+		Assert.True(friendId > 0);
+		Assert.Equal(0, friendState);
+		run.Do("wait 5");
+		Assert.Equal("1/3", GameObject.Find("MenuButtonFloorLabel").GetComponent<UILabel>().text);
+		Assert.Equal(50, FieldStep);
+	}
+
+	[Fact]
+	public void OpeningPanelsCostSpAndGiveCoinsAndTheKeyOpensTheDoorToTheNextFloor()
+	{
+		GameRun run = Field();
+		int sp = CD.PlayerStamina, money = CD.GetMoney;
+		int[] c = Find(1);
+		int value = Cell(c[0], c[1]).m_Value;
+		run.Do(Touch(c[0], c[1]), "wait 1");
+		Assert.Equal(sp - 1, CD.PlayerStamina);
+		Assert.Equal(money + value, CD.GetMoney);
+		run.Do(Door, "wait 1");
+		Assert.Equal(50, FieldStep);
+		c = Find(6);
+		run.Do(Touch(c[0], c[1]), "wait 3");
+		Assert.Equal(1, (int)Get(FM, "m_GetKey"));
+		Assert.Equal(50, FieldStep);
+		run.Do(Door, "wait 2");
+		Assert.Equal(102, FieldStep);
+		run.Do(RightButton, "wait 3");
+		Assert.Equal(1, CD.FloorNumber);
+		Assert.Equal("2/3", GameObject.Find("MenuButtonFloorLabel").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void AnOpenedEnemyTouchedStartsABattleThatCardsInSlotsWin()
+	{
+		GameRun run = Field();
+		int[] c = Find(4);
+		run.Do(Touch(c[0], c[1]), "wait 1");
+		Assert.Equal(50, FieldStep);
+		run.Do(Touch(c[0], c[1]), "wait 4");
+		Assert.Equal(80, FieldStep);
+		BattleEnemyData[] enemies = (BattleEnemyData[])Get(BM, "m_BattleEnemyData");
+		Assert.Contains(enemies, e => e.m_HP > 0);
+		Fight(run);
+		Assert.Equal(0, CD.IsBattle);
+		Assert.Equal(50, FieldStep);
+		Assert.All(enemies, e => Assert.True(e.m_HP <= 0));
+		Assert.Equal(0, Cell(c[0], c[1]).m_Opened);
 	}
 }

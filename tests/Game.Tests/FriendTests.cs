@@ -171,8 +171,12 @@ public class FriendTests
 			Assert.Equal("Ken Ito", Text(grid + "1/name"));
 			run.Do("send " + grid + "1 OnClick", "wait 1");
 			Assert.Equal(string.Format(Localization.Localize("Invitationconfirmation"), "Ken Ito"), Text("LabelText"));
+			Assert.True(run.Logged(") to 8002"));
 			JsonData invites = Api("invite_facebook_list", "user_id", Id(a))["invite_list"];
 			Assert.Equal("Ken Ito", invites[0]["fbname"].ToString());
+			Assert.Null(GameObject.Find(grid + "1"));
+			run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
+			Assert.NotNull(GameObject.Find(grid + "1"));
 		});
 	}
 
@@ -185,23 +189,50 @@ public class FriendTests
 		{
 			GameRun run = Play(a).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/2 OnClick", "wait 2");
 			Assert.Equal("7101", SaveUser.FacebookID);
-			Assert.False(GameObject.Find("MenuEtc/AnchorTop/BtnList/1").activeSelf);
+			Assert.Null(GameObject.Find("MenuEtc/AnchorTop/BtnList/1"));
 			run.Do("send MenuEtc/AnchorTop/BtnList/3 OnClick", "wait 0.5");
-			Assert.Equal(Localization.Localize("FacebookLogoutConfirmation"), Text("LabelText"));
-			run.Do("send ButtonYes OnClick", "wait 0.5");
-			Assert.Equal("", SaveUser.FacebookID);
+			Assert.Equal(Localization.Localize("FacebookLogoutConfirmation"), Text("PopUpWindow/Base/LabelText"));
+			run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
+			Assert.Equal(0, UserData.FaceBookID);
 			Assert.False(FB.IsLoggedIn);
-			Assert.True(GameObject.Find("MenuEtc/AnchorTop/BtnList/1").activeSelf);
+			Assert.NotNull(GameObject.Find("MenuEtc/AnchorTop/BtnList/1"));
 
 			Environment.SetEnvironmentVariable("FB_STUB_USER_ID", "7102");
 			run.Do("send MenuEtc/AnchorTop/BtnList/2 OnClick", "wait 2");
-			Assert.Equal("", SaveUser.FacebookID);
-			Assert.StartsWith("このアカウントには別のデータ", Text("LabelText"));
-			run.Do("send ButtonYes OnClick");
-			run.WaitForLog("SceneRoot:Awake Title");
-			Assert.Equal((uint)b[1], UserData.UserID);
+			Assert.Equal(0, UserData.FaceBookID);
+			Assert.StartsWith("このアカウントには別のデータ", Text("PopUpWindow/Base/LabelText"));
+			run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
+			Assert.Equal("Title", Application.loadedLevelName);
+			Assert.Equal(Id(b), SaveUser.UserId);
 			Assert.Equal("Bob", UserData.PlayerName);
 			Assert.Equal("7102", SaveUser.FacebookID);
+		});
+	}
+
+	[Fact]
+	public void AHatchedMonsterIsSharedOnFacebookAfterTheLoginItAsksFor()
+	{
+		long[] a = Account("Alice");
+		WithFacebook("7201", "Alice Smith", "", () =>
+		{
+			GameRun run = Play(a).Do("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)", "guitext 2 50", "gui addCrystalFree", "wait 0.5",
+				"send Footer/4 OnClick", "wait 1", "send CrystalMulti OnClick", "wait 1", "send MenuCapsuleToysEffect OnClick", "wait 3", "send screenCollider OnClick", "wait 16");
+			int egg = Enumerable.Range(0, 10).First(i => GameObject.Find("EggFb" + i) != null);
+			Func<string> share = () =>
+			{
+				run.Do("send EggFb" + egg + " TapFacebookButton", "wait 0.5");
+				string asked = Text("PopUpWindow/Base/LabelText");
+				run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 2");
+				return asked;
+			};
+			Assert.Equal(Localization.Localize("FacebookPostingConfirmation"), share());
+			Assert.Equal(UserData.lottery_chche[egg].name, Text("PostingDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
+			Assert.Equal("7201", SaveUser.FacebookID);
+			Assert.False(run.Logged("FB.API POST /me/photos"));
+
+			share();
+			Assert.True(run.Logged("FB.API POST /me/photos"));
+			Assert.Equal(Localization.Localize("FacebookPostingpopup"), Text("PopUpWindow/Base/LabelText"));
 		});
 	}
 
