@@ -1,24 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>The save file through the Player, the debug menu pages and the test scenes.</summary>
 [Collection("server")]
 public class DebugTests
 {
-	static JsonData Api(string name, params string[] kv)
-	{
-		using var http = new HttpClient();
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
-
 	/// <summary>A player registered on the server starts the game again and goes from the title to the main menu.</summary>
 	static GameRun Home()
 	{

@@ -1,26 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>Stage select, the field and the battle, typed and touched as the player would, from the start.</summary>
 [Collection("server")]
 public class FieldTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static JsonData Api(string name, params string[] kv)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
-
 	/// <summary>Another player, registered earlier on another device, whose leader (a level 15 Blaze Hound)
 	/// comes along as a helper: the server offers its user id in mission_helper_list.</summary>
 	static long Helper()
@@ -185,5 +175,36 @@ public class FieldTests
 		Assert.Equal(50, FieldStep);
 		Assert.All(enemies, e => Assert.True(e.m_HP <= 0));
 		Assert.Equal(0, Cell(c[0], c[1]).m_Opened);
+	}
+
+	[Fact]
+	public void Explore()
+	{
+		GameRun run = Field();
+		var sw = System.Diagnostics.Stopwatch.StartNew();
+		for (int f = 0; f < 3; f++)
+		{
+			int[] c = Find(6);
+			Console.WriteLine("floor " + f + " key " + c[0] + "," + c[1] + " lock " + Cell(c[0], c[1]).m_LockCount);
+			run.Do(Touch(c[0], c[1]), "wait 3", Door, "wait 2");
+			Console.WriteLine("step " + FieldStep);
+			if (f < 2) run.Do(RightButton, "wait 3");
+		}
+		run.Do("wait 3");
+		Console.WriteLine("step " + FieldStep + " battle " + CD.IsBattle + " t " + sw.Elapsed);
+		Fight(run);
+		Console.WriteLine("after fight step " + FieldStep + " HP " + CD.PlayerHP + " t " + sw.Elapsed);
+		ClearManager cm = UnityEngine.Object.FindObjectOfType<ClearManager>();
+		run.Do(RightButton, "wait 4");
+		Console.WriteLine("X step " + FieldStep + " clear " + Get(cm, "ClearStep") + " lv " + UserData.Level + " exp " + UserData.Exp);
+		foreach (string t in new[] { "touch 320 264", "touch 320 264", "touch 320 445", "touch 320 264", "touch 320 264", "touch 320 264", "touch 320 352", "touch 320 264" })
+		{
+			string last = "";
+			for (int k = 0; k < 60; k++) { string now = FieldStep + "/" + Get(cm, "ClearStep"); if (now != last) Console.WriteLine("X frame " + k + " " + now); last = now; run.Player.Wait(1 / 30f); }
+			Console.WriteLine("X " + t);
+			run.Do(t);
+		}
+		run.Do("wait 3", "show");
+		Console.WriteLine("X step " + FieldStep + " clear " + Get(cm, "ClearStep"));
 	}
 }

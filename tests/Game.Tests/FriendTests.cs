@@ -1,26 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>Friends, Facebook, the Etc menu and the tutorial's registration panels, typed as the player would.</summary>
 [Collection("server")]
 public class FriendTests
 {
-
-	static readonly HttpClient http = new HttpClient();
-
-	/// <summary>A request to the server stand-in, with the form fields the client sends.</summary>
-	static JsonData Api(string name, params string[] kv)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
 
 	/// <summary>An account registered as the tutorial does it (register_tutorial, then register with
 	/// MenuUserNameSetting's fields): its registration id, user id and game id.</summary>

@@ -2,7 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Net.Sockets;
+using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Xunit;
@@ -60,6 +63,18 @@ public class GameRun
 			Player.Wait(0.1f);
 		}
 		Assert.Fail("never logged: " + text);
+	}
+
+	static readonly HttpClient http = new HttpClient();
+
+	/// <summary>A request to the server stand-in with the form fields the client sends, as another device or an
+	/// earlier session on this one made it.</summary>
+	public static JsonData Api(string name, params string[] kv)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
+		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
 	}
 
 	public bool Logged(string text) { lock (Debug.History) return Debug.History.Any(l => l.Contains(text)); }

@@ -1,25 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>The monster menus' jobs (party, strengthen, evolve, sell, picture book), typed from a returning player's start.</summary>
 [Collection("server")]
 public class MonsterTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static JsonData Api(string name, params string[] kv)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
-
 	/// <summary>An account registered with these starting monsters ("no,id,lv,exp,hp,atk,skill,fav;"), deck 1 and
 	/// the leader its first monster; then the app starts on this device with the saved ids and goes to the main menu.</summary>
 	static GameRun MainMenu(string box, long money = 1000)

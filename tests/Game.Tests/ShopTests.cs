@@ -1,26 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>The capsule toys and the shop, run by typed commands from a returning player's start.</summary>
 [Collection("server")]
 public class ShopTests
 {
-	static JsonData Api(string name, params string[] kv)
-	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
-		using (var http = new HttpClient())
-		{
-			string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-			return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-		}
-	}
-
 	/// <summary>A player who registered and read today's horoscope on an earlier run starts the game again:
 	/// Title leads to the main menu's home.</summary>
 	static GameRun Returning()

@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>The Title scene's jobs, typed as the player would, against the server stand-in.</summary>
 [Collection("server")]
@@ -38,17 +38,6 @@ public class TitleTests
 	static GameRun Agreed()
 	{
 		return Registered().Do("send Toggle1 OnClick", "send Toggle2 OnClick", "send buttonAgree OnClick", "wait 0.5", "send ButtonYes OnClick");
-	}
-
-	static readonly HttpClient http = new HttpClient();
-
-	/// <summary>A request to the server stand-in, as an earlier session on another device made it.</summary>
-	static JsonData Api(string name, params string[] kv)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
 	}
 
 	/// <summary>A finished account on the server: its user_status row.</summary>

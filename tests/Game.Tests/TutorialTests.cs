@@ -1,25 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>The tutorial of a new account, typed as the player would, against the server stand-in.</summary>
 [Collection("server")]
 public class TutorialTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static JsonData Api(string name, params string[] kv)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + name + ".php";
-		return JsonMapper.ToObject(http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-	}
-
 	const string Ok = "send ButtonYes OnClick";
 
 	/// <summary>A new player from the start (README's commands) to the main menu, where the tutorial begins.</summary>
@@ -210,5 +200,11 @@ public class TutorialTests
 		}
 		Assert.True(field.GetTutorialProgress() == 2100, string.Join(",", seen) + " now " + field.GetTutorialProgress());
 		Assert.Subset(new HashSet<int>(seen), new HashSet<int> { 20, 30, 2000, 3000, 2010, 1104, 1130, 100, 110, 120, 130 });
+		var cd = field.GetCommonData();
+		var pd = UnityEngine.Object.FindObjectOfType<FieldAndBattle.PositionData>();
+		Console.Error.WriteLine("DBG step " + Get(field, "m_FieldStep") + " key " + Get(field, "m_GetKey") + " floor " + cd.FloorNumber + "/" + cd.FloorNumberMax + " scr " + Screen.width + "x" + Screen.height + " corr " + pd.ScreenCorrection);
+		run.Do("touch 320 888");
+		Console.Error.WriteLine("DBG step " + Get(field, "m_FieldStep") + " prog " + field.GetTutorialProgress() + " tx " + pd.TouchPositionX + "," + pd.TouchPositionY);
+		for (int i = 0; i < 10; i++) { run.Do("wait 0.5"); Console.Error.WriteLine("DBG step " + Get(field, "m_FieldStep") + " prog " + field.GetTutorialProgress()); }
 	}
 }
