@@ -385,10 +385,11 @@ namespace GameServer
 		}
 
 		// ---- missions ----
+		/// <summary>Friends, then the players who registered last, as helpers.</summary>
 		static object HelperList(Req r, User u)
 		{
 			var friends = u.Friends.Where(users.ContainsKey).Select(f => { var d = Brief(users[f]); d["category"] = 1; return d; }).ToList();
-			var helpers = users.Values.Where(x => x != u && !u.Friends.Contains(x.Id) && x.T("leader_monster") != "").OrderBy(x => rnd.Next()).Take(10)
+			var helpers = users.Values.Where(x => x != u && !u.Friends.Contains(x.Id) && x.T("leader_monster") != "").OrderByDescending(x => x.Id).Take(10)
 				.Select(x => { var d = Brief(x); d["category"] = 0; return d; }).ToList();
 			return Ok(null, "friend_list", friends, "helper_list", helpers);
 		}

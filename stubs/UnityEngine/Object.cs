@@ -43,7 +43,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keep = true;
+			// As in Unity 4, only a root object is kept; a child goes with its parent's scene.
+			if (go != null && go.transform.parent == null) go.keep = true;
 		}
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

@@ -24,9 +24,11 @@ public class FieldTests
 	/// <summary>A new player from the start: title, terms and download to the tutorial's main menu; then the
 	/// debug menu cuts the tutorial to the battle (the first party) and opens the registration panel,
 	/// whose name and OK register the account as the tutorial's end does.</summary>
+	static long helperId;
 	static GameRun NewPlayer()
 	{
-		Helper();
+		// The server offers the players who registered last first.
+		helperId = Helper();
 		UserData.Clear();
 		var run = new GameRun();
 		run.WaitForLog("Title Manager switching");
@@ -42,18 +44,29 @@ public class FieldTests
 	}
 
 	const string Stage = "send Footer DiscButtonMessage 1", World0Stage0 = "send StageSelectPanel/World_0/0/0 OnClick",
-		Area0 = "send AreaList/0/Start OnClick", Helper0 = "send FriendList/0 OnClick", Go = "send Monsterbrief/BtnSel OnClick";
+		Area0 = "send AreaList/0/Start OnClick", Go = "send Monsterbrief/BtnSel OnClick";
 
 	/// <summary>The debug menu's level page adds experience; the level-up fills the stamina.</summary>
 	static GameRun LevelUp(GameRun run)
 	{
-		return run.Do("send DebugMenu Open ETO_DebugMenu(User Lv Change)", "guitext 0 100", "gui User Lv Change", "send DebugMenu Close", "wait 0.5");
+		return run.Do("send DebugMenu Open ETO_DebugMenu(User Lv Change)", "guitext 0 110", "gui User Lv Change", "send DebugMenu Close", "wait 0.5");
 	}
 
-	/// <summary>Stage select to the field of the first area with the first helper.</summary>
-	static GameRun Field()
+	/// <summary>The helper list's entry of the player named Helper, else the first entry.</summary>
+	static string Helper0(GameRun run)
 	{
-		GameRun run = LevelUp(NewPlayer()).Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1", Helper0, "wait 1", Go);
+		for (int i = 0; GameObject.Find("FriendList/" + i + "/labelName") != null; i++)
+			if (GameObject.Find("FriendList/" + i + "/labelName").GetComponent<UILabel>().text == "Helper") return "send FriendList/" + i + " OnClick";
+		return "send FriendList/0 OnClick";
+	}
+
+	/// <summary>Stage select to the field of the first area with the helper; the setup runs first (e.g. friends made on the server).</summary>
+	static GameRun Field(Action setup = null)
+	{
+		GameRun run = NewPlayer();
+		if (setup != null) setup();
+		LevelUp(run).Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1");
+		run.Do(Helper0(run), "wait 1", Go);
 		run.WaitForLog("SceneRoot:Awake FieldScene");
 		run.Do("wait 5");
 		return run;
@@ -124,7 +137,7 @@ public class FieldTests
 		Assert.EndsWith(" 0 / 1", GameObject.Find("StageProgress").GetComponent<UILabel>().text);
 		run.Do(Area0, "wait 1");
 		Assert.NotNull(GameObject.Find("FriendList/0/labelName"));
-		run.Do(Helper0, "wait 1", Go);
+		run.Do(Helper0(run), "wait 1", Go);
 		run.WaitForLog("SceneRoot:Awake FieldScene");
 		Assert.Equal(18, UserData.Stamina);
 		int friendId = 0, friendState = -1;
@@ -177,34 +190,71 @@ public class FieldTests
 		Assert.Equal(0, Cell(c[0], c[1]).m_Opened);
 	}
 
-	[Fact]
-	public void Explore()
+	/// <summary>Key and door on each floor to the boss, the boss battle, then "go next" to the clear.</summary>
+	static void ToClear(GameRun run)
 	{
-		GameRun run = Field();
-		var sw = System.Diagnostics.Stopwatch.StartNew();
 		for (int f = 0; f < 3; f++)
 		{
 			int[] c = Find(6);
-			Console.WriteLine("floor " + f + " key " + c[0] + "," + c[1] + " lock " + Cell(c[0], c[1]).m_LockCount);
 			run.Do(Touch(c[0], c[1]), "wait 3", Door, "wait 2");
-			Console.WriteLine("step " + FieldStep);
 			if (f < 2) run.Do(RightButton, "wait 3");
 		}
 		run.Do("wait 3");
-		Console.WriteLine("step " + FieldStep + " battle " + CD.IsBattle + " t " + sw.Elapsed);
+		Assert.Equal(1, CD.IsBattle);
 		Fight(run);
-		Console.WriteLine("after fight step " + FieldStep + " HP " + CD.PlayerHP + " t " + sw.Elapsed);
-		ClearManager cm = UnityEngine.Object.FindObjectOfType<ClearManager>();
-		run.Do(RightButton, "wait 4");
-		Console.WriteLine("X step " + FieldStep + " clear " + Get(cm, "ClearStep") + " lv " + UserData.Level + " exp " + UserData.Exp);
-		foreach (string t in new[] { "touch 320 264", "touch 320 264", "touch 320 445", "touch 320 264", "touch 320 264", "touch 320 264", "touch 320 352", "touch 320 264" })
+		Assert.Equal(102, FieldStep);
+		run.Do(RightButton, "wait 3");
+	}
+	const string ResultOk = "touch 320 264", LevelUpOk = "touch 320 445", StageClearOk = "touch 320 352";
+
+	[Fact]
+	public void ClearingTheBossPostsTheRewardsShowsTheLevelUpAndEggsOffersTheHelperFriendshipAndReturnsToTheMenu()
+	{
+		GameRun run = Field();
+		int helper = 0, state = -1;
+		UserData.GetToTakeFriend(ref helper, ref state);
+		ToClear(run);
+		int rank = SOLNERENDivination.user_rankID, exp = 50 * (2 <= rank && rank <= 5 ? 130 : 100) / 100;
+		string drops = CD.GetUnitToString();
+		Assert.NotEqual("", drops);
+		run.WaitForLog("ClearPostDB  Sucess");
+		Assert.Equal(exp.ToString(), GameObject.Find("ClearResultObjects/GetItemObjects/GetExpLabel").GetComponent<UILabel>().text);
+		Assert.Equal(3, UserData.Level);
+		Assert.Equal(60 + exp - 100, UserData.Exp);
+		JsonData st = Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0];
+		Assert.Equal(3, (int)st["lv"]);
+		Assert.Equal(1, (int)st["area_id"]);
+		Assert.Equal(4 + drops.Split(',', StringSplitOptions.RemoveEmptyEntries).Length, st["monster_list_have"].ToString().Split(';', StringSplitOptions.RemoveEmptyEntries).Length);
+		Assert.NotEqual("", UserData.GetAreaRecordString(0));
+		run.Do("wait 4", ResultOk, "wait 1");
+		Assert.NotNull(GameObject.Find("ClearResultObjects/LevelUpObjects"));
+		Assert.Equal("RANK 3", GameObject.Find("ClearResultObjects/GetItemObjects/ViewLevelLabel").GetComponent<UILabel>().text);
+		run.Do(LevelUpOk, "wait 1", ResultOk, "wait 2", ResultOk, "wait 1", StageClearOk, "wait 1");
+		Assert.Equal(140, FieldStep);
+		Assert.NotNull(GameObject.Find("FriendConfDlg(Clone)"));
+		run.Do("send FriendConfDlg(Clone)/BtnOk OnClick", "wait 1", "send PopUpWindow/Base/ButtonYes OnClick", "wait 4");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("MenuStage", UIController.Instance.CurrentStringID);
+		JsonData asked = Api("friend_list", "user_id", helper.ToString())["friend_approval"];
+		Assert.Single(asked);
+		Assert.Equal(UserData.UserID.ToString(), asked[0]["user_id"].ToString());
+	}
+
+	[Fact]
+	public void AHelperWhoIsAlreadyAFriendIsOfferedNoRequestAfterTheClear()
+	{
+		GameRun run = Field(() =>
 		{
-			string last = "";
-			for (int k = 0; k < 60; k++) { string now = FieldStep + "/" + Get(cm, "ClearStep"); if (now != last) Console.WriteLine("X frame " + k + " " + now); last = now; run.Player.Wait(1 / 30f); }
-			Console.WriteLine("X " + t);
-			run.Do(t);
-		}
-		run.Do("wait 3", "show");
-		Console.WriteLine("X step " + FieldStep + " clear " + Get(cm, "ClearStep"));
+			Api("friend_request", "user_id", helperId.ToString(), "friend_id", UserData.UserID.ToString());
+			Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helperId.ToString(), "type", "0");
+		});
+		int helper = 0, state = -1;
+		UserData.GetToTakeFriend(ref helper, ref state);
+		Assert.NotEqual(0, state);
+		ToClear(run);
+		run.WaitForLog("ClearPostDB  Sucess");
+		run.Do("wait 4", ResultOk, "wait 1", LevelUpOk, "wait 1", ResultOk, "wait 2", ResultOk, "wait 1", StageClearOk, "wait 4");
+		Assert.Null(GameObject.Find("FriendConfDlg(Clone)"));
+		Assert.Equal("MenuStage", UIController.Instance.CurrentStringID);
 	}
 }

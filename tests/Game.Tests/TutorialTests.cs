@@ -100,7 +100,7 @@ public class TutorialTests
 		Assert.Equal(new[] { 2, 7, 8, 12 }, Party());
 	}
 
-	/// <summary>After the quest: the first party and a Shade Bat the quest brought home.</summary>
+	/// <summary>After the quest, in short: the first party and a Shade Bat (the quest's own drops vary with its egg).</summary>
 	static readonly string AfterQuest = FirstParty.Replace("3,12,1,0,0,0,1,0;_0,2", "3,12,1,0,0,0,1,0;4,9,1,0,0,0,1,0;_0,2");
 
 	[Fact]
@@ -168,26 +168,26 @@ public class TutorialTests
 	/// <summary>The finger on field cell x, y (screen 640x960, origin bottom left).</summary>
 	static string Cell(int x, int y) { return "touch " + (65 + 128 * x) + " " + (763 - 128 * y); }
 
-	/// <summary>One battle turn: the hand's cards of its most common element dragged into the first slot.</summary>
+	/// <summary>One battle turn: the hand's cards of its most common element (the boss lesson's heal cards too) dragged into the first slot.</summary>
 	static void Turn(GameRun run)
 	{
 		Array hand = (Array)Get(UnityEngine.Object.FindObjectOfType<BattleManagerScript>(), "m_HandCard");
 		int[] el = Enumerable.Range(0, 5).Select(i => (int)Get(hand.GetValue(i), "m_Element")).ToArray();
-		int best = new[] { 0, 1, 2 }.OrderByDescending(e => el.Count(x => x == e)).First();
+		int best = el.OrderByDescending(e => el.Count(x => x == e)).First();
 		for (int i = 0; i < 5; i++)
 			if (el[i] == best) run.Do("drag " + (64 + 125 * i) + " 255 64 376");
 		run.Do("wait 3");
 	}
 
 	[Fact]
-	public void ThePracticeQuestTeachesTheFieldAndTheFirstBattleUpToTheBoss()
+	public void ThePracticeQuestTeachesTheFieldAndTheBattlesThenItsClearSavesTheChapter()
 	{
 		GameRun run = Resume(Tutorial.TUTO_BATTLE).Do(Ok);
 		run.WaitForLog("SceneRoot:Awake FieldScene");
 		run.Do("wait 6");
 		var seen = new List<int>();
 		TutorialFieldManager field = UnityEngine.Object.FindObjectOfType<TutorialFieldManager>();
-		for (int k = 0; k < 60 && field.GetTutorialProgress() != 2100; k++)
+		for (int k = 0; k < 120 && field.GetTutorialProgress() != 2212; k++)
 		{
 			int p = field.GetTutorialProgress();
 			seen.Add(p);
@@ -195,16 +195,23 @@ public class TutorialTests
 			if (p >= 1000 && p < 2000) run.Do("touch 320 352", "wait 1.5");
 			else if (p < 1000) run.Do(Cell(k % 5, k / 5 % 5), "wait 2");
 			else if (p == 2000) run.Do(Cell((int)Get(tm, "OpeningMassEnemyX"), (int)Get(tm, "OpeningMassEnemyY")), "wait 3");
-			else if (p >= 2010 && p < 3000) Turn(run);
+			else if (p == 2100) run.Do("touch 320 888", "wait 3");
+			else if (p == 2204) run.Do("touch 577 160", "wait 1");
+			else if (p == 2205) run.Do("touch 320 269", "wait 1");
+			else if (p >= 2010 && p != 3000) Turn(run);
 			else run.Do("wait 2");
 		}
-		Assert.True(field.GetTutorialProgress() == 2100, string.Join(",", seen) + " now " + field.GetTutorialProgress());
-		Assert.Subset(new HashSet<int>(seen), new HashSet<int> { 20, 30, 2000, 3000, 2010, 1104, 1130, 100, 110, 120, 130 });
-		var cd = field.GetCommonData();
-		var pd = UnityEngine.Object.FindObjectOfType<FieldAndBattle.PositionData>();
-		Console.Error.WriteLine("DBG step " + Get(field, "m_FieldStep") + " key " + Get(field, "m_GetKey") + " floor " + cd.FloorNumber + "/" + cd.FloorNumberMax + " scr " + Screen.width + "x" + Screen.height + " corr " + pd.ScreenCorrection);
-		run.Do("touch 320 888");
-		Console.Error.WriteLine("DBG step " + Get(field, "m_FieldStep") + " prog " + field.GetTutorialProgress() + " tx " + pd.TouchPositionX + "," + pd.TouchPositionY);
-		for (int i = 0; i < 10; i++) { run.Do("wait 0.5"); Console.Error.WriteLine("DBG step " + Get(field, "m_FieldStep") + " prog " + field.GetTutorialProgress()); }
+		Assert.True(field.GetTutorialProgress() == 2212, string.Join(",", seen) + " now " + field.GetTutorialProgress());
+		Assert.Subset(new HashSet<int>(seen), new HashSet<int> { 20, 30, 2000, 3000, 2010, 1104, 1130, 100, 110, 120, 130, 2100, 1340, 2202, 2203, 2204, 2205, 2206, 2210, 1900 });
+
+		ClearManager clear = UnityEngine.Object.FindObjectOfType<ClearManager>();
+		for (int k = 0; k < 12 && Application.loadedLevelName == "FieldScene"; k++)
+			run.Do((int)Get(clear, "ClearStep") == 11 ? "touch 320 445" : "touch 320 264", "wait 1");
+		run.Do("wait 2");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("2", Saved());
+		// The saved monsters: the first party's four and what the quest brought home (the two battles' drops and the egg).
+		Assert.Equal(7, Registration(UserData.TutorialID)["tutorial_text"].ToString().Split('_')[9].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Length);
+		Assert.Equal("Tuto_PartyEditA", Popup());
 	}
 }
