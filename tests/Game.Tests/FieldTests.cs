@@ -17,7 +17,8 @@ public class FieldTests
 	{
 		string reg = Api("register_tutorial", "user_data", "{}")["id"].ToString();
 		string unit = "0,4,15,0,0,0,1,0;";
-		return long.Parse(Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"Helper\",\"lv\":20,\"use_deck\":1,\"deck1\":\"" + unit
+		helperName = "Helper" + (++helpers);
+		return long.Parse(Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"" + helperName + "\",\"lv\":20,\"use_deck\":1,\"deck1\":\"" + unit
 			+ "\",\"leader_monster\":\"" + unit + "\",\"monster_list_have\":\"" + unit + "\",\"tutorial_num\":100}")["user_status"][0]["user_id"].ToString());
 	}
 
@@ -25,6 +26,8 @@ public class FieldTests
 	/// debug menu cuts the tutorial to the battle (the first party) and opens the registration panel,
 	/// whose name and OK register the account as the tutorial's end does.</summary>
 	static long helperId;
+	static int helpers;
+	static string helperName;
 	static GameRun NewPlayer()
 	{
 		// The server offers the players who registered last first.
@@ -52,19 +55,19 @@ public class FieldTests
 		return run.Do("send DebugMenu Open ETO_DebugMenu(User Lv Change)", "guitext 0 110", "gui User Lv Change", "send DebugMenu Close", "wait 0.5");
 	}
 
-	/// <summary>The helper list's entry of the player named Helper, else the first entry.</summary>
+	/// <summary>The helper list's entry of this test's helper (by its name), else the first entry.</summary>
 	static string Helper0(GameRun run)
 	{
 		for (int i = 0; GameObject.Find("FriendList/" + i + "/labelName") != null; i++)
-			if (GameObject.Find("FriendList/" + i + "/labelName").GetComponent<UILabel>().text == "Helper") return "send FriendList/" + i + " OnClick";
+			if (GameObject.Find("FriendList/" + i + "/labelName").GetComponent<UILabel>().text == helperName) return "send FriendList/" + i + " OnClick";
 		return "send FriendList/0 OnClick";
 	}
 
 	/// <summary>Stage select to the field of the first area with the helper; the setup runs first (e.g. friends made on the server).</summary>
-	static GameRun Field(Action setup = null)
+	static GameRun Field(Action<GameRun> setup = null)
 	{
 		GameRun run = NewPlayer();
-		if (setup != null) setup();
+		if (setup != null) setup(run);
 		LevelUp(run).Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1");
 		run.Do(Helper0(run), "wait 1", Go);
 		run.WaitForLog("SceneRoot:Awake FieldScene");
@@ -243,7 +246,7 @@ public class FieldTests
 	[Fact]
 	public void AHelperWhoIsAlreadyAFriendIsOfferedNoRequestAfterTheClear()
 	{
-		GameRun run = Field(() =>
+		GameRun run = Field(_ =>
 		{
 			Api("friend_request", "user_id", helperId.ToString(), "friend_id", UserData.UserID.ToString());
 			Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helperId.ToString(), "type", "0");
@@ -256,5 +259,70 @@ public class FieldTests
 		run.Do("wait 4", ResultOk, "wait 1", LevelUpOk, "wait 1", ResultOk, "wait 2", ResultOk, "wait 1", StageClearOk, "wait 4");
 		Assert.Null(GameObject.Find("FriendConfDlg(Clone)"));
 		Assert.Equal("MenuStage", UIController.Instance.CurrentStringID);
+	}
+
+	const string MenuButton = "touch 593 933", DungeonTab = "touch 160 288", RetireTab = "touch 480 288", RetireYes = "touch 496 397";
+
+	[Fact]
+	public void TheMenuShowsTheCapturedMonstersAndRetireReturnsToTheMenuWithNothingPosted()
+	{
+		GameRun run = Field();
+		JsonData before = Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0];
+		DropEnemyViewManager view = UnityEngine.Object.FindObjectOfType<DropEnemyViewManager>();
+		run.Do(MenuButton, "wait 1");
+		Assert.Equal(1, (int)Get(view, "Mode"));
+		Assert.True((bool)Get(view, "nowActive"));
+		run.Do(RetireTab, "wait 1");
+		Assert.False((bool)Get(view, "nowActive"));
+		run.Do(DungeonTab, "wait 1");
+		Assert.True((bool)Get(view, "nowActive"));
+		run.Do(RetireTab, "wait 1", RetireYes, "wait 4");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.False(run.Logged("ClearPostDB"));
+		JsonData after = Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0];
+		Assert.Equal(before["area_id"].ToString(), after["area_id"].ToString());
+		Assert.Equal(before["lv"].ToString(), after["lv"].ToString());
+	}
+
+	/// <summary>An enemy's battle in which one card a turn is played until the enemies have beaten the party.</summary>
+	static GameRun Defeat(int crystals)
+	{
+		GameRun run = Field(r => { if (crystals > 0) r.Do("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)", "guitext 2 " + crystals, "gui addCrystalFree", "send DebugMenu Close", "wait 0.5"); });
+		int[] c = Find(4);
+		run.Do(Touch(c[0], c[1]), "wait 1", Touch(c[0], c[1]), "wait 4");
+		for (float t = 0; t < 900 && BattleStep != 80; t += 0.2f)
+		{
+			if (BattleStep == 10) run.Do("drag 64 255 64 376");
+			run.Player.Wait(0.2f);
+		}
+		Assert.Equal(80, BattleStep);
+		run.Do("wait 1");
+		return run;
+	}
+
+	[Fact]
+	public void AContinueAfterADefeatSpendsACrystalAndRestoresTheHp()
+	{
+		GameRun run = Defeat(2);
+		Assert.Equal(2, UserData.Crystal);
+		run.Do(RightButton, "wait 1", RightButton, "wait 2");
+		Assert.Equal(1, UserData.Crystal);
+		Assert.Equal(1, (int)Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0]["crystals_free"]);
+		run.Do("wait 2");
+		Assert.Equal(CD.PlayerHPMax, CD.PlayerHP);
+		Assert.Equal(10, BattleStep);
+	}
+
+	[Fact]
+	public void WithoutCrystalsTheContinueOpensTheShopAndNoEndsTheGameInTheMainMenu()
+	{
+		GameRun run = Defeat(0);
+		run.Do(RightButton, "wait 1", RightButton, "wait 1");
+		GameObject shop = GameObject.Find("MenuShopBuyCrystal");
+		Assert.True(shop.activeSelf);
+		run.Do("send MenuShopBuyCrystal/btnCloseObj OnClick", "wait 1");
+		Assert.False(shop.activeSelf);
+		run.Do(LeftButton, "wait 1", RightButton, "wait 4");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 }
