@@ -325,4 +325,52 @@ public class FieldTests
 		run.Do(LeftButton, "wait 1", RightButton, "wait 4");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void TheLeadersActiveSkillTouchedInBattleHurtsTheEnemiesAfterItsCutIn()
+	{
+		GameRun run = Field();
+		int[] c = Find(4);
+		run.Do(Touch(c[0], c[1]), "wait 1", Touch(c[0], c[1]), "wait 4");
+		ActiveSkillData skill = CD.PartyCharacter[0].PossessActiveSkill[0];
+		for (float t = 0; t < 300 && !(BattleStep == 10 && skill.m_InvokeRemnantTurn <= 0); t += 0.2f)
+		{
+			if (BattleStep == 10) run.Do("drag 64 255 64 376");
+			run.Player.Wait(0.2f);
+		}
+		Assert.Equal(10, BattleStep);
+		BattleEnemyData[] enemies = (BattleEnemyData[])Get(BM, "m_BattleEnemyData");
+		int enemyHp = enemies.Sum(e => Math.Max(0, e.m_HP));
+		run.Do("touch 577 160", "wait 1", "touch 320 269", "wait 0.5");
+		Assert.Equal(22, BattleStep);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ActiveSkillCutInScript>());
+		Assert.Equal(enemyHp, enemies.Sum(e => Math.Max(0, e.m_HP)));
+		run.Do("wait 3");
+		Assert.True(enemies.Sum(e => Math.Max(0, e.m_HP)) < enemyHp);
+		Assert.True(skill.m_InvokeRemnantTurn > 0);
+	}
+
+	[Fact]
+	public void TooLittleStaminaOffersACrystalRefillThatWithoutCrystalsOpensTheShopAndWithOneRefills()
+	{
+		GameRun run = NewPlayer();
+		for (int k = 0; k < 10 && UserData.Stamina >= 3; k++)
+		{
+			run.Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1");
+			run.Do(Helper0(run), "wait 1", Go);
+			run.WaitForLog("SceneRoot:Awake FieldScene");
+			run.Do("wait 5", MenuButton, "wait 1", RetireTab, "wait 1", RetireYes, "wait 4");
+		}
+		Assert.True(UserData.Stamina < 3);
+		run.Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1");
+		Assert.Equal(0, UserData.Crystal);
+		run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
+		Assert.True(GameObject.Find("MenuShopBuyCrystal").activeSelf);
+		run.Do("send MenuShopBuyCrystal/btnCloseObj OnClick", "wait 1",
+			"send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)", "guitext 2 1", "gui addCrystalFree", "send DebugMenu Close", "wait 0.5");
+		run.Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1", "send PopUpWindow/Base/ButtonYes OnClick", "wait 2");
+		Assert.Equal(UserData.MaxStamina, UserData.Stamina);
+		Assert.Equal(0, UserData.Crystal);
+		Assert.Equal(0, (int)Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0]["crystals_free"]);
+	}
 }
