@@ -18,13 +18,8 @@ public class DebugTests
 		JsonData st = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"Debugger\",\"money\":500,\"use_deck\":1,\"deck1\":\"" + unit
 			+ "\",\"leader_monster\":\"" + unit + "\",\"monster_list_have\":\"" + unit + "\",\"monster_list_picture_books\":\"1\",\"tutorial_num\":100}");
 		UserData.Clear();
-		var run = new GameRun();
-		SaveUser.UserId = st["user_status"][0]["user_id"].ToString();
-		SaveUser.TutorialId = reg;
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.SaveOnly();
-		run.Do("wait 0.1");
-		Restart(run);
+		var run = new GameRun().Relaunch(st["user_status"][0]["user_id"].ToString(), reg);
+		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		return run;
 	}

@@ -47,6 +47,21 @@ public class GameRun
 		Player.Boot();
 	}
 
+	/// <summary>Quits and starts the app again on this device (same save folder) once its save holds these
+	/// ids, as an earlier session left them.</summary>
+	public GameRun Relaunch(string userId, string tutorialId = "", string token = "")
+	{
+		SaveUser.UserId = userId;
+		SaveUser.TutorialId = tutorialId;
+		SaveUser.Token = token;
+		SaveUser.IsUserAgreement = true;
+		SaveUser.Single.SaveOnly();
+		Do("wait 0.1");
+		UserData.Clear();
+		Player.Boot();
+		return this;
+	}
+
 	/// <summary>Runs typed commands, as piped into the start command.</summary>
 	public GameRun Do(params string[] commands)
 	{

@@ -20,14 +20,7 @@ public class MonsterTests
 			+ ",\"monster_list_have\":\"" + box + "\",\"deck1\":\"" + first + "\",\"leader_monster\":\"" + first + "\",\"monster_list_picture_books\":\"1\"}");
 		string id = u["user_status"][0]["user_id"].ToString();
 		Api("horoscope_update", "user_id", id, "rank", "3");
-		GameRun run = new GameRun().Do("wait 1");
-		SaveUser.UserId = id;
-		SaveUser.TutorialId = reg;
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.SaveOnly();
-		run.Do("wait 0.1");
-		UserData.Clear();
-		run.Player.Boot();
+		GameRun run = new GameRun().Do("wait 1").Relaunch(id, reg);
 		run.WaitForLog("Title Manager switching", 20);
 		run.Do("wait 4", "send BtnStart OnClick");
 		run.WaitForLog("SceneRoot:Awake MainMenu", 30);

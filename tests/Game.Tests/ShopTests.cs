@@ -21,13 +21,7 @@ public class ShopTests
 		string user = st["user_status"][0]["user_id"].ToString();
 		Api("horoscope_update", "user_id", user, "rank", "3");
 		UserData.Clear();
-		var run = new GameRun();
-		SaveUser.UserId = user;
-		SaveUser.TutorialId = reg;
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.SaveOnly();
-		run.Do("wait 0.1");
-		run.Player.Boot();
+		var run = new GameRun().Relaunch(user, reg);
 		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
 		run.WaitForLog("Call Menu MenuHome", 20);
 		return run.Do("wait 1");

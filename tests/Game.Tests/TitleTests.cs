@@ -50,19 +50,6 @@ public class TitleTests
 		return u["user_status"][0];
 	}
 
-	/// <summary>Restarts the app on the same device (save folder) after the save holds these ids.</summary>
-	static GameRun Relaunch(GameRun run, string userId, string tutorialId = "", string token = "")
-	{
-		SaveUser.UserId = userId;
-		SaveUser.TutorialId = tutorialId;
-		SaveUser.Token = token;
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.SaveOnly();
-		run.Do("wait 0.1");
-		UserData.Clear();
-		run.Player.Boot();
-		return run;
-	}
 
 	static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 	static string PopupText() { return Find<UILabel>("LabelText").text; }
@@ -178,7 +165,7 @@ public class TitleTests
 	public void ASavedAccountResumesFromUserStatusIntoUserData()
 	{
 		string id = Account("Resumer")["user_id"].ToString();
-		GameRun run = Relaunch(Fresh().Do("wait 1"), id);
+		GameRun run = Fresh().Do("wait 1").Relaunch(id);
 		run.WaitForLog("GetUserStatusCallback");
 		Assert.Equal(uint.Parse(id), UserData.UserID);
 		Assert.Equal("Resumer", UserData.PlayerName);
@@ -237,7 +224,7 @@ public class TitleTests
 		Environment.SetEnvironmentVariable("FB_STUB_USER_ID", "700002");
 		try
 		{
-			GameRun run = Relaunch(Fresh().Do("wait 1"), "", reg);
+			GameRun run = Fresh().Do("wait 1").Relaunch("", reg);
 			run.WaitForLog("Title Manager switching");
 			run.Do("wait 4", "send FaceBookLoginBtn OnClick");
 			run.WaitForLog("Tutorial Update Api callback calling.");
@@ -255,7 +242,7 @@ public class TitleTests
 		string uid = account["user_id"].ToString();
 		Api("np_update", "user_id", uid, "np", "pass1234");
 		Api("login_gameid", "game_id", account["game_id"].ToString(), "lp", "pass1234");
-		GameRun run = Relaunch(Fresh().Do("wait 1"), uid, "", "old-token");
+		GameRun run = Fresh().Do("wait 1").Relaunch(uid, "", "old-token");
 		run.WaitForLog("Token error 99007");
 		run.Do("wait 1");
 		Assert.Equal(string.Format(Localization.Localize("DataClear_ID_Pas"), UserData.PlayerName), PopupText());

@@ -32,13 +32,7 @@ public class TutorialTests
 		string reg = Api("register_tutorial", "user_data", "{\"app_type\":0,\"app_version\":\"1.0.0\",\"tutorial_num\":" + chapter
 			+ ",\"tutorial_text\":\"" + text + "\"}")["id"].ToString();
 		UserData.Clear();
-		GameRun run = new GameRun().Do("wait 1");
-		SaveUser.TutorialId = reg;
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.SaveOnly();
-		run.Do("wait 0.1");
-		UserData.Clear();
-		run.Player.Boot();
+		GameRun run = new GameRun().Do("wait 1").Relaunch("", reg);
 		run.WaitForLog("Title Manager switching");
 		run.Do("wait 4", "send BtnStart OnClick");
 		run.WaitForLog("Call Menu MenuHome", 20);
