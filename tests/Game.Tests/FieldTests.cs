@@ -205,6 +205,8 @@ public class FieldTests
 		run.Do("wait 3");
 		Assert.Equal(1, CD.IsBattle);
 		Fight(run);
+		// The boss's fall passes through the floor-progress effect (101) on its way to the floor window (102).
+		for (int i = 0; i < 50 && FieldStep == 101; i++) run.Player.Wait(0.1f);
 		Assert.Equal(102, FieldStep);
 		run.Do(RightButton, "wait 3");
 	}
