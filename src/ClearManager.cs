@@ -908,12 +908,12 @@ public class ClearManager : MonoBehaviour
                 }
             }
 
-            if (NowLevel == AfterLevel && NowExp == AfterExp && BeforeLevel != AfterLevel)
-            {
-                LevelUpWindowObject.SetActive(true);
-                ClearStep = CLEAR_STEP_DISP_LEVELUP;
-                
-            }
+        }
+
+        if (NowLevel == AfterLevel && NowExp == AfterExp && BeforeLevel != AfterLevel)
+        {
+            LevelUpWindowObject.SetActive(true);
+            ClearStep = CLEAR_STEP_DISP_LEVELUP;
         }
         
         SumExpLabel.text = "" + NowExp;
