@@ -1063,8 +1063,8 @@ public class StageSelectManager : UISubController
 					{
 						//日付・曜日判定=====
 						int Type          = TableEventStage.single.GetIntValue( "Type", i, ref bErrFlag);
-						string StartDatet = TableEventStage.single.GetStringValue( "StartDatetime", nWorldId, ref bErrFlag);
-						string EndDatet   = TableEventStage.single.GetStringValue( "EndDatetime", nWorldId, ref bErrFlag );
+						string StartDatet = TableEventStage.single.GetStringValue( "StartDatetime", i, ref bErrFlag);
+						string EndDatet   = TableEventStage.single.GetStringValue( "EndDatetime", i, ref bErrFlag );
 						
 						int NowFlag = JudgeDisp (Type, StartDatet, EndDatet);
 						//===================
@@ -1289,7 +1289,7 @@ public class StageSelectManager : UISubController
 			int num = 0;
 			if( DispWorldMode == 1)
 			{
-				num = AreaData.GetAreaCount(stageId);
+				num = AreaData.GetAreaCount(stageId + 100000);
 			}
 			else if( DispWorldMode == 0)
 			{
