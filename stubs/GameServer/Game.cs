@@ -39,6 +39,26 @@ namespace GameServer
 		static string Now { get { return DateTime.Now.ToString(TimeFormat); } }
 		public static string AppVersion = Environment.GetEnvironmentVariable("GAME_APP_VERSION") ?? "1.0.0";
 
+		// The players, kept in a file between starts when GAME_SERVER_STATE (or --state) names one, as a server keeps them.
+		public static string StateFile;
+		class State { public Dictionary<long, User> Users; public Dictionary<long, Registration> Regs; public HashSet<string> Receipts; public Dictionary<string, long> SerialOwner; public long[] Next; }
+		static readonly JsonSerializerOptions StateJson = new JsonSerializerOptions { IncludeFields = true };
+		public static void Load()
+		{
+			if (string.IsNullOrEmpty(StateFile) || !System.IO.File.Exists(StateFile)) return;
+			State s = JsonSerializer.Deserialize<State>(System.IO.File.ReadAllText(StateFile), StateJson);
+			foreach (var u in s.Users) users[u.Key] = u.Value;
+			foreach (var g in s.Regs) regs[g.Key] = g.Value;
+			receipts.UnionWith(s.Receipts);
+			foreach (var o in s.SerialOwner) serialOwner[o.Key] = o.Value;
+			nextUser = s.Next[0]; nextReg = s.Next[1]; nextPresent = s.Next[2];
+		}
+		public static void Save()
+		{
+			if (!string.IsNullOrEmpty(StateFile))
+				System.IO.File.WriteAllText(StateFile, JsonSerializer.Serialize(new State { Users = users, Regs = regs, Receipts = receipts, SerialOwner = serialOwner, Next = new[] { nextUser, nextReg, nextPresent } }, StateJson));
+		}
+
 		// Keys the client may set in update_data / update_user_status; register and the debug update may set all.
 		static readonly string[] Settable = { "lv", "exp", "max_stamina", "area_id", "monster_list_have", "use_deck", "deck1", "deck2", "deck3", "deck4", "deck5", "leader_monster", "monster_list_picture_books", "max_friends", "zodiac_sign" };
 		static readonly string[] All = Settable.Concat(new[] { "user_type", "user_name", "money", "crystals", "crystals_free", "max_monsters", "max_friends_add", "friend_points", "ticket" }).ToArray();

@@ -62,6 +62,9 @@ namespace GameServer
 			string data = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
 			for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--data") data = args[i + 1];
 			Bundles.Folder = string.IsNullOrEmpty(data) ? Path.Combine(AppContext.BaseDirectory, "Data") : data;
+			Game.StateFile = Environment.GetEnvironmentVariable("GAME_SERVER_STATE");
+			for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--state") Game.StateFile = args[i + 1];
+			Game.Load();
 
 			var builder = WebApplication.CreateSlimBuilder();
 			builder.Logging.ClearProviders();
@@ -89,7 +92,10 @@ namespace GameServer
 			lock (Game.Lock)
 			{
 				if (path.StartsWith("/eto/web/api/") || path == "/eto/web/shop_buy.php" || path == "/eto/web/user_status_update.php")
+				{
 					reply = !Game.Api.TryGetValue(name, out Func<Req, object> h) ? null : req.Tampered ? Game.Tampered() : h(req);
+					Game.Save();
+				}
 				else if (path.StartsWith("/eto/web/version/app_version_"))
 					reply = Game.Version();
 				else if (name.StartsWith("download_list_") && (path.StartsWith("/game/web/download/") || path.StartsWith("/eto/web/download/")))

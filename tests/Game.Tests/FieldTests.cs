@@ -13,10 +13,9 @@ public class FieldTests
 {
 	/// <summary>Another player, registered earlier on another device, whose leader (a level 15 Blaze Hound)
 	/// comes along as a helper: the server offers its user id in mission_helper_list.</summary>
-	static long Helper()
+	internal static long Helper(string unit = "0,4,15,0,0,0,1,0;")
 	{
 		string reg = Api("register_tutorial", "user_data", "{}")["id"].ToString();
-		string unit = "0,4,15,0,0,0,1,0;";
 		helperName = "Helper" + (++helpers);
 		return long.Parse(Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"" + helperName + "\",\"lv\":20,\"use_deck\":1,\"deck1\":\"" + unit
 			+ "\",\"leader_monster\":\"" + unit + "\",\"monster_list_have\":\"" + unit + "\",\"tutorial_num\":100}")["user_status"][0]["user_id"].ToString());
@@ -25,10 +24,10 @@ public class FieldTests
 	/// <summary>A new player from the start: title, terms and download to the tutorial's main menu; then the
 	/// debug menu cuts the tutorial to the battle (the first party) and opens the registration panel,
 	/// whose name and OK register the account as the tutorial's end does.</summary>
-	static long helperId;
-	static int helpers;
-	static string helperName;
-	static GameRun NewPlayer()
+	internal static long helperId;
+	internal static int helpers;
+	internal static string helperName;
+	internal static GameRun NewPlayer()
 	{
 		// The server offers the players who registered last first.
 		helperId = Helper();
@@ -46,17 +45,17 @@ public class FieldTests
 		return run;
 	}
 
-	const string Stage = "send Footer DiscButtonMessage 1", World0Stage0 = "send StageSelectPanel/World_0/0/0 OnClick",
+	internal const string Stage = "send Footer DiscButtonMessage 1", World0Stage0 = "send StageSelectPanel/World_0/0/0 OnClick",
 		Area0 = "send AreaList/0/Start OnClick", Go = "send Monsterbrief/BtnSel OnClick";
 
 	/// <summary>The debug menu's level page adds experience; the level-up fills the stamina.</summary>
-	static GameRun LevelUp(GameRun run)
+	internal static GameRun LevelUp(GameRun run, int exp = 110)
 	{
-		return run.Do("send DebugMenu Open ETO_DebugMenu(User Lv Change)", "guitext 0 110", "gui User Lv Change", "send DebugMenu Close", "wait 0.5");
+		return run.Do("send DebugMenu Open ETO_DebugMenu(User Lv Change)", "guitext 0 " + exp, "gui User Lv Change", "send DebugMenu Close", "wait 0.5");
 	}
 
 	/// <summary>The helper list's entry of this test's helper (by its name), else the first entry.</summary>
-	static string Helper0(GameRun run)
+	internal static string Helper0(GameRun run)
 	{
 		for (int i = 0; GameObject.Find("FriendList/" + i + "/labelName") != null; i++)
 			if (GameObject.Find("FriendList/" + i + "/labelName").GetComponent<UILabel>().text == helperName) return "send FriendList/" + i + " OnClick";
@@ -64,7 +63,7 @@ public class FieldTests
 	}
 
 	/// <summary>Stage select to the field of the first area with the helper; the setup runs first (e.g. friends made on the server).</summary>
-	static GameRun Field(Action<GameRun> setup = null)
+	internal static GameRun Field(Action<GameRun> setup = null)
 	{
 		GameRun run = NewPlayer();
 		if (setup != null) setup(run);
@@ -75,7 +74,7 @@ public class FieldTests
 		return run;
 	}
 
-	static object Get(object o, string name)
+	internal static object Get(object o, string name)
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType)
 		{
@@ -84,19 +83,19 @@ public class FieldTests
 		}
 		return null;
 	}
-	static FieldManager FM { get { return UnityEngine.Object.FindObjectOfType<FieldManager>(); } }
-	static BattleManagerScript BM { get { return UnityEngine.Object.FindObjectOfType<BattleManagerScript>(); } }
-	static FieldAndBattle.CommonData CD { get { return UnityEngine.Object.FindObjectOfType<FieldAndBattle.CommonData>(); } }
-	static int FieldStep { get { return (int)Get(FM, "m_FieldStep"); } }
-	static int BattleStep { get { return (int)Get(BM, "m_BattleStep"); } }
-	static Mass Cell(int x, int y) { return ((Mass[,])Get(FM, "m_Mass"))[x, y]; }
+	internal static FieldManager FM { get { return UnityEngine.Object.FindObjectOfType<FieldManager>(); } }
+	internal static BattleManagerScript BM { get { return UnityEngine.Object.FindObjectOfType<BattleManagerScript>(); } }
+	internal static FieldAndBattle.CommonData CD { get { return UnityEngine.Object.FindObjectOfType<FieldAndBattle.CommonData>(); } }
+	internal static int FieldStep { get { return (int)Get(FM, "m_FieldStep"); } }
+	internal static int BattleStep { get { return (int)Get(BM, "m_BattleStep"); } }
+	internal static Mass Cell(int x, int y) { return ((Mass[,])Get(FM, "m_Mass"))[x, y]; }
 
 	/// <summary>The finger on field cell x (column), y (row from the top): screen 640x960, origin bottom left.</summary>
-	static string Touch(int x, int y) { return "touch " + (65 + 128 * x) + " " + (763 - 128 * y); }
-	const string Door = "touch 320 888", RightButton = "touch 483 413", LeftButton = "touch 163 413";
+	internal static string Touch(int x, int y) { return "touch " + (65 + 128 * x) + " " + (763 - 128 * y); }
+	internal const string Door = "touch 320 888", RightButton = "touch 483 413", LeftButton = "touch 163 413";
 
 	/// <summary>The first unfinished cell of a type (1 coins, 2 heal, 3 SP, 4 enemy, 5 egg, 6 key).</summary>
-	static int[] Find(int type)
+	internal static int[] Find(int type)
 	{
 		for (int y = 0; y < 5; y++)
 			for (int x = 0; x < 5; x++)
@@ -106,7 +105,7 @@ public class FieldTests
 
 	/// <summary>One player turn: each element the hand holds two or more of goes, card by card, into a slot
 	/// of its own (a new card is drawn in each one's place).</summary>
-	static void Turn(GameRun run)
+	internal static void Turn(GameRun run)
 	{
 		Array hand = (Array)Get(BM, "m_HandCard");
 		int[] el = Enumerable.Range(0, 5).Select(i => (int)Get(hand.GetValue(i), "m_Element")).ToArray();
@@ -121,7 +120,7 @@ public class FieldTests
 	}
 
 	/// <summary>Plays turns until the battle is over (the field takes over again).</summary>
-	static void Fight(GameRun run, float seconds = 900)
+	internal static void Fight(GameRun run, float seconds = 900)
 	{
 		for (float t = 0; t < seconds && FieldStep == 80; t += 0.2f)
 		{
@@ -194,7 +193,7 @@ public class FieldTests
 	}
 
 	/// <summary>Key and door on each floor to the boss, the boss battle, then "go next" to the clear.</summary>
-	static void ToClear(GameRun run)
+	internal static void ToClear(GameRun run)
 	{
 		for (int f = 0; f < 3; f++)
 		{
@@ -210,7 +209,7 @@ public class FieldTests
 		Assert.Equal(102, FieldStep);
 		run.Do(RightButton, "wait 3");
 	}
-	const string ResultOk = "touch 320 264", LevelUpOk = "touch 320 445", StageClearOk = "touch 320 352";
+	internal const string ResultOk = "touch 320 264", LevelUpOk = "touch 320 445", StageClearOk = "touch 320 352";
 
 	[Fact]
 	public void ClearingTheBossPostsTheRewardsShowsTheLevelUpAndEggsOffersTheHelperFriendshipAndReturnsToTheMenu()
@@ -248,8 +247,11 @@ public class FieldTests
 	[Fact]
 	public void AHelperWhoIsAlreadyAFriendIsOfferedNoRequestAfterTheClear()
 	{
-		GameRun run = Field(_ =>
+		// With the clear's EXP the level ends on exactly 0: the level-up window shows all the same.
+		GameRun run = Field(r =>
 		{
+			int rank = SOLNERENDivination.user_rankID;
+			LevelUp(r, 190 - 50 * (2 <= rank && rank <= 5 ? 130 : 100) / 100);
 			Api("friend_request", "user_id", helperId.ToString(), "friend_id", UserData.UserID.ToString());
 			Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helperId.ToString(), "type", "0");
 		});
@@ -258,12 +260,16 @@ public class FieldTests
 		Assert.NotEqual(0, state);
 		ToClear(run);
 		run.WaitForLog("ClearPostDB  Sucess");
-		run.Do("wait 4", ResultOk, "wait 1", LevelUpOk, "wait 1", ResultOk, "wait 2", ResultOk, "wait 1", StageClearOk, "wait 4");
+		Assert.Equal(0, UserData.Exp);
+		run.Do("wait 4", ResultOk, "wait 1");
+		Assert.NotNull(GameObject.Find("ClearResultObjects/LevelUpObjects"));
+		Assert.Equal("RANK 4", GameObject.Find("ClearResultObjects/GetItemObjects/ViewLevelLabel").GetComponent<UILabel>().text);
+		run.Do(LevelUpOk, "wait 1", ResultOk, "wait 2", ResultOk, "wait 1", StageClearOk, "wait 4");
 		Assert.Null(GameObject.Find("FriendConfDlg(Clone)"));
 		Assert.Equal("MenuStage", UIController.Instance.CurrentStringID);
 	}
 
-	const string MenuButton = "touch 593 933", DungeonTab = "touch 160 288", RetireTab = "touch 480 288", RetireYes = "touch 496 397";
+	internal const string MenuButton = "touch 593 933", DungeonTab = "touch 160 288", RetireTab = "touch 480 288", RetireYes = "touch 496 397";
 
 	[Fact]
 	public void TheMenuShowsTheCapturedMonstersAndRetireReturnsToTheMenuWithNothingPosted()
@@ -287,7 +293,7 @@ public class FieldTests
 	}
 
 	/// <summary>An enemy's battle in which one card a turn is played until the enemies have beaten the party.</summary>
-	static GameRun Defeat(int crystals)
+	internal static GameRun Defeat(int crystals)
 	{
 		GameRun run = Field(r => { if (crystals > 0) r.Do("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)", "guitext 2 " + crystals, "gui addCrystalFree", "send DebugMenu Close", "wait 0.5"); });
 		int[] c = Find(4);
