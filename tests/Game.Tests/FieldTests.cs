@@ -227,7 +227,8 @@ public class FieldTests
 		Assert.Equal(60 + exp - 100, UserData.Exp);
 		JsonData st = Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0];
 		Assert.Equal(3, (int)st["lv"]);
-		Assert.Equal(1, (int)st["area_id"]);
+		// The clear opens the next stage: its first area (Blue Lake's Lake Shore) is now the one in progress.
+		Assert.Equal(4, (int)st["area_id"]);
 		Assert.Equal(4 + drops.Split(',', StringSplitOptions.RemoveEmptyEntries).Length, st["monster_list_have"].ToString().Split(';', StringSplitOptions.RemoveEmptyEntries).Length);
 		Assert.NotEqual("", UserData.GetAreaRecordString(0));
 		run.Do("wait 4", ResultOk, "wait 1");
