@@ -13,13 +13,9 @@ public class DebugTests
 	/// <summary>A player registered on the server starts the game again and goes from the title to the main menu.</summary>
 	static GameRun Home()
 	{
-		string reg = Api("register_tutorial", "user_data", "{}")["id"].ToString();
 		string unit = "1,1,5,0,0,0,1,0;";
-		JsonData st = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"Debugger\",\"money\":500,\"use_deck\":1,\"deck1\":\"" + unit
+		GameRun run = Returning("{\"user_name\":\"Debugger\",\"money\":500,\"use_deck\":1,\"deck1\":\"" + unit
 			+ "\",\"leader_monster\":\"" + unit + "\",\"monster_list_have\":\"" + unit + "\",\"monster_list_picture_books\":\"1\",\"tutorial_num\":100}");
-		UserData.Clear();
-		var run = new GameRun().Relaunch(st["user_status"][0]["user_id"].ToString(), reg);
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		return run;
 	}

@@ -38,8 +38,7 @@ public class FieldRuleTests
 	{
 		GameRun run = NewPlayer();
 		if (setup != null) setup(run);
-		Api("friend_request", "user_id", helperId.ToString(), "friend_id", UserData.UserID.ToString());
-		Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helperId.ToString(), "type", "0");
+		Befriend(helperId);
 		LevelUp(run).Do(Stage, "wait 1", World0Stage0, "wait 1", Area0, "wait 1");
 		run.Do(Helper0(run), "wait 1", Go);
 		run.WaitForLog("SceneRoot:Awake FieldScene");

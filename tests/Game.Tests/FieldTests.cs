@@ -48,6 +48,13 @@ public class FieldTests
 	internal const string Stage = "send Footer DiscButtonMessage 1", World0Stage0 = "send StageSelectPanel/World_0/0/0 OnClick",
 		Area0 = "send AreaList/0/Start OnClick", Go = "send Monsterbrief/BtnSel OnClick";
 
+	/// <summary>The helper asked this player for friendship on the server and was accepted: friends are always offered first.</summary>
+	internal static void Befriend(long helper)
+	{
+		Api("friend_request", "user_id", helper.ToString(), "friend_id", UserData.UserID.ToString());
+		Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helper.ToString(), "type", "0");
+	}
+
 	/// <summary>The debug menu's level page adds experience; the level-up fills the stamina.</summary>
 	internal static GameRun LevelUp(GameRun run, int exp = 110)
 	{
@@ -253,8 +260,7 @@ public class FieldTests
 		{
 			int rank = SOLNERENDivination.user_rankID;
 			LevelUp(r, 190 - 50 * (2 <= rank && rank <= 5 ? 130 : 100) / 100);
-			Api("friend_request", "user_id", helperId.ToString(), "friend_id", UserData.UserID.ToString());
-			Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helperId.ToString(), "type", "0");
+			Befriend(helperId);
 		});
 		int helper = 0, state = -1;
 		UserData.GetToTakeFriend(ref helper, ref state);

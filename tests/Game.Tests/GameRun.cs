@@ -62,6 +62,20 @@ public class GameRun
 		return this;
 	}
 
+	/// <summary>A player who registered on an earlier run (register_tutorial, then register with these user_data fields)
+	/// and read today's horoscope starts the game again on this device: Title leads to the main menu's home.</summary>
+	public static GameRun Returning(string userData)
+	{
+		string reg = Api("register_tutorial", "user_data", "{\"tutorial_num\":100}")["id"].ToString();
+		string user = Api("register", "registration_id", reg, "user_data", userData)["user_status"][0]["user_id"].ToString();
+		Api("horoscope_update", "user_id", user, "rank", "3");
+		UserData.Clear();
+		var run = new GameRun().Relaunch(user, reg);
+		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
+		run.WaitForLog("Call Menu MenuHome", 20);
+		return run.Do("wait 1");
+	}
+
 	/// <summary>Runs typed commands, as piped into the start command.</summary>
 	public GameRun Do(params string[] commands)
 	{

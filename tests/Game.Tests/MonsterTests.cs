@@ -15,16 +15,8 @@ public class MonsterTests
 	static GameRun MainMenu(string box, long money = 1000)
 	{
 		string first = box.Substring(0, box.IndexOf(';') + 1);
-		string reg = Api("register_tutorial", "user_data", "{\"tutorial_num\":100}")["id"].ToString();
-		JsonData u = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"Tamer\",\"tutorial_num\":100,\"money\":" + money
+		GameRun run = Returning("{\"user_name\":\"Tamer\",\"tutorial_num\":100,\"money\":" + money
 			+ ",\"monster_list_have\":\"" + box + "\",\"deck1\":\"" + first + "\",\"leader_monster\":\"" + first + "\",\"monster_list_picture_books\":\"1\"}");
-		string id = u["user_status"][0]["user_id"].ToString();
-		Api("horoscope_update", "user_id", id, "rank", "3");
-		GameRun run = new GameRun().Do("wait 1").Relaunch(id, reg);
-		run.WaitForLog("Title Manager switching", 20);
-		run.Do("wait 4", "send BtnStart OnClick");
-		run.WaitForLog("SceneRoot:Awake MainMenu", 30);
-		run.Do("wait 2");
 		// The sign ranked first today pays 70%; the player's sign (kept from earlier runs) is set to one that is not, so prices are fixed.
 		SOLNERENDivination.SetBirthday(Enumerable.Range(0, 12).Select(i => (SOLNERENDivination.CONSTELLATION)i).First(c => DivinationLibrary.GetRank((int)c + 1) != 1));
 		return run;

@@ -14,17 +14,9 @@ public class ShopTests
 	/// Title leads to the main menu's home.</summary>
 	static GameRun Returning()
 	{
-		string reg = Api("register_tutorial", "user_data", "{\"tutorial_num\":100}")["id"].ToString();
 		string unit = "1,1,5,0,0,0,1,0;";
-		JsonData st = Api("register", "registration_id", reg, "user_data", "{\"user_name\":\"Shopper\",\"lv\":3,\"deck1\":\"" + unit + "\",\"leader_monster\":\"" + unit +
+		return GameRun.Returning("{\"user_name\":\"Shopper\",\"lv\":3,\"deck1\":\"" + unit + "\",\"leader_monster\":\"" + unit +
 			"\",\"monster_list_have\":\"" + unit + "\",\"monster_list_picture_books\":\"1\",\"tutorial_num\":100}");
-		string user = st["user_status"][0]["user_id"].ToString();
-		Api("horoscope_update", "user_id", user, "rank", "3");
-		UserData.Clear();
-		var run = new GameRun().Relaunch(user, reg);
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
-		run.WaitForLog("Call Menu MenuHome", 20);
-		return run.Do("wait 1");
 	}
 
 	/// <summary>The debug menu's coin page, as typed: puts amount into text field n and presses the button.</summary>

@@ -19,12 +19,7 @@ public class SkillTests
 	/// before three helpers drawn at random, so a friend is the helper a test can count on.</summary>
 	static GameRun Field(string unit)
 	{
-		return FieldTests.Field(r =>
-		{
-			string helper = FieldTests.Helper(unit).ToString();
-			Api("friend_request", "user_id", helper, "friend_id", UserData.UserID.ToString());
-			Api("friend_approval", "user_id", UserData.UserID.ToString(), "friend_id", helper, "type", "0");
-		});
+		return FieldTests.Field(r => FieldTests.Befriend(FieldTests.Helper(unit)));
 	}
 
 	/// <summary>The first enemy's battle, one card a turn, until the helper's skill is ready and the enemies
