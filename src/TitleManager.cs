@@ -574,6 +574,8 @@ public class TitleManager : MonoBehaviour
             // agreement.
             case TitleManager.AGREEMENT_POPUP_ID.NO_YES:
                 this.SetState(TitleManager.ST.START);
+                this.objBtnStart.SetActive(true);
+                this.objRestore.SetActive(!Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid);
                 break;
             default:
                 break;
@@ -993,6 +995,7 @@ public class TitleManager : MonoBehaviour
             else
             {
                 this.set_JsonReader_flag = true;
+                this.isRegisterTutorial = false;
                 UnityEngine.Debug.Log((object) this.set_JsonReader_flag);
             }
         }

@@ -111,10 +111,13 @@ public class TitleTests
 		Assert.Equal(0, Find<TitleManager>("TitleManager").GetState());
 		Assert.Null(GameObject.Find("UserAgreement"));
 		Assert.False(SaveUser.IsUserAgreement);
+		Assert.NotNull(GameObject.Find("BtnRestore"));
 
-		run = Agreed();
+		long id = UserData.TutorialID;
+		run.Do("send BtnStart OnClick", "wait 0.5", "send Toggle2 OnClick", "send buttonAgree OnClick", "wait 0.5", "send ButtonYes OnClick");
 		run.WaitForLog("new appUrl");
 		Assert.True(SaveUser.IsUserAgreement);
+		Assert.Equal(id, UserData.TutorialID);
 	}
 
 	[Fact]
