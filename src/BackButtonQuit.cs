@@ -226,7 +226,8 @@ public class BackButtonQuit : MonoBehaviour
 
 		while( m_bWait ){ yield return 0; }
 
-		UIController.Instance.CallMenu( strNextScene, 0, true, false, true, false );
+		UserData.NextSceneIndex = 0;
+		Application.LoadLevel( "DeleteScene" );
 	}
 
 	private void PopButtonYes( string other )

@@ -198,4 +198,13 @@ public class HomeTests
 		run.Do("send okButton OnClick", "wait 0.5");
 		Assert.Equal("MenuHome", Menu);
 	}
+
+	[Fact]
+	public void TheBackKeyAsksAndItsYesReturnsToTheTitle()
+	{
+		var run = Start().Do("key Escape", "wait 1");
+		Assert.Equal("タイトルに戻りますか？", Text("PopUpWindow/Base/LabelText"));
+		run.Do("send ButtonYes OnClick", "wait 2");
+		Assert.Equal("Title", Application.loadedLevelName);
+	}
 }
