@@ -1037,10 +1037,9 @@ public class CharacterParameter
 						// levels up, and loops with the new level's nextExpValue.
 						int keepExp = exp + addExp - nextExpValue;		// 調整用に次の経験値と増えた経験値を仮計算
 
-						// A total that lands exactly on nextExpValue (keepExp == 0) takes the else
-						// branch. exp then equals nextExpValue and no level-up happens until more
-						// experience arrives.
-						if (keepExp > 0) {								// 計算した結果が0％以上の経験値になったら
+						// A total that lands exactly on nextExpValue (keepExp == 0) levels up too,
+						// leaving exp 0.
+						if (keepExp >= 0) {								// 計算した結果が0％以上の経験値になったら
 
 								// Only the part needed to finish this level is subtracted, so the
 								// remainder carries into the next level. exp must be reset after

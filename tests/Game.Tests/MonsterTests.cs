@@ -69,6 +69,16 @@ public class MonsterTests
 	}
 
 	[Fact]
+	public void StrengthenThatLandsExactlyOnTheNextLevelLevelsUp()
+	{
+		// The Lv 3 base needs 60 EXP; the Lv 1 material gives exactly 60.
+		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,8,1,0,0,0,1,0;").Do(ToMaterials).Do("send ListMonster_02 OnClick");
+		Rensaren.Random_Xorshift.InitRandSeed(1); // its first draws roll no doubled EXP
+		run.Do("send BtnBuildUp OnClick", "wait 0.5");
+		Assert.Equal("1,2,4,0,0,0,1,0", Status()["monster_list_have"].ToString().Split(';')[1]);
+	}
+
+	[Fact]
 	public void StrengthenAsksAgainForARank4MaterialAndIsRefusedWithoutTheMoney()
 	{
 		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,10,1,0,0,0,1,0;");
