@@ -853,6 +853,7 @@ public class FieldManager : MonoBehaviour {
 			// include the skill changes.
 			m_CommonData.SetFloorScore();
 			m_CommonData.SetDropEnemyCount();
+			m_PartyMenuManager.UpdateHP();
 			//階層の初めのチェンジに入る
 			LeaderSkillWindowObject.SetActive(false);
 			m_FieldStep = FIELD_STEP_START_EFFECT_GO;

@@ -112,7 +112,8 @@ public class SkillTests
 	}
 
 	/// <summary>Each member's attack and HP max against its own parameters: the leader's Fire Spirit raises fire
-	/// members' attack x1.5, a friend helper's leader skill (if any) raises the stone race's (3) HP x2.</summary>
+	/// members' attack x1.5, a friend helper's leader skill (if any) raises the stone race's (3) HP x2; the field's
+	/// HP label shows the party's HP.</summary>
 	static void AssertLeaderSkills(int hpRace3)
 	{
 		int sum = 0;
@@ -126,6 +127,7 @@ public class SkillTests
 		}
 		Assert.Equal(sum, CD.PlayerHPMax);
 		Assert.Equal(sum, CD.PlayerHP);
+		Assert.Equal(sum + "/" + sum, GameObject.Find("HPValue").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
