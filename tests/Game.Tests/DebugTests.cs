@@ -65,6 +65,13 @@ public class DebugTests
 		Assert.Equal(money + 700, (int)JsonMapper.ToObject(Last("result:::").Substring(9))["user_status"][0]["money"]);
 	}
 
+	[Fact]
+	public void TheResetPageRestartsAtTheTitle()
+	{
+		Home().Do("send DebugMenu Open ゲームリセット", "gui リ　セ　ッ　ト", "wait 2");
+		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
 	static GameObject Find(string path) { return GameObject.Find(path); }
 
 	[Fact]
