@@ -9,6 +9,7 @@ public class DebugMenuMaintenance : Rensaren.DebugMenuContents {
 	 *	セッタ&ゲッタ
 	 */
 	public override string menuName { get { return "メンテナンス画面操作"; } }
+	private PopUPWindow popup;
 	
 	/// <summary>
 	/// Both buttons are drawn in every GUI pass.
@@ -16,11 +17,11 @@ public class DebugMenuMaintenance : Rensaren.DebugMenuContents {
 	public override void Debug()
 	{
 		if (GUI.Button(GetOffsetRect(0.1f,0.45f,0.35f,0.2f), "メンテ表示")) {
-
+			popup = PopUPManager.Single.CreateWindow(UIController.Instance.gameObject, gameObject, 12);
 		}
 		
 		if (GUI.Button(GetOffsetRect(0.55f,0.45f,0.35f,0.2f), "メンテ非表示")) {
-
+			PopUPManager.Single.ClosePopup(popup);
 		}
 	}
 	

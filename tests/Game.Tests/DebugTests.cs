@@ -72,6 +72,15 @@ public class DebugTests
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void TheMaintenancePageShowsAndHidesTheMaintenancePopup()
+	{
+		GameRun run = Home().Do("send DebugMenu Open メンテナンス画面操作", "gui メンテ表示", "wait 0.5");
+		Assert.Equal("ただいまメンテナンス中です。", GameObject.Find("PopUpWindow/Base/LabelText").GetComponent<UILabel>().text);
+		run.Do("gui メンテ非表示", "wait 0.5");
+		Assert.Null(GameObject.Find("PopUpWindow"));
+	}
+
 	static GameObject Find(string path) { return GameObject.Find(path); }
 
 	[Fact]
