@@ -158,14 +158,19 @@ public class FriendTests
 			Assert.Equal("7001", SaveUser.FacebookID);
 			const string grid = "MenuFriendSNSRequest/AncherTop/FriendArea/grid/";
 			Assert.Equal("Ken Ito", Text(grid + "1/name"));
-			run.Do("send " + grid + "1 OnClick", "wait 1");
-			Assert.Equal(string.Format(Localization.Localize("Invitationconfirmation"), "Ken Ito"), Text("LabelText"));
-			Assert.True(run.Logged(") to 8002"));
+			// The list still offers an invited friend, so a second invite is answered as the first.
+			for (int i = 0; i < 2; i++)
+			{
+				run.Do("send " + grid + "1 OnClick", "wait 1");
+				Assert.Equal(string.Format(Localization.Localize("Invitationconfirmation"), "Ken Ito"), Text("LabelText"));
+				Assert.True(run.Logged(") to 8002"));
+				Assert.Null(GameObject.Find(grid + "1"));
+				run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
+				Assert.NotNull(GameObject.Find(grid + "1"));
+			}
 			JsonData invites = Api("invite_facebook_list", "user_id", Id(a))["invite_list"];
+			Assert.Equal(1, invites.Count);
 			Assert.Equal("Ken Ito", invites[0]["fbname"].ToString());
-			Assert.Null(GameObject.Find(grid + "1"));
-			run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
-			Assert.NotNull(GameObject.Find(grid + "1"));
 		});
 	}
 
