@@ -92,7 +92,7 @@ namespace GameServer
 		public static readonly Dictionary<string, Func<Req, object>> Api = new Dictionary<string, Func<Req, object>> {
 			{ "register_tutorial", RegisterTutorial }, { "user_registration_get", RegistrationGet }, { "user_registration_update", RegistrationUpdate },
 			{ "register", Register }, { "user_status_get", Auth((r, u) => { u.Login = DateTime.Now; return Ok(u); }) },
-			{ "user_status_update", Auth((r, u) => Update(u, r.J("update_user_status"), All) ?? Ok(u)) },
+			{ "user_status_update", Auth((r, u) => Update(u, DebugBox(u, r.J("update_user_status")), All) ?? Ok(u)) },
 			{ "horoscope_get_last", Auth((r, u) => Ok(null, "is_today", u.HoroDay == DateTime.Today ? 1 : 0)) },
 			{ "horoscope_update", Auth((r, u) => { u.HoroDay = DateTime.Today; u.Rank = (int)r.L("rank"); return Ok(null); }) },
 			{ "login_bonus", Auth(LoginBonus) }, { "information", Auth((r, u) => Ok(null, "info_list", Notices.Select(n => new Dictionary<string, object> { { "id", n.id }, { "start_datetime", n.date }, { "message", n.message } }).ToList())) },
@@ -187,6 +187,18 @@ namespace GameServer
 				foreach (string[] x in Units(Str(data[k])))
 					if (!box.Remove(x[1])) return Err(14001);
 			return null;
+		}
+		// The debug page's Monster Add sends the whole box as "id,lv,exp,hp,atk;" records. It is kept in the game's own
+		// form, numbered as the client numbers its box: the monsters already held keep their records and places, the
+		// new ones follow as new monsters (hp and atk 0 as the client writes them, skill level 1, not a favourite).
+		static JsonObject DebugBox(User u, JsonObject d)
+		{
+			if (d?["monster_list_have"] == null) return d;
+			var sent = Units(Str(d["monster_list_have"])).ToList();
+			var kept = Units(u.T("monster_list_have")).Where(y => sent.Remove(sent.Find(x => x.Take(3).SequenceEqual(y.Skip(1).Take(3))))).Select(y => y.Skip(1));
+			var box = kept.ToList().Concat(sent.Select(x => x.Take(3).Concat(new[] { "0", "0", "1", "0" })));
+			d["monster_list_have"] = string.Concat(box.Select((x, i) => i + "," + string.Join(",", x) + ";"));
+			return d;
 		}
 		static IEnumerable<string[]> Units(string list) { return list.Split(';').Select(s => s.Split(',')).Where(x => x.Length >= 2 && x[0] != ""); }
 

@@ -65,6 +65,17 @@ public class DebugTests
 		Assert.Equal(money + 700, (int)JsonMapper.ToObject(Last("result:::").Substring(9))["user_status"][0]["money"]);
 	}
 
+	[Fact]
+	public void MonstersAddedOnTheDebugPageAreInTheBoxAfterARestart()
+	{
+		GameRun run = Home().Do("send DebugMenu Open ETO_DebugMenu(Monster Add)", "guitext 0 3", "guitext 1 5", "guitext 2 0", "gui Add Monster", "wait 1",
+			"guitext 0 7", "guitext 1 2", "gui Add Monster", "wait 1");
+		UserData.Clear();
+		Restart(run);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(new[] { "1 5", "3 5", "7 2" }, UserData.GetPostDBMonsterList().Select(m => m.monsterID + " " + m.level));
+	}
+
 	static GameObject Find(string path) { return GameObject.Find(path); }
 
 	[Fact]
