@@ -30,7 +30,7 @@ public class SoundUtil : MonoBehaviour {
 		get { return list2D.ConvertAll(d => d.clip).ToArray(); }
 	}
 
-	public bool CheckSoundList2D(string name) { return Find(name) != null; }
+	public bool CheckSoundList2D(string name) { return list2D.Exists(d => d.name == name); }
 
 	public void SetAudioClip2D(AudioClip clip) {
 		SoundUtilData2D data = new SoundUtilData2D();

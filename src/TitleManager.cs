@@ -412,6 +412,10 @@ public class TitleManager : MonoBehaviour
         if (AssetBundleBase<AssetBundleManager>.Instance.bundleProgress == AssetBundleManager.AssetBundleProgress.END_LOAD)
         {
             UnityEngine.Debug.Log((object) "END");
+            // The sound bundle is loaded now: its clips are registered, and the title's BGM, asked
+            // for by Init before they were there, starts.
+            Rensaren.Singleton<SoundManager>.Instance.SetSound();
+            Rensaren.Singleton<SoundManager>.Instance.PlayBGM("Title");
             this.horoscope_last_flag = false;
             // Scene exit first waits for set_JsonReader_flag. It is set by a status callback, by a
             // successful tutorial registration, or by BtnStart. Until one of these happens, the

@@ -88,7 +88,6 @@ public class DebugTests
 		void Load(string scene) { run.Do("send _SceneManager LoadLevel " + scene, "wait 0.2"); Assert.Equal(scene, Application.loadedLevelName); }
 
 		Load("SoundTest");
-		Assert.Equal("", run.Player.Command("send SoundManager SetSound"));
 		Assert.Equal("", run.Player.Command("gui SE01"));
 		Assert.Equal(new[] { "SE01" }, Find("SoundUtil").GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 

@@ -129,6 +129,8 @@ public class TitleTests
 		Assert.Equal(bundles.ToString(), GameObject.Find("TitleManager").GetComponent<TitleManager>().bundle_maxnum.text);
 		Assert.True(File.Exists(Path.Combine(data, "BundleList")));
 		Assert.NotNull(AssetBundleManager.Instance.GetObject("TableEventStage"));
+		// The sound bundle's clips are registered with it, and the title's BGM starts.
+		Assert.True(GameObject.Find("SoundUtil").GetComponents<AudioSource>().Single(s => s.clip.name == "Title").isPlaying);
 	}
 
 	[Fact]
