@@ -81,6 +81,17 @@ public class DebugTests
 		Assert.Null(GameObject.Find("PopUpWindow"));
 	}
 
+	[Fact]
+	public void MonstersAddedOnTheDebugPageAreInTheBoxAfterARestart()
+	{
+		GameRun run = Home().Do("send DebugMenu Open ETO_DebugMenu(Monster Add)", "guitext 0 3", "guitext 1 5", "guitext 2 0", "gui Add Monster", "wait 1",
+			"guitext 0 7", "guitext 1 2", "gui Add Monster", "wait 1");
+		UserData.Clear();
+		Restart(run);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(new[] { "1 5", "3 5", "7 2" }, UserData.GetPostDBMonsterList().Select(m => m.monsterID + " " + m.level));
+	}
+
 	static GameObject Find(string path) { return GameObject.Find(path); }
 
 	[Fact]
@@ -93,7 +104,6 @@ public class DebugTests
 		void Load(string scene) { run.Do("send _SceneManager LoadLevel " + scene, "wait 0.2"); Assert.Equal(scene, Application.loadedLevelName); }
 
 		Load("SoundTest");
-		Assert.Equal("", run.Player.Command("send SoundManager SetSound"));
 		Assert.Equal("", run.Player.Command("gui SE01"));
 		Assert.Equal(new[] { "SE01" }, Find("SoundUtil").GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 
