@@ -118,6 +118,7 @@ public class MonsterTests
 	{
 		GameRun run = MainMenu("0,1,5,0,0,0,1,0;");
 		run.Do("send Footer/2 OnClick", "wait 0.5", "send MenuBtnPictureBook OnClick", "wait 0.5", "send Monster_0001 OnClick", "wait 0.2");
+		Assert.False(run.Logged("Exception"));
 		Assert.Null(GameObject.Find("MonsterDetailInfo"));
 		run.Do("send Monster_0000 OnClick", "wait 0.2");
 		Assert.Equal("Ember Pup", Label("MonsterDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
