@@ -144,6 +144,8 @@ public class HomeTests
 		Assert.True(Active("MenuHomePresentBox/AnchorTop/NoneWindow"));
 		Assert.Equal(1500, UserData.Money);
 		Assert.Equal(5, UserData.Crystal);
+		run.Do("send MenuHomePresentBox/AnchorTop/BtnBack OnClick", "wait 1");
+		Assert.Equal("MenuHome", Menu);
 	}
 
 	[Fact]
