@@ -106,7 +106,7 @@ public class DebugTests
 
 		Load("Tutotest");
 		Assert.True(run.Logged("System.Int32[]"));
-		run.Do("send Tutotest Button9");
+		run.Do("send Tutotest Button9", "send Tutotest Button8");
 		Assert.True(run.Logged("flag : "));
 		lock (Debug.History) Assert.DoesNotContain(Debug.History.Skip(start), l => l.StartsWith("Exception"));
 	}
