@@ -228,7 +228,7 @@ public class FriendTests
 	[Fact]
 	public void TheEtcMenuReachesNoticesHelpAndTheOutsideLinks()
 	{
-		GameRun run = Play(Account("Alice")).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/0 OnClick", "wait 1");
+		GameRun run = Play(Account("Alice")).Do("send objBtnHelp OnClick", "wait 1", "send MenuEtc/AnchorTop/BtnList/0 OnClick", "wait 1");
 		Assert.Equal("MenuEtcInfo", UIController.Instance.CurrentStringID);
 		run.Do("send InfoBtnBack OnClick", "wait 1", "send MenuEtc/AnchorTop/BtnList/5 OnClick", "wait 1");
 		Assert.Equal("Evolution", Text("HelpList/2/Label"));
