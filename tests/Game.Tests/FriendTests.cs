@@ -209,7 +209,7 @@ public class FriendTests
 			int egg = Enumerable.Range(0, 10).First(i => GameObject.Find("EggFb" + i) != null);
 			Func<string> share = () =>
 			{
-				run.Do("send EggFb" + egg + " TapFacebookButton", "wait 0.5");
+				run.Do("send EggFb" + egg + " OnClick", "wait 0.5");
 				string asked = Text("PopUpWindow/Base/LabelText");
 				run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 2");
 				return asked;
