@@ -214,7 +214,7 @@ public class FriendTests
 			int egg = Enumerable.Range(0, 10).First(i => GameObject.Find("EggFb" + i) != null);
 			Func<string> share = () =>
 			{
-				run.Do("send EggFb" + egg + " TapFacebookButton", "wait 0.5");
+				run.Do("send EggFb" + egg + " OnClick", "wait 0.5");
 				string asked = Text("PopUpWindow/Base/LabelText");
 				run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 2");
 				return asked;
@@ -233,7 +233,7 @@ public class FriendTests
 	[Fact]
 	public void TheEtcMenuReachesNoticesHelpAndTheOutsideLinks()
 	{
-		GameRun run = Play(Account("Alice")).Do("send MenuHome DiscButtonMessage BtnHelp", "wait 1", "send MenuEtc/AnchorTop/BtnList/0 OnClick", "wait 1");
+		GameRun run = Play(Account("Alice")).Do("send objBtnHelp OnClick", "wait 1", "send MenuEtc/AnchorTop/BtnList/0 OnClick", "wait 1");
 		Assert.Equal("MenuEtcInfo", UIController.Instance.CurrentStringID);
 		run.Do("send InfoBtnBack OnClick", "wait 1", "send MenuEtc/AnchorTop/BtnList/5 OnClick", "wait 1");
 		Assert.Equal("Evolution", Text("HelpList/2/Label"));
