@@ -55,6 +55,8 @@ public class TutorialTests
 	public void ThePartnerPickedAtTheStartMakesTheFirstPartyAndTheChapterIsSaved()
 	{
 		GameRun run = NewPlayer();
+		// The first box's party (UserData.CreateParty) shows on the home without an error.
+		lock (Debug.History) Assert.DoesNotContain(Debug.History, l => l.StartsWith("Exception"));
 		Assert.Equal("Tuto_GameStart", Popup());
 		run.Do(Ok, "wait 1", Ok, "wait 1");
 		Assert.Equal("MenuPartnerSelect", UIController.Instance.CurrentStringID);
