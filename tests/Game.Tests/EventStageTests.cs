@@ -62,7 +62,7 @@ public class EventStageTests
 	}
 
 	[Fact]
-	public void AnEventStagesAreaListHoldsEachOfItsAreasAndStartTakesTheOneTouched()
+	public void AnEventStagesAreaListHoldsEachOfItsAreasAndStartPlaysTheOneTouched()
 	{
 		GameRun run = FieldTests.LevelUp(FieldTests.NewPlayer()).Do(FieldTests.Stage, "wait 1", EventTab, "wait 1", "send EventStageSelectPanel/World_0/9/0 OnClick", "wait 1");
 		// Event stage 9 lists event areas 0 and 1, the last first.
@@ -72,6 +72,9 @@ public class EventStageTests
 		run.Do(FieldTests.Area0, "wait 1");
 		Assert.Equal(100009, UserData.GetStageSelect());
 		Assert.Equal(1, UserData.GetAreaSelect());
-		Assert.NotNull(GameObject.Find("FriendList/0/labelName"));
+		run.Do(FieldTests.Helper0(run), "wait 1", FieldTests.Go);
+		run.WaitForLog("SceneRoot:Awake FieldScene");
+		run.Do("wait 5");
+		Assert.Equal("1/3", GameObject.Find("MenuButtonFloorLabel").GetComponent<UILabel>().text);
 	}
 }
