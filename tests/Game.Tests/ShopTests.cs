@@ -115,8 +115,7 @@ public class ShopTests
 		GameRun run = Returning().Do("send Footer/3 OnClick", "wait 1", "send BtnList/0 OnClick", "wait 1", "send btnMyCardBuyObj OnClick", "wait 1");
 		Assert.True(run.Logged("CallStatic(startBilling"));
 		run.Do("send btnMyCardUpdateObj OnClick", "wait 1");
-		bool found = false;
-		Assert.Equal(PopUPManager.Single.GetStringValue("Text", 14, ref found), Popup());
+		Assert.Equal("購入されたクリスタルはありませんでした。", Popup());
 		Assert.Equal(0, UserData.Crystal);
 	}
 
