@@ -57,7 +57,7 @@ public class TutorialTests
 		GameRun run = NewPlayer();
 		// The first box's party (UserData.CreateParty) shows on the home without an error.
 		lock (Debug.History) Assert.DoesNotContain(Debug.History, l => l.StartsWith("Exception"));
-		Assert.Equal("Tuto_GameStart", Popup());
+		Assert.Equal(Localization.Localize("Tuto_GameStart"), Popup());
 		run.Do(Ok, "wait 1", Ok, "wait 1");
 		Assert.Equal("MenuPartnerSelect", UIController.Instance.CurrentStringID);
 		Assert.Equal("Ember Pup", Text("labelName"));
@@ -71,7 +71,7 @@ public class TutorialTests
 		JsonData saved = Registration(UserData.TutorialID);
 		Assert.Equal("1", saved["tutorial_num"].ToString());
 		Assert.StartsWith("2_", saved["tutorial_text"].ToString());
-		Assert.Equal("Tuto_BattleReady", Popup());
+		Assert.Equal(Localization.Localize("Tuto_BattleReady"), Popup());
 	}
 
 	[Fact]
@@ -103,29 +103,29 @@ public class TutorialTests
 	public void ThePartyEditBuildUpAndEvolutionChaptersEachSaveTheirProgress()
 	{
 		GameRun run = Resume(Tutorial.TUTO_PARTY, AfterQuest);
-		Assert.Equal("Tuto_PartyEditA", Popup());
+		Assert.Equal(Localization.Localize("Tuto_PartyEditA"), Popup());
 		run.Do(Ok, "wait 1", "send Party0/WindowParty/MonsterInfoList/1 OnClick", "wait 0.5", "send ListMonster_04 OnClick", "wait 1");
 		Assert.Equal(new[] { 2, 9, 8, 12 }, Party());
 		Assert.Equal("3", Saved());
 
-		Assert.Equal("Tuto_SyntheticReady", Popup());
+		Assert.Equal(Localization.Localize("Tuto_SyntheticReady"), Popup());
 		run.Do(Ok, "wait 1", "send ListMonster_00 OnClick", "wait 0.5", "send BtnSel OnClick", "wait 0.5");
 		Assert.Equal(2, Owned(TableTutorialSetting.GetSynMonsterID()));
-		Assert.Equal("Tuto_SyntheticC", Popup());
+		Assert.Equal(Localization.Localize("Tuto_SyntheticC"), Popup());
 		run.Do(Ok, "wait 1", "send ListMonster_05 OnClick", "wait 0.5", "send BtnBuildUp OnClick", "wait 1", "send BtnSkip OnClick", "wait 1");
 		Assert.Equal(1, Owned(7));
 		Assert.Equal(10, UserData.GetMonsterList().First(m => m.monsterID == 2).level);
 		Assert.Equal("4", Saved());
 
-		Assert.Equal("Tuto_EvolutionReady", Popup());
+		Assert.Equal(Localization.Localize("Tuto_EvolutionReady"), Popup());
 		run.Do(Ok, "wait 1", "send ListMonster_00 OnClick", "wait 0.5", "send BtnSel OnClick", "wait 0.5", Ok, "wait 1", "send BtnEvolution OnClick", "wait 9",
 			"send Touch_Btn OnClick", "wait 1", "send DetailBackground OnClick", "wait 0.5", "send MenuMonsterEvolution/BtnBack OnClick", "wait 1");
-		Assert.Equal("Tuto_EvolutionE", Popup());
+		Assert.Equal(Localization.Localize("Tuto_EvolutionE"), Popup());
 		run.Do(Ok, "wait 2");
 		Assert.Equal(0, Owned(2));
 		Assert.Equal(1, Owned(5));
 		Assert.Equal("5", Saved());
-		Assert.Equal("Tuto_GatyaA", Popup());
+		Assert.Equal(Localization.Localize("Tuto_GatyaA"), Popup());
 	}
 
 	[Fact]
@@ -136,19 +136,19 @@ public class TutorialTests
 		run.Do(Ok, "wait 1", "send TutorialSingle OnClick", "wait 1", "send MenuCapsuleToysEffect OnClick", "wait 3", "send screenCollider OnClick", "wait 4",
 			"send button_OK OnClick", "wait 1", "send DetailBackground OnClick", "wait 1");
 		Assert.Equal(owned + 1, UserData.GetMonsterList().Count);
-		Assert.Equal("Tuto_GatyaC", Popup());
+		Assert.Equal(Localization.Localize("Tuto_GatyaC"), Popup());
 		run.Do(Ok, "wait 2");
 		Assert.Equal("6", Saved());
 
-		Assert.Equal("Tuto_FortuneA", Popup());
+		Assert.Equal(Localization.Localize("Tuto_FortuneA"), Popup());
 		run.Do(Ok, "wait 1", "send objTitleLogo OnClick", "wait 1", "send Zodiac3 OnClick", "wait 8");
-		Assert.Equal("Tuto_FortuneB", Popup());
+		Assert.Equal(Localization.Localize("Tuto_FortuneB"), Popup());
 		run.Do(Ok, "wait 1", "send Zodiac" + (SOLNERENDivination.user_rankID - 1) + " OnClick", "wait 1");
 		Assert.Equal("HoroscopeResultPanel", UIController.Instance.CurrentStringID);
 		run.Do("send okButton OnClick", "wait 1", Ok, "wait 2");
 		Assert.Equal("9", Saved());
 		Assert.Equal("3", Registration(UserData.TutorialID)["tutorial_text"].ToString().Split('_')[8]);
-		Assert.Equal("Tuto_UserSaveReady", Popup());
+		Assert.Equal(Localization.Localize("Tuto_UserSaveReady"), Popup());
 	}
 
 	static object Get(object o, string name)
@@ -208,6 +208,6 @@ public class TutorialTests
 		Assert.Equal("2", Saved());
 		// The saved monsters: the first party's four and what the quest brought home (the two battles' drops and the egg).
 		Assert.Equal(7, Registration(UserData.TutorialID)["tutorial_text"].ToString().Split('_')[9].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Length);
-		Assert.Equal("Tuto_PartyEditA", Popup());
+		Assert.Equal(Localization.Localize("Tuto_PartyEditA"), Popup());
 	}
 }
