@@ -214,7 +214,7 @@ public class FriendTests
 				run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 2");
 				return asked;
 			};
-			Assert.Equal(Localization.Localize("FacebookPostingConfirmation"), share());
+			Assert.Equal(string.Format(Localization.Localize("FacebookPostingConfirmation"), UserData.lottery_chche[egg].name), share());
 			Assert.Equal(UserData.lottery_chche[egg].name, Text("PostingDetailInfo/AnchorBottom/MonsterDetailWindow/MonsterDetailWindowGrid/1_Status/Name/LabelName"));
 			Assert.Equal("7201", SaveUser.FacebookID);
 			Assert.False(run.Logged("FB.API POST /me/photos"));
