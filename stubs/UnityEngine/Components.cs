@@ -15,12 +15,10 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public FilterMode filterMode { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
 		public Vector2 texelSize { get { return new Vector2(1f / width, 1f / height); } }
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1 }
@@ -53,14 +51,6 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 		public int renderQueue { get; set; } = 3000;
-		readonly Dictionary<string, object> props = new Dictionary<string, object>();
-		public void SetColor(string name, Color c) { props[name] = c; if (name == "_Color") color = c; }
-		public Color GetColor(string name) { return props.TryGetValue(name, out object o) ? (Color)o : color; }
-		public void SetFloat(string name, float f) { props[name] = f; }
-		public float GetFloat(string name) { return props.TryGetValue(name, out object o) ? (float)o : 0f; }
-		public void SetTexture(string name, Texture t) { props[name] = t; if (name == "_MainTex") mainTexture = t; }
-		public void SetTextureOffset(string name, Vector2 offset) { props[name + "_ST"] = offset; }
-		public bool HasProperty(string name) { return true; }
 	}
 	public class Sprite : Object
 	{
@@ -76,7 +66,6 @@ namespace UnityEngine
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateBounds() { }
 		public void RecalculateNormals() { }
 	}
 
@@ -87,16 +76,12 @@ namespace UnityEngine
 		public Material material { get { return mat ?? (mat = new Material((Shader)null)); } set { mat = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-		public int sortingOrder { get; set; }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component
 	{
 		Mesh m;
 		public Mesh mesh { get { return m ?? (m = new Mesh()); } set { m = value; } }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 	public class SpriteRenderer : Renderer
 	{
@@ -114,10 +99,8 @@ namespace UnityEngine
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public float orthographicSize { get; set; } = 1f;
 		public bool orthographic { get; set; } = true;
-		public float fieldOfView { get; set; } = 60f;
 		public float depth { get; set; }
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public int cullingMask { get; set; } = -1;
 		public int eventMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; }
@@ -137,8 +120,6 @@ namespace UnityEngine
 			Vector3 d = w - transform.position;
 			return new Vector3(d.x * s + Screen.width / 2f, d.y * s + Screen.height / 2f, d.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward); }
 	}
 	public class Light : Behaviour
@@ -231,7 +212,6 @@ namespace UnityEngine
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
 		public float length { get; set; } = 1f;
-		public float normalizedTime { get; set; }
 		public WrapMode wrapMode { get; set; }
 	}
 	/// <summary>Keeps which clip plays; a clip runs for one second of game time.</summary>
@@ -242,7 +222,6 @@ namespace UnityEngine
 		float playStart;
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public AnimationState this[string name]
 		{
 			get
@@ -256,11 +235,8 @@ namespace UnityEngine
 		public bool Play() { return Play(clip != null ? clip.name : "default"); }
 		public bool Play(string name) { playing = name; playStart = Time.time; return true; }
 		public bool Play(string name, PlayMode mode) { return Play(name); }
-		public void CrossFade(string name) { Play(name); }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
-		public void Rewind() { playStart = Time.time; }
-		public void Sample() { }
 		public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
 	}
 
@@ -286,8 +262,6 @@ namespace UnityEngine
 				}
 			return keys[keys.Length - 1].value;
 		}
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) { return Linear(t0, v0, t1, v1); }
 	}
 
 	public class ParticleSystem : Component
@@ -296,11 +270,8 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float duration { get; set; } = 1f;
-		public float startDelay { get; set; }
-		public Color startColor { get; set; } = Color.white;
 		public bool enableEmission { get; set; } = true;
 		public float playbackSpeed { get; set; } = 1f;
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { isPlaying = true; }
 		public void Play(bool withChildren) { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
@@ -321,7 +292,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float panLevel { get; set; } = 1f;
 		public float time { get; set; }
@@ -405,14 +375,9 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public bool wordWrap { get; set; }
-		public TextAnchor alignment { get; set; }
 	}
 	public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public class GUILayoutOption { }
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
@@ -472,6 +437,5 @@ namespace UnityEngine
 	public static class Caching
 	{
 		public static bool ready { get { return true; } }
-		public static bool CleanCache() { return true; }
 	}
 }

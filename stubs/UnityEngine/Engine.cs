@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal class Invocation { public string method; public float at, rate; }
+		internal class Invocation { public string method; public float at; }
 
 		static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
@@ -244,7 +244,7 @@ namespace UnityEngine
 				foreach (Invocation inv in mb.invokes.ToArray())
 				{
 					if (inv.at > Time.time || !mb.invokes.Contains(inv)) continue;
-					if (inv.rate > 0f) inv.at += inv.rate; else mb.invokes.Remove(inv);
+					mb.invokes.Remove(inv);
 					if (!mb.destroyed) Call(mb, inv.method);
 				}
 			}

@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -18,8 +17,6 @@ namespace UnityEngine
 		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -207,12 +204,6 @@ namespace UnityEngine
 			foreach (Transform ch in transform.children.ToArray()) any |= ch.gameObject.Broadcast(methodName, parameter);
 			return any;
 		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (Transform t = transform; t != null; t = t.parent) any |= Engine.Send(t.gameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-		}
 
 		/// <summary>Finds an active object by name, or by a path such as "Parent/Child" ("/Root/Child" from a root).</summary>
 		public static GameObject Find(string name)
@@ -247,12 +238,7 @@ namespace UnityEngine
 			for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
 			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.AllLive().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
+		public static GameObject FindWithTag(string tag) { return Engine.AllLive().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
 	}
 
 	public class Component : Object
@@ -290,7 +276,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -307,7 +292,6 @@ namespace UnityEngine
 			}
 		}
 		internal void SetEnabledQuiet(bool value) { enabledFlag = value; }
-		public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -325,9 +309,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-		public bool useGUILayout { get; set; } = true;
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -342,11 +323,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 
-		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, rate = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, rate = repeatRate }); }
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
+		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time }); }
 	}
 }

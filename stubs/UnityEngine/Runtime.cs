@@ -55,7 +55,6 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static ThreadPriority backgroundLoadingPriority { get; set; }
 		/// <summary>Under the folder the run chooses (UNITY_PERSISTENT_DATA_PATH), else under the working folder.</summary>
 		public static string persistentDataPath
 		{
@@ -68,14 +67,12 @@ namespace UnityEngine
 			}
 		}
 		public static string streamingAssetsPath { get { return Path.Combine(Engine.ContentRoot, "StreamingAssets"); } }
-		public static string dataPath { get { return Engine.ContentRoot; } }
 
 		public static void LoadLevel(string name) { LoadLevel(Engine.SceneIndex(name)); }
 		public static void LoadLevel(int index) { Start(index, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Start(Engine.SceneIndex(name), false); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Start(index, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Start(Engine.SceneIndex(name), true); }
-		public static void LoadLevelAdditive(string name) { Start(Engine.SceneIndex(name), true); }
 		static AsyncOperation Start(int index, bool additive)
 		{
 			if (Engine.SceneName(index) == null) { Debug.LogError("Level " + index + " couldn't be loaded because it is not in the scene list"); return new AsyncOperation { isDone = true }; }
@@ -91,8 +88,6 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 960;
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public class YieldInstruction { }
@@ -147,7 +142,6 @@ namespace UnityEngine
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-		public static void UnloadAsset(Object asset) { }
 		public static T GetBuiltinResource<T>(string path) where T : Object { return Load<T>(path); }
 		public static Object GetBuiltinResource(Type type, string path) { return Load(path, type); }
 	}

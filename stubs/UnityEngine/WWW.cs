@@ -33,7 +33,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return progress; } }
 		public byte[] bytes { get { return body; } }
 		public int bytesDownloaded { get { return isDone ? body.Length : 0; } }
 		public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
