@@ -9,9 +9,6 @@ using protectWeb;
 /// </summary>
 public class BattleRequestFriendManager : MonoBehaviour
 {
-	/// <summary>Panel the request dialog is placed under.</summary>
-	public GameObject panel;
-
 	const int STEP_START = 0;
 	const int STEP_RUN = 1;
 	const int STEP_END = 2;
@@ -46,7 +43,7 @@ public class BattleRequestFriendManager : MonoBehaviour
 		FriendDlgManager dlgManager = GetComponent<FriendDlgManager>();
 		if (dlgManager == null) dlgManager = gameObject.AddComponent<FriendDlgManager>();
 		string res = string.Empty;
-		yield return StartCoroutine(dlgManager.CoroutineFriendRequest(panel != null ? panel : gameObject, (string str) => { res = str; }));
+		yield return StartCoroutine(dlgManager.CoroutineFriendRequest(gameObject, (string str) => { res = str; }));
 
 		if (res == "BtnOk")
 		{

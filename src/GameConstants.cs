@@ -52,7 +52,7 @@ public enum ElementDefinition
 
 public class ElementInfo
 {
-	/// <summary>Element numbers as in Constants.CommonDefine.</summary>
+	/// <summary>The tutorial partners' order (TableTutorialSetting.GetPartnerID; partner select's left, centre, right), not ElementDefinition's numbers.</summary>
 	public enum ENUM
 	{
 		FIRE = 0,

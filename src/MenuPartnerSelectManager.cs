@@ -140,7 +140,7 @@ public class MenuPartnerSelectManager : UISubController
         string yes = Localization.Localize("Btn_Yes");
         string no = Localization.Localize("Btn_No");
 
-        popupwindow = PopUPManager.Single.CreateWindow(base.gameObject, base.gameObject, 0, (int)PopUPInitialize.KindsPopUP.YesNoPopUp, title, message, yes, no, 0, 0);
+        popupwindow = PopUPManager.Single.CreateWindow(base.gameObject, base.gameObject, 0, PopUPInitialize.KindsPopUP.YesNoPopUp, title, message, yes, no, 0, 0);
     }
     public void PopButtonYes(string str)
     {

@@ -14,8 +14,5 @@ public enum PopUPTapAct
 public class PopUPInitialize
 {
 	/// <summary>Button layouts, numbered as PopUPManager's btnType (0 is Yes and No).</summary>
-	public enum KindsPopUP
-	{
-		YesNoPopUp = 0,
-	}
+	public struct KindsPopUP { public const int YesNoPopUp = 0; }
 }
