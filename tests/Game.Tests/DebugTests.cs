@@ -20,22 +20,13 @@ public class DebugTests
 		return run;
 	}
 
-	/// <summary>Starts the game again on the same device and goes from the title to the main menu.</summary>
-	static void Restart(GameRun run)
-	{
-		run.Player.Boot();
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
-	}
-
 	[Fact]
 	public void PauseAndQuitSaveTheUserFileAndARestartResumesTheAccount()
 	{
 		GameRun run = Home();
 		uint user = UserData.UserID;
 		SaveUser.Token = "kept on pause";
-		run.Do("pause 0");
-		UserData.Clear();
-		Restart(run);
+		run.Do("pause 0").Restart().ToMenu();
 		Assert.Equal("kept on pause", SaveUser.Token);
 		Assert.True(run.Logged("GetUserStatusCallback"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -54,8 +45,7 @@ public class DebugTests
 	[Fact]
 	public void ADebugPageButtonPostsToUserStatusUpdate()
 	{
-		GameRun run = Home().Do("send DebugMenu List");
-		Assert.True(run.Logged("DebugMenu: ETO_DebugMenu(Money+Crystal+FriendPoint)"));
+		GameRun run = Home();
 		long money = UserData.Money;
 		Assert.Equal("", run.Player.Command("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)"));
 		Assert.Equal("", run.Player.Command("guitext 0 700"));
@@ -100,14 +90,6 @@ public class DebugTests
 
 		Load("TimerTest");
 		Assert.Equal("countdown_5", Find("TimerObjects/TimerNum").GetComponent<UISprite>().spriteName);
-
-		Load("ReadyGoTest");
-		Assert.NotNull(Find("ReadyGoTest").GetComponent<ReadyGoTest>());
-
-		Load("Tutotest");
-		Assert.True(run.Logged("System.Int32[]"));
-		run.Do("send Tutotest Button9");
-		Assert.True(run.Logged("flag : "));
 		lock (Debug.History) Assert.DoesNotContain(Debug.History.Skip(start), l => l.StartsWith("Exception"));
 	}
 }

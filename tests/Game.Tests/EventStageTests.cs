@@ -9,12 +9,12 @@ using static GameRun;
 [Collection("server")]
 public class EventStageTests
 {
-	const string EventTab = "send BtnEvent OnClick", EventStage0 = "send EventStageSelectPanel/World_0/0/0 OnClick";
+	const string EventTab = "send BtnEvent OnClick";
 
 	static string Sprite(string path) { return GameObject.Find(path).GetComponent<UISprite>().spriteName; }
 
 	[Fact]
-	public void TheEventTabListsTheEventStagesAreasWithTheirSyncedRecordsAndStartGoesToTheEventAreasField()
+	public void TheEventTabListsAnEventStagesAreasWithTheirSyncedRecordsAndStartGoesToTheFieldOfTheAreaTouched()
 	{
 		GameRun run = FieldTests.LevelUp(FieldTests.NewPlayer());
 		// Records of an earlier session: the first catch of event area 0 and the second of normal area 0.
@@ -29,14 +29,18 @@ public class EventStageTests
 		Assert.True(GameObject.Find("EventStageSelectPanel").activeSelf);
 		Assert.Equal("Event World", GameObject.Find("WorldNameLabel").GetComponent<UILabel>().text);
 		Assert.Equal(Localization.Localize("StageSelect_EventButton_Nomal"), GameObject.Find("EventButtonLabel").GetComponent<UILabel>().text);
-		run.Do(EventStage0, "wait 1");
-		Assert.Equal(100000, UserData.GetStageSelect());
-		Assert.Equal("Event Stage", GameObject.Find("WorldInfo/WorldLabel").GetComponent<UILabel>().text);
-		Assert.Equal("Event Cave", GameObject.Find("AreaList/0/LabelStage").GetComponent<UILabel>().text);
-		Assert.Equal("2", GameObject.Find("AreaList/0/Floor").GetComponent<UILabel>().text);
-		Assert.Equal("icon_010", Sprite("AreaList/0/Icon0"));
-		Assert.Equal("waku_08", Sprite("AreaList/0/Icon2"));
-		run.Do(FieldTests.Area0, "wait 1");
+		run.Do("send EventStageSelectPanel/World_0/9/0 OnClick", "wait 1");
+		Assert.Equal(100009, UserData.GetStageSelect());
+		Assert.Equal("Open", GameObject.Find("WorldInfo/WorldLabel").GetComponent<UILabel>().text);
+		// Event stage 9 lists event areas 0 and 1, the last first.
+		Assert.Equal("Event Deep", GameObject.Find("AreaList/0/LabelStage").GetComponent<UILabel>().text);
+		Assert.Equal("5", GameObject.Find("AreaList/0/Stamina").GetComponent<UILabel>().text);
+		Assert.Equal("Event Cave", GameObject.Find("AreaList/1/LabelStage").GetComponent<UILabel>().text);
+		Assert.Equal("2", GameObject.Find("AreaList/1/Floor").GetComponent<UILabel>().text);
+		Assert.Equal("icon_010", Sprite("AreaList/1/Icon0"));
+		Assert.Equal("waku_08", Sprite("AreaList/1/Icon2"));
+		run.Do("send AreaList/1/Start OnClick", "wait 1");
+		Assert.Equal(0, UserData.GetAreaSelect());
 		run.Do(FieldTests.Helper0(run), "wait 1", FieldTests.Go);
 		run.WaitForLog("SceneRoot:Awake FieldScene");
 		Assert.Equal(18, UserData.Stamina);
@@ -59,19 +63,5 @@ public class EventStageTests
 		run.Do(EventTab, "wait 1");
 		Assert.True(GameObject.Find("StageSelectPanel").activeSelf);
 		Assert.False(world.parent.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AnEventStagesAreaListHoldsEachOfItsAreasAndStartTakesTheOneTouched()
-	{
-		GameRun run = FieldTests.LevelUp(FieldTests.NewPlayer()).Do(FieldTests.Stage, "wait 1", EventTab, "wait 1", "send EventStageSelectPanel/World_0/9/0 OnClick", "wait 1");
-		// Event stage 9 lists event areas 0 and 1, the last first.
-		Assert.Equal("Event Deep", GameObject.Find("AreaList/0/LabelStage").GetComponent<UILabel>().text);
-		Assert.Equal("5", GameObject.Find("AreaList/0/Stamina").GetComponent<UILabel>().text);
-		Assert.Equal("Event Cave", GameObject.Find("AreaList/1/LabelStage").GetComponent<UILabel>().text);
-		run.Do(FieldTests.Area0, "wait 1");
-		Assert.Equal(100009, UserData.GetStageSelect());
-		Assert.Equal(1, UserData.GetAreaSelect());
-		Assert.NotNull(GameObject.Find("FriendList/0/labelName"));
 	}
 }

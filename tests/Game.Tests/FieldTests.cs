@@ -342,30 +342,6 @@ public class FieldTests
 	}
 
 	[Fact]
-	public void TheLeadersActiveSkillTouchedInBattleHurtsTheEnemiesAfterItsCutIn()
-	{
-		GameRun run = Field();
-		int[] c = Find(4);
-		run.Do(Touch(c[0], c[1]), "wait 1", Touch(c[0], c[1]), "wait 4");
-		ActiveSkillData skill = CD.PartyCharacter[0].PossessActiveSkill[0];
-		for (float t = 0; t < 300 && !(BattleStep == 10 && skill.m_InvokeRemnantTurn <= 0); t += 0.2f)
-		{
-			if (BattleStep == 10) run.Do("drag 64 255 64 376");
-			run.Player.Wait(0.2f);
-		}
-		Assert.Equal(10, BattleStep);
-		BattleEnemyData[] enemies = (BattleEnemyData[])Get(BM, "m_BattleEnemyData");
-		int enemyHp = enemies.Sum(e => Math.Max(0, e.m_HP));
-		run.Do("touch 577 160", "wait 1", "touch 320 269", "wait 0.5");
-		Assert.Equal(22, BattleStep);
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ActiveSkillCutInScript>());
-		Assert.Equal(enemyHp, enemies.Sum(e => Math.Max(0, e.m_HP)));
-		run.Do("wait 3");
-		Assert.True(enemies.Sum(e => Math.Max(0, e.m_HP)) < enemyHp);
-		Assert.True(skill.m_InvokeRemnantTurn > 0);
-	}
-
-	[Fact]
 	public void TooLittleStaminaOffersACrystalRefillThatWithoutCrystalsOpensTheShopAndWithOneRefills()
 	{
 		GameRun run = NewPlayer();

@@ -28,19 +28,8 @@ public class FriendTests
 	GameRun Play(long[] account)
 	{
 		UserData.Clear();
-		var run = new GameRun();
-		run.Do("wait 0.5");
-		SaveUser.UserId = account[1].ToString();
-		SaveUser.TutorialId = account[0].ToString();
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.Save();
-		run.Do("wait 0.5");
-		UserData.Clear();
-		run.Player.Boot();
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
-		run.WaitForLog("SceneRoot:Awake MainMenu", 20);
-		run.Do("wait 2", "send OtherZodiacPanel DiscButtonMessage BackButton", "wait 1");
-		return run;
+		return new GameRun().Do("wait 0.5").Relaunch(account[1].ToString(), account[0].ToString()).ToMenu("OtherZodiacPanel")
+			.Do("wait 1", "send OtherZodiacPanel DiscButtonMessage BackButton", "wait 1");
 	}
 
 	static T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }

@@ -57,23 +57,34 @@ public class GameRun
 		SaveUser.IsUserAgreement = true;
 		SaveUser.Single.SaveOnly();
 		Do("wait 0.1");
+		return Restart();
+	}
+
+	/// <summary>Starts the app again on this device as a new process (no user data in memory): Title loads.</summary>
+	public GameRun Restart()
+	{
 		UserData.Clear();
 		Player.Boot();
 		return this;
 	}
 
+	/// <summary>From the title of a registered player's start to the main menu, on this menu.</summary>
+	public GameRun ToMenu(string menu = "MenuHome")
+	{
+		Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
+		WaitForLog("Call Menu " + menu, 20);
+		return Do("wait 1");
+	}
+
 	/// <summary>A player who registered on an earlier run (register_tutorial, then register with these user_data fields)
-	/// and read today's horoscope starts the game again on this device: Title leads to the main menu's home.</summary>
-	public static GameRun Returning(string userData)
+	/// starts the game again on this device: Title leads to the main menu's home, or to the horoscope while today's is unread.</summary>
+	public static GameRun Returning(string userData, bool horoscopeRead = true)
 	{
 		string reg = Api("register_tutorial", "user_data", "{\"tutorial_num\":100}")["id"].ToString();
 		string user = Api("register", "registration_id", reg, "user_data", userData)["user_status"][0]["user_id"].ToString();
-		Api("horoscope_update", "user_id", user, "rank", "3");
+		if (horoscopeRead) Api("horoscope_update", "user_id", user, "rank", "3");
 		UserData.Clear();
-		var run = new GameRun().Relaunch(user, reg);
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
-		run.WaitForLog("Call Menu MenuHome", 20);
-		return run.Do("wait 1");
+		return new GameRun().Relaunch(user, reg).ToMenu(horoscopeRead ? "MenuHome" : "OtherZodiacPanel");
 	}
 
 	/// <summary>Runs typed commands, as piped into the start command.</summary>

@@ -1,56 +1,19 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Net.Http;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>The main menu's home jobs, by typed commands, from the start of a returning player.</summary>
 [Collection("server")]
 public class HomeTests
 {
-	static Dictionary<string, JsonElement> Post(string api, params string[] kv)
+	/// <summary>A player who registered earlier with the fields MenuUserNameSetting sends starts the game again
+	/// (horoscopeRead: today's horoscope was already seen, so the menu opens on MenuHome).</summary>
+	static GameRun Start(bool horoscopeRead = true, long money = 500)
 	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
-		using (var http = new HttpClient())
-		{
-			string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/eto/web/api/" + api + ".php";
-			string text = http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-			return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(text);
-		}
-	}
-
-	/// <summary>A player who registered earlier (register_tutorial, then register with the fields
-	/// MenuUserNameSetting sends) starts the game again: the saved ids lead Title to MainMenu.
-	/// horoscopeDone: today's horoscope was already seen, so the menu opens on MenuHome.</summary>
-	static GameRun Start(bool horoscopeDone = true, long money = 500, int maxMonsters = 50)
-	{
-		long reg = Post("register_tutorial", "user_data", "{\"app_type\":0,\"app_version\":\"1.0.0\",\"tutorial_num\":100,\"tutorial_text\":\"\"}")["id"].GetInt64();
 		string box = "0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;";
-		var st = Post("register", "registration_id", reg.ToString(), "user_data", "{\"user_type\":0,\"user_name\":\"Tester\",\"lv\":3,\"exp\":0,\"max_stamina\":20,\"money\":" + money +
+		return Returning("{\"user_type\":0,\"user_name\":\"Tester\",\"lv\":3,\"exp\":0,\"max_stamina\":20,\"money\":" + money +
 			",\"area_id\":0,\"use_deck\":1,\"deck1\":\"" + box + "\",\"leader_monster\":\"0,1,5,0,0,0,1,0;\",\"monster_list_picture_books\":\"1,2\",\"monster_list_have\":\"" + box +
-			"\",\"max_monsters\":" + maxMonsters + ",\"max_friends\":20,\"friend_points\":0,\"tutorial_num\":100,\"zodiac_sign\":4,\"horoscope_rank\":3}");
-		string user = st["user_status"][0].GetProperty("user_id").GetInt64().ToString();
-		if (horoscopeDone) Post("horoscope_update", "user_id", user, "rank", "3");
-		var run = new GameRun();
-		SaveUser.UserId = user;
-		SaveUser.TutorialId = reg.ToString();
-		SaveUser.IsUserAgreement = true;
-		SaveUser.Single.Save();
-		return Restart(run);
-	}
-
-	/// <summary>Quits the app and starts it again on the same device: Title, BtnStart, then MainMenu.</summary>
-	static GameRun Restart(GameRun run)
-	{
-		Engine.SendToAll("OnApplicationQuit");
-		run.Player.Boot();
-		run.Do("wait 6", "send TitleManager DiscButtonMessage BtnStart");
-		run.WaitForLog("Start UIC");
-		run.Do("wait 1");
-		return run;
+			"\",\"max_monsters\":50,\"max_friends\":20,\"friend_points\":0,\"tutorial_num\":100,\"zodiac_sign\":4,\"horoscope_rank\":3}", horoscopeRead);
 	}
 
 	static string Menu { get { return UIController.Instance.CurrentStringID; } }
@@ -70,19 +33,6 @@ public class HomeTests
 			Assert.Equal(menus[tab], Menu);
 			Assert.True(Active("MenuSystem/" + menus[tab]));
 		}
-	}
-
-	[Fact]
-	public void FullMonsterBoxSendsStageCapsuleToysAndStageBannersToBoxOver()
-	{
-		var run = Start(maxMonsters: 2);
-		run.Do("send Footer DiscButtonMessage 1", "wait 0.5");
-		Assert.Equal("MenuMonsterBoxOver", Menu);
-		Assert.Equal(Localization.Localize("MenuCapsuleToys_BoxOver"), Text("MenuMonsterBoxOver/labelInformation"));
-		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send Footer DiscButtonMessage 4", "wait 0.5");
-		Assert.Equal("MenuMonsterBoxOver", Menu);
-		run.Do("send Footer DiscButtonMessage 0", "wait 0.5", "send CampaignBanner OnTapCurrentBanner", "wait 0.5");
-		Assert.Equal("MenuMonsterBoxOver", Menu);
 	}
 
 	[Fact]
@@ -112,7 +62,8 @@ public class HomeTests
 		run.Do("send BtnList/0 OnClick", "wait 0.5");
 		Assert.Equal("MenuEtcInfo", Menu);
 		Assert.Contains("Welcome!", Text("MenuEtcInfo/InfoScroll/notice_text"));
-		Restart(run);
+		Engine.SendToAll("OnApplicationQuit");
+		run.Restart().ToMenu();
 		Assert.False(Active("BtnList/0/InfoNum"));
 		Assert.Equal("2", Text("BtnList/1/InfoNum/Label"));
 	}
@@ -177,7 +128,7 @@ public class HomeTests
 	{
 		// The readings are read once a process; a new Player process starts without them.
 		typeof(DivinationLibrary).GetField("isLoad", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, false);
-		var run = Start(horoscopeDone: false);
+		var run = Start(horoscopeRead: false);
 		Assert.Equal("OtherZodiacPanel", Menu);
 		int rank = SOLNERENDivination.user_rankID;
 		run.Do("send objTitleLogo OnClick", "wait 1", "send objSkipButton OnClick", "wait 0.5");

@@ -143,12 +143,16 @@ public class MonsterTests
 	}
 
 	[Fact]
-	public void AFullBoxStopsTheStageAndLinksToExtendStrengthenAndSell()
+	public void AFullBoxStopsTheStageTheCapsuleToysAndAStageBannerAndLinksToExtendStrengthenAndSell()
 	{
 		GameRun run = MainMenu(string.Concat(Enumerable.Range(0, 50).Select(i => i + ",1,1,0,0,0,1,0;")));
 		run.Do("send Footer/1 OnClick", "wait 0.5");
 		Assert.Equal("MenuMonsterBoxOver", UIController.Instance.CurrentStringID);
-		Assert.Equal(Localization.Localize("MenuCapsuleToys_BoxOver"), GameObject.Find("MenuMonsterBoxOver/labelInformation").GetComponent<UILabel>().text);
+		Assert.Equal(Localization.Localize("MenuCapsuleToys_BoxOver"), Label("MenuMonsterBoxOver/labelInformation"));
+		run.Do("send Footer/0 OnClick", "wait 0.5", "send Footer/4 OnClick", "wait 0.5");
+		Assert.Equal("MenuMonsterBoxOver", UIController.Instance.CurrentStringID);
+		run.Do("send Footer/0 OnClick", "wait 0.5", "send CampaignBanner OnTapCurrentBanner", "wait 0.5");
+		Assert.Equal("MenuMonsterBoxOver", UIController.Instance.CurrentStringID);
 		string[] links = { "MenuShopExtMonsterBox", "MenuMonsterBuildUp", "MenuMonsterBox" };
 		for (int i = 0; i < 3; i++)
 		{

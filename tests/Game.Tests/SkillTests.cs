@@ -64,7 +64,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void TheHelpersHealSkillInBattleRestoresPartyHpAfterItsCutInAndRefusesASecondUseUntilItsTurnsPass()
+	public void InBattleTheHelpersHealSkillRestoresPartyHpAfterItsCutInAndRefusesASecondUseUntilItsTurnsPassAndTheLeadersHurtsTheEnemies()
 	{
 		GameRun run = Field(TideNewt);
 		ActiveSkillData skill = Hurt(run);
@@ -85,6 +85,15 @@ public class SkillTests
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ActiveSkillCutInScript>());
 		run.Do(HelperIcon, "wait 0.5");
 		Assert.Equal(10, BattleStep);
+
+		// The leader's Blaze (ready after 5 turns) hurts every enemy after its cut-in.
+		BattleEnemyData[] enemies = (BattleEnemyData[])FieldTests.Get(FieldTests.BM, "m_BattleEnemyData");
+		int enemyHp = enemies.Sum(e => Math.Max(0, e.m_HP));
+		run.Do(LeaderIcon, "wait 0.5", SkillButton, "wait 0.5");
+		Assert.Equal(22, BattleStep);
+		Assert.Equal(enemyHp, enemies.Sum(e => Math.Max(0, e.m_HP)));
+		run.Do("wait 3");
+		Assert.True(enemies.Sum(e => Math.Max(0, e.m_HP)) < enemyHp);
 	}
 
 	[Fact]

@@ -26,11 +26,7 @@ public class StageSelectTests
 		Api("horoscope_update", "user_id", user, "rank", "3");
 		Api("mission_clear_area", "user_id", user, "mission_data", "{}", "horoscope_data", "{}", "mission_record_data", "{}",
 			"update_user_status", "{\"area_id\":5}");
-		UserData.Clear();
-		run.Player.Boot();
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart");
-		run.WaitForLog("Call Menu MenuHome", 20);
-		run.Do(FieldTests.Stage, "wait 1");
+		run.Restart().ToMenu().Do(FieldTests.Stage, "wait 1");
 		// With no stage chosen the map opens on the last world.
 		Assert.Equal("Blue World", Text("WorldNameLabel"));
 		Assert.True(Shown("BtnWorldBack"));
