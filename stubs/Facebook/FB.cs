@@ -25,7 +25,7 @@ public static class FB
 	static int nextId = 1;
 
 	public static bool IsLoggedIn { get { return loggedIn; } }
-	public static string AppId { get { return Env("FB_STUB_APP_ID"); } }
+	public static string AppId { get { return string.Empty; } }
 
 	static string Env(string key) { return Environment.GetEnvironmentVariable(key) ?? string.Empty; }
 	static string AccountId { get { return Env("FB_STUB_USER_ID"); } }
