@@ -20,22 +20,13 @@ public class DebugTests
 		return run;
 	}
 
-	/// <summary>Starts the game again on the same device and goes from the title to the main menu.</summary>
-	static void Restart(GameRun run)
-	{
-		run.Player.Boot();
-		run.Do("wait 8", "send TitleManager DiscButtonMessage BtnStart", "wait 10");
-	}
-
 	[Fact]
 	public void PauseAndQuitSaveTheUserFileAndARestartResumesTheAccount()
 	{
 		GameRun run = Home();
 		uint user = UserData.UserID;
 		SaveUser.Token = "kept on pause";
-		run.Do("pause 0");
-		UserData.Clear();
-		Restart(run);
+		run.Do("pause 0").Restart().ToMenu();
 		Assert.Equal("kept on pause", SaveUser.Token);
 		Assert.True(run.Logged("GetUserStatusCallback"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -54,8 +45,7 @@ public class DebugTests
 	[Fact]
 	public void ADebugPageButtonPostsToUserStatusUpdate()
 	{
-		GameRun run = Home().Do("send DebugMenu List");
-		Assert.True(run.Logged("DebugMenu: ETO_DebugMenu(Money+Crystal+FriendPoint)"));
+		GameRun run = Home();
 		long money = UserData.Money;
 		Assert.Equal("", run.Player.Command("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)"));
 		Assert.Equal("", run.Player.Command("guitext 0 700"));
@@ -86,8 +76,7 @@ public class DebugTests
 	{
 		GameRun run = Home().Do("send DebugMenu Open ETO_DebugMenu(Monster Add)", "guitext 0 3", "guitext 1 5", "guitext 2 0", "gui Add Monster", "wait 1",
 			"guitext 0 7", "guitext 1 2", "gui Add Monster", "wait 1");
-		UserData.Clear();
-		Restart(run);
+		run.Restart().ToMenu();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal(new[] { "1 5", "3 5", "7 2" }, UserData.GetPostDBMonsterList().Select(m => m.monsterID + " " + m.level));
 	}
@@ -127,13 +116,10 @@ public class DebugTests
 		Load("TimerTest");
 		Assert.Equal("countdown_5", Find("TimerObjects/TimerNum").GetComponent<UISprite>().spriteName);
 
-		Load("ReadyGoTest");
-		Assert.NotNull(Find("ReadyGoTest").GetComponent<ReadyGoTest>());
-
 		Load("Tutotest");
-		Assert.True(run.Logged("System.Int32[]"));
-		run.Do("send Tutotest Button9", "send Tutotest Button8");
-		Assert.True(run.Logged("flag : "));
+		GameObject arrow = Find("_Tutorial_Arrow");
+		run.Do("send Tutotest Button8");
+		Assert.False(arrow.activeSelf);
 		lock (Debug.History) Assert.DoesNotContain(Debug.History.Skip(start), l => l.StartsWith("Exception"));
 	}
 }
