@@ -133,6 +133,7 @@ public class SaveUser : SaveDataTable {
 	private IEnumerator CoroutineSaveAndLoad () {
 
 		yield return StartCoroutine( SaveData.Save(SAVEFILE.USERDATA, this, new CallBack(SaveEnd)) );
+		DestroyData();
 		yield return StartCoroutine( SaveData.Load( SAVEFILE.USERDATA, this, new CallBack(LoadEnd) ) );
 
 

@@ -145,6 +145,7 @@ public class FriendTests
 			GameRun run = Play(a).Do("send Footer/5 OnClick", "wait 1", "send MenuFriend/AnchorTop/BtnSearch OnClick", "wait 0.5",
 				"send SNS_friend_Request_btn OnClick", "wait 2");
 			Assert.Equal("7001", SaveUser.FacebookID);
+			Assert.False(run.Logged("Exception"));
 			const string grid = "MenuFriendSNSRequest/AncherTop/FriendArea/grid/";
 			Assert.Equal("Ken Ito", Text(grid + "1/name"));
 			// The list still offers an invited friend, so a second invite is answered as the first.
