@@ -56,7 +56,7 @@ public class TutorialTests
 	{
 		GameRun run = NewPlayer();
 		// The first box's party (UserData.CreateParty) shows on the home without an error.
-		lock (Debug.History) Assert.DoesNotContain(Debug.History, l => l.StartsWith("Exception"));
+		Assert.False(run.Logged("Exception"));
 		Assert.Equal(Localization.Localize("Tuto_GameStart"), Popup());
 		run.Do(Ok, "wait 1", Ok, "wait 1");
 		Assert.Equal("MenuPartnerSelect", UIController.Instance.CurrentStringID);
