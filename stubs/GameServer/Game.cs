@@ -115,7 +115,7 @@ namespace GameServer
 			{ "np_update", Auth((r, u) => { string np = r.F("np"); if (np.Length < 6 || np.Length > 32) return Err(30010); u.Password = np; return Ok(null); }) },
 			{ "login_gameid", LoginGameId }, { "login_facebook", LoginFacebook }, { "login_facebook_account_change", FacebookAccountChange },
 			{ "serial_code_update", Auth(Serial) }, { "push_update", PushUpdate },
-			{ "invite_facebook_list", Auth((r, u) => Ok(null, "invite_list", u.Invites.Select(i => new Dictionary<string, object> { { "fbname", i } }).ToList())) },
+			{ "invite_facebook_list", Auth((r, u) => Ok(null, "invite_fbid_list", u.Invites.ToList())) },
 			{ "invite_facebook_update", Auth((r, u) => { string n = r.F("invite_fbname"); if (n == "") return Err(38001); u.Invites.Add(n); return Ok(null); }) },
 		};
 

@@ -164,7 +164,6 @@ public class UIAnchor : MonoBehaviour
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
 	public Side side = Side.Center;
 	public Camera uiCamera;
-	public Vector2 relativeOffset;
 
 	void Update()
 	{
@@ -177,7 +176,7 @@ public class UIAnchor : MonoBehaviour
 			: side == Side.TopRight || side == Side.Right || side == Side.BottomRight ? 1f : 0.5f;
 		float vy = side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight ? 0f
 			: side == Side.TopLeft || side == Side.Top || side == Side.TopRight ? 1f : 0.5f;
-		Vector3 screen = new Vector3((vx + relativeOffset.x) * Screen.width, (vy + relativeOffset.y) * Screen.height, 0f);
+		Vector3 screen = new Vector3(vx * Screen.width, vy * Screen.height, 0f);
 		Vector3 w = cam.ScreenToWorldPoint(screen);
 		w.z = transform.position.z;
 		transform.position = w;

@@ -15,11 +15,9 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
 		public Vector2 texelSize { get { return new Vector2(1f / width, 1f / height); } }
 	}
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1 }
 	public class Texture2D : Texture
@@ -102,7 +100,6 @@ namespace UnityEngine
 		public float depth { get; set; }
 		public float nearClipPlane { get; set; } = 0.3f;
 		public int cullingMask { get; set; } = -1;
-		public int eventMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; }
 		public Color backgroundColor { get; set; }
 		public RenderTexture targetTexture { get; set; }
@@ -174,7 +171,6 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
 	}
-	public class Rigidbody : Component { public bool isKinematic { get; set; } }
 
 	public static class Physics
 	{
@@ -204,7 +200,6 @@ namespace UnityEngine
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public class AnimationClip : Object { public float length { get; set; } = 1f; }
 	public class AnimationState
 	{
@@ -221,7 +216,6 @@ namespace UnityEngine
 		string playing;
 		float playStart;
 		public AnimationClip clip { get; set; }
-		public WrapMode wrapMode { get; set; }
 		public AnimationState this[string name]
 		{
 			get
@@ -234,7 +228,6 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { return playing == name && isPlaying; }
 		public bool Play() { return Play(clip != null ? clip.name : "default"); }
 		public bool Play(string name) { playing = name; playStart = Time.time; return true; }
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
 		public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
@@ -249,19 +242,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		/// <summary>Linear between keys, held past the ends.</summary>
-		public float Evaluate(float t)
-		{
-			if (keys == null || keys.Length == 0) return 0f;
-			if (t <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (t <= keys[i].time)
-				{
-					Keyframe a = keys[i - 1], b = keys[i];
-					return a.value + (b.value - a.value) * ((t - a.time) / (b.time - a.time));
-				}
-			return keys[keys.Length - 1].value;
-		}
 	}
 
 	public class ParticleSystem : Component
@@ -379,7 +359,6 @@ namespace UnityEngine
 	}
 	public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
 	public class GUILayoutOption { }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	/// <summary>The on-screen debug GUI: nothing is drawn; a typed press answers true from the next button with
 	/// its label, and typed text is answered by the text field of that number (in drawing order) in the next pass.</summary>
@@ -420,7 +399,6 @@ namespace UnityEngine
 		public static string TextArea(Rect r, string text, GUIStyle style) { return Field(text); }
 		public static string TextField(Rect r, string text) { return Field(text); }
 		public static void DrawTexture(Rect r, Texture t) { }
-		public static void DrawTexture(Rect r, Texture t, ScaleMode mode) { }
 	}
 	public static class GUILayout
 	{

@@ -21,8 +21,6 @@ namespace UnityEngine
 		internal static void Reset() { time = 0f; deltaTime = 0f; }
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }

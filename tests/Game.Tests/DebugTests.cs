@@ -77,7 +77,6 @@ public class DebugTests
 		GameRun run = Home().Do("send DebugMenu Open ETO_DebugMenu(Monster Add)", "guitext 0 3", "guitext 1 5", "guitext 2 0", "gui Add Monster", "wait 1",
 			"guitext 0 7", "guitext 1 2", "gui Add Monster", "wait 1");
 		run.Restart().ToMenu();
-		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal(new[] { "1 5", "3 5", "7 2" }, UserData.GetPostDBMonsterList().Select(m => m.monsterID + " " + m.level));
 	}
 

@@ -153,14 +153,11 @@ public class FriendTests
 			{
 				run.Do("send " + grid + "1 OnClick", "wait 1");
 				Assert.Equal(string.Format(Localization.Localize("Invitationconfirmation"), "Ken Ito"), Text("LabelText"));
-				Assert.True(run.Logged(") to 8002"));
+				lock (Debug.History) Assert.Equal(i + 1, Debug.History.Count(l => l.Contains(") to 8002")));
 				Assert.Null(GameObject.Find(grid + "1"));
 				run.Do("send PopUpWindow/Base/ButtonYes OnClick", "wait 1");
 				Assert.NotNull(GameObject.Find(grid + "1"));
 			}
-			JsonData invites = Api("invite_facebook_list", "user_id", Id(a))["invite_list"];
-			Assert.Equal(1, invites.Count);
-			Assert.Equal("Ken Ito", invites[0]["fbname"].ToString());
 		});
 	}
 

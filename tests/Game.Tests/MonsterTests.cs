@@ -55,27 +55,15 @@ public class MonsterTests
 	[Fact]
 	public void StrengthenFeedsTheMaterialToTheBaseForMoneyAndShowsTheResult()
 	{
-		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,7,1,0,0,0,1,0;");
-		run.Do(ToMaterials).Do("send ListMonster_02 OnClick", "send BtnBuildUp OnClick", "wait 0.5", "send BtnSkip OnClick", "wait 0.1");
-		JsonData st = Status();
-		Assert.Equal("700", st["money"].ToString());
-		string[] box = st["monster_list_have"].ToString().Split(';');
-		Assert.Equal(3, box.Length);
-		Assert.StartsWith("1,2,", box[1]);
-		int level = int.Parse(box[1].Split(',')[2]);
-		Assert.True(level > 3);
-		Assert.Equal(level.ToString(), Label("BuildUpEffect/Base/Monster/LabelLv"));
-		Assert.Equal("+" + (level - 3), Label("BuildUpEffect/After/Monster/LabelLv"));
-	}
-
-	[Fact]
-	public void StrengthenThatLandsExactlyOnTheNextLevelLevelsUp()
-	{
 		// The Lv 3 base needs 60 EXP; the Lv 1 material gives exactly 60.
 		GameRun run = MainMenu("0,1,5,0,0,0,1,0;1,2,3,0,0,0,1,0;2,8,1,0,0,0,1,0;").Do(ToMaterials).Do("send ListMonster_02 OnClick");
 		Rensaren.Random_Xorshift.InitRandSeed(1); // its first draws roll no doubled EXP
-		run.Do("send BtnBuildUp OnClick", "wait 0.5");
-		Assert.Equal("1,2,4,0,0,0,1,0", Status()["monster_list_have"].ToString().Split(';')[1]);
+		run.Do("send BtnBuildUp OnClick", "wait 0.5", "send BtnSkip OnClick", "wait 0.1");
+		JsonData st = Status();
+		Assert.Equal("700", st["money"].ToString());
+		Assert.Equal("0,1,5,0,0,0,1,0;1,2,4,0,0,0,1,0;", st["monster_list_have"].ToString());
+		Assert.Equal("4", Label("BuildUpEffect/Base/Monster/LabelLv"));
+		Assert.Equal("+1", Label("BuildUpEffect/After/Monster/LabelLv"));
 	}
 
 	[Fact]
