@@ -91,9 +91,9 @@ public class ActiveSkillData
         get { return AntiCheatConvert.ConvertIntDecryption(_EfficacyTurn, convert_EfficacyTurn); }
         set
         {
-            // The setter stores 0 whatever value is passed, so EfficacyTurn always reads back as
-            // 0.
-            _EfficacyTurn = 0;
+            // The setter stores the passed value, so EfficacyTurn reads back as what was
+            // assigned.
+            _EfficacyTurn = value;
             AntiCheatConvert.ConvertIntEncryption(ref _EfficacyTurn, out convert_EfficacyTurn);
         }
     }
