@@ -84,7 +84,10 @@ public class AssetBundleBase<T> : MonoBehaviour
 
 
                 AssetBundle ab = AssetBundle.CreateFromFile(path);
-                ab.Unload(true);
+                if (ab != null)
+                {
+                    ab.Unload(true);
+                }
             }
             
             this.bundles.Clear();
@@ -983,6 +986,7 @@ public class AssetBundleBase<T> : MonoBehaviour
         if(bundle == null)
         {
             Debug.Log("bundle");
+            return null;
         }
         if (cReference == null)
         {
