@@ -125,6 +125,8 @@ public class AssetBundleManager : AssetBundleBase<AssetBundleManager>
             if (!string.IsNullOrEmpty(wWW.error))
             {
                 this.bundleProgress = AssetBundleManager.AssetBundleProgress.MISS_DOWNLOAD_LIST;
+                this.progress = 1f;
+                this.isLoading = false;
                 yield break;
             }
             this.bundleProgress = AssetBundleManager.AssetBundleProgress.END_DOWNLOAD_LIST;
