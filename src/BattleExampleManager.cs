@@ -92,15 +92,15 @@ public class BattleExampleManager {
 	//毎ループ呼ばれる
 	private void ProgressingExampleProgress(int Time)
 	{
+		EffectTime++;
 		//指定時間以上経過しているのなら次のプログレスに進む
-		if (EffectTime > Time)
+		if (EffectTime >= Time)
 		{
-			// The step that causes the jump still adds 1 below, so the next step starts at
-			// EffectTime 1, not 0.
+			// The counter is counted before this test, so the next step starts at
+			// EffectTime 0.
 			EffectTime = 0;
 			Progress ++;
 		}
-		EffectTime++;
 	}
 
 	public void Init()
