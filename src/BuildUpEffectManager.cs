@@ -179,8 +179,8 @@ public class BuildUpEffectManager : UISubController
 			{
 				// The last step of a level only adds what is still missing, so showExp lands
 				// exactly on nextValue and the leftover carries into the next level.
-				addExp = nextValue - showExp;
-				showNextExp = 0;
+				addExp = Mathf.Min(nextValue - showExp, putGetExp);
+				showNextExp -= addExp;
 			}
 
 			showExp += addExp;
