@@ -94,10 +94,12 @@ public class CameraFade : MonoBehaviour
 	public void StartFade(Color newScreenOverlayColor, float fadeDuration)
 	{
 		if( fadeDuration <= 0.0f ) {
+			m_TargetScreenOverlayColor = newScreenOverlayColor;
+			m_DeltaColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);
 			SetScreenOverlayColor(newScreenOverlayColor);
 		} else {
-			// The target is left unchanged on the instant path, so a colour differing from it
-			// restarts a fade toward the old target.
+			// The target is also set on the instant path, so no fade toward an old target
+			// remains afterwards.
 			m_TargetScreenOverlayColor = newScreenOverlayColor;
 			m_DeltaColor = (m_TargetScreenOverlayColor - m_CurrentScreenOverlayColor) / fadeDuration;
 			isInput = false;
