@@ -1072,10 +1072,11 @@ public class CharacterParameter
 				Debug.Log ("===== Level up =====");
 				level++;
 				// At or past levelMax the level is pinned to levelMax and exp is cleared. The
-				// method returns before ConditionParameter runs.
+				// parameters are refreshed for that level before the method returns.
 				if (level >= levelMax) {
 						level = levelMax;
 						exp = 0;
+						ConditionParameter ();
 						return true;
 				}
 
