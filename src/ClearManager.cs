@@ -36,6 +36,9 @@ public class ClearManager : MonoBehaviour
 
     private String error_code = String.Empty;
 
+    // 今回のクリアで友好度ポイントを加算済みか
+    private bool friendPointAdded = false;
+
     // ポップアップ用変数
     private PopUPWindow popup = null;
     private GameObject PopUpPanel;
@@ -448,6 +451,7 @@ public class ClearManager : MonoBehaviour
         }
 
         // クリアポストパラメータのステップに飛ばす
+        friendPointAdded = false;
         ClearStep = CLEAR_POST_DB_START;
 
         GetMoneyLabel.text = "" + m_CommonData.GetMoney;
@@ -556,7 +560,11 @@ public class ClearManager : MonoBehaviour
             rank_add_percent = 120;
         }
 
-        UserData.FriendPoint += getFriendPoint * rank_add_percent / 100;
+        if (!friendPointAdded)
+        {
+            UserData.FriendPoint += getFriendPoint * rank_add_percent / 100;
+            friendPointAdded = true;
+        }
 
         AreaData areadata = new AreaData(UserData.GetStageSelect());
 
@@ -1084,9 +1092,12 @@ public class ClearManager : MonoBehaviour
             error_code = "0";
             connect.Connect();
         }
+        else
+        {
+            ClearStep = CLEAR_POST_DB_START;
+        }
 
         popup = popup.DestroyPopUP();
-        ClearStep = CLEAR_POST_DB_START;
     }
 
     private bool ConnectEndCheck(bool result, object notice, Func<string, bool> jsonDecodeAction)
