@@ -31,6 +31,7 @@ public class Connection : MonoBehaviour {
             {
                 // Only a request with no error is written; a failed one leaves no file, so the
                 // next call tries again.
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
                 System.IO.File.WriteAllBytes(path, www.bytes);
                 Debug.Log("DL success:" + str);
                 result = "DL success:" + str;
