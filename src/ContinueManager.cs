@@ -558,13 +558,20 @@ public class ContinueManager : MonoBehaviour
 		else
 		{
 			ContinueStep = 53;
-			WWW wWW2 = notice as WWW;
-			Dictionary<string, object> dictionary2 = LitJsonMapper.ToDictionary(wWW2.text);
-			string text2 = dictionary2.GetSafeValue("error_code").ToString();
 			int result3 = 0;
-			if (text2 != "0")
+			try
 			{
-				int.TryParse(text2, out result3);
+				WWW wWW2 = notice as WWW;
+				Dictionary<string, object> dictionary2 = LitJsonMapper.ToDictionary(wWW2.text);
+				string text2 = dictionary2.GetSafeValue("error_code").ToString();
+				if (text2 != "0")
+				{
+					int.TryParse(text2, out result3);
+				}
+			}
+			catch (Exception)
+			{
+				result3 = 0;
 			}
 			// Error 99006 gets its code appended to the generic popup text, so the player can
 			// quote it.
