@@ -44,7 +44,10 @@ public class DebugMenuCoin : Rensaren.DebugMenuContents {
 		// amount.
 		strCoinAmount = GUI.TextArea(GetOffsetRect(0.55f,0.15f,0.4f,0.05f), strCoinAmount);
 		if(strCoinAmount != string.Empty) {
-			coinval = int.Parse(strCoinAmount);
+			int parsedCoin;
+			if(int.TryParse(strCoinAmount, out parsedCoin)) {
+				coinval = parsedCoin;
+			}
 		}
 		
 		GUI.Label(GetOffsetRect(0.125f,0.1f,0.5f,0.125f),"coin", labelStyle);
@@ -70,7 +73,10 @@ public class DebugMenuCoin : Rensaren.DebugMenuContents {
 		
 		strCrystalAmount = GUI.TextArea(GetOffsetRect(0.55f,0.3f,0.4f,0.05f), strCrystalAmount);
 		if (strCrystalAmount != string.Empty) {
-			crystalval = int.Parse (strCrystalAmount);
+			int parsedCrystal;
+			if (int.TryParse (strCrystalAmount, out parsedCrystal)) {
+				crystalval = parsedCrystal;
+			}
 		}
 		
 		GUI.Label (GetOffsetRect (0.125f,0.25f,0.5f,0.125f), "Crystal(Pay)", labelStyle);
@@ -96,7 +102,10 @@ public class DebugMenuCoin : Rensaren.DebugMenuContents {
 		
 		strCrystalFreeAmount = GUI.TextArea (GetOffsetRect (0.55f,0.45f,0.4f,0.05f), strCrystalFreeAmount);
 		if(strCrystalFreeAmount != string.Empty) {
-			crystalfreeval = int.Parse(strCrystalFreeAmount);
+			int parsedCrystalFree;
+			if(int.TryParse(strCrystalFreeAmount, out parsedCrystalFree)) {
+				crystalfreeval = parsedCrystalFree;
+			}
 		}
 		
 		GUI.Label (GetOffsetRect (0.125f,0.4f,0.5f,0.125f),"Crystal(Free)", labelStyle);
@@ -121,7 +130,10 @@ public class DebugMenuCoin : Rensaren.DebugMenuContents {
 		
 		strFriendPointAmount = GUI.TextArea(GetOffsetRect(0.55f,0.6f,0.4f,0.05f), strFriendPointAmount);
 		if(strFriendPointAmount != string.Empty) {
-			friendpointval = int.Parse(strFriendPointAmount);
+			int parsedFriendPoint;
+			if(int.TryParse(strFriendPointAmount, out parsedFriendPoint)) {
+				friendpointval = parsedFriendPoint;
+			}
 		}
 		
 		GUI.Label(GetOffsetRect(0.125f,0.55f,0.5f,0.125f),"FriendPoint", labelStyle);
