@@ -113,7 +113,7 @@ public class DebugMenuMonsterAdd : Rensaren.DebugMenuContents {
 	
 	private void DebugAddMonster() {
 		
-		if (isConvertID == false && isConvertLv == false && isConvertExp == false)
+		if (isConvertID == false || isConvertLv == false || isConvertExp == false)
 		{
 			resultstr = "パラメータに誤りがあります。";
 			return;
