@@ -197,9 +197,9 @@ public class EnemyObjectScript : MonoBehaviour
 	}
 	public void SetActionRemnantTurn(int newActionRemnantTurn)
 	{
-		// This puts the number at depth +5, below the gauge's +17, unlike the +18 set in
+		// This puts the number at depth +18, above the gauge's +17, matching the +18 set in
 		// SetSpriteName.
-		NumberScript.depth = EnemySpriteScript.depth + 5;
+		NumberScript.depth = EnemySpriteScript.depth + 18;
 		NumberScript.text = ""+newActionRemnantTurn;
 	}
 	
