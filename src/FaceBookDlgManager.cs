@@ -31,8 +31,8 @@ public class FaceBookDlgManager : MonoBehaviour
 			this.dlg.gameObject.SetActive( false  );
 		}
 		else {
-			// This destroys the existing singleton component rather than this duplicate.
-			Destroy( single );
+			// This destroys this duplicate component and keeps the existing singleton.
+			Destroy( this );
 		}
 	}
 	void OnDestroy() {
@@ -47,10 +47,14 @@ public class FaceBookDlgManager : MonoBehaviour
 
 	/// <summary>
 	/// Reparents the shared instance instead of creating a new one, so only one dialog can be
-	/// active at a time. FaceBookDlg destroys itself when it closes, so a later call finds dlg
-	/// already destroyed.
+	/// active at a time. FaceBookDlg destroys itself when it closes, so a later call builds a
+	/// new instance.
 	/// </summary>
 	public FaceBookDlg CreateDlg( GameObject panel ) {
+		if( this.dlg == null ) {
+			GameObject	prefab	= Resources.Load( "Prefab/Menu/FaceBookConfDlg" ) as GameObject;
+			this.dlg	= Util.MakeInstantiate( prefab, this.gameObject, Vector3.zero ).GetComponent<FaceBookDlg>();
+		}
 		
 		this.dlg.transform.parent	= panel.transform;
 		this.dlg.transform.localPosition = Vector3.zero;
