@@ -67,6 +67,9 @@ namespace FieldAndBattle
 		{
 			// Releases every cached bundle before the reference is dropped, so none stays loaded
 			// without an owner.
+			if(single != this){
+				return;
+			}
 			AllUnLoad();
 			single = null;
 		}
