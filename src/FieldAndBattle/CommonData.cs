@@ -708,7 +708,7 @@ namespace FieldAndBattle
 					break;
 					
 				case (int)ElementDefinition.WATER:
-					ResistanceFlag = (int)ElementDefinition.WATER;
+					ResistanceFlag = (int)ElementDefinition.FIRE;
 					break;
 					
 				case (int)ElementDefinition.FIRE:
