@@ -1064,13 +1064,13 @@ public class FieldManager : MonoBehaviour {
 	private void ActiveSkillDamageStepMain(){
 		
 		//使用したスキルの残りターンを再チャージする
-		m_CommonData.PartyCharacter[ m_PartyMenuManager.GetActiveSkillUseMember() ].PossessActiveSkill[0].InvokeRemnantTurnCharge();
+		m_CommonData.PartyCharacter[ m_PartyMenuManager.GetActiveSkillUseMember() ].PossessActiveSkill[ m_PartyMenuManager.GetActiveSkillUseIndex() ].InvokeRemnantTurnCharge();
 		
 		//発動するアクティブスキル
 		CharacterData nCharaData = new CharacterData();
 		nCharaData.SetCopyCharacterData( m_CommonData.PartyCharacter[ m_PartyMenuManager.GetActiveSkillUseMember() ] );
 		CalcSkillData nSkillData = new CalcSkillData();
-		nSkillData.SetCopyCalcSkillData( nCharaData.GetPossessActiveSkill( 0 ).calcData );
+		nSkillData.SetCopyCalcSkillData( nCharaData.GetPossessActiveSkill( m_PartyMenuManager.GetActiveSkillUseIndex() ).calcData );
 		if( nSkillData.Type == 110 ){
 			//気力回復
 			m_PartyMenuManager.StartSPHealEffect(nSkillData.Value);
