@@ -306,7 +306,8 @@ public class Footer : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		single = null;
+		if( single == this )
+			single = null;
 	}
 
 }
