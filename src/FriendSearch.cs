@@ -276,6 +276,12 @@ public class FriendSearch : UISubController{
 			
 			FriendDlg dlg = null;
           		
+          		if (errorcode_request != 0) {
+          			ErrorCodeCheck.instance.DrawPopUp(errorcode_request, ref connect, false, false, false);
+          			friend_restore = true;
+          			return;
+          		}
+          		
           		FriendDlg.DLG_TYPE error_no = FriendDlg.DLG_TYPE.ERROR_0;
           		
 				// 29002 maps to the own-ID dialog; 29004 to the friend-slot extension offer, which
@@ -408,9 +414,13 @@ public class FriendSearch : UISubController{
 			          	error27000 = int.Parse(errorCode);
 			  	  		if(errorCode != "0"){	
 						    Debug.LogError("error_code::" + error27000);
-							ErrorCodeCheck.instance.DrawPopUp(int.Parse(errorCode), ref connect, false, false, true);	
+							errorcode_search = ERROR_DATA;
+							if(!((27000 <= error27000 && 27999 >= error27000) || ErrorCodeCheck.instance.CheckMaintenance (error27000) == true)){
+								ErrorCodeCheck.instance.DrawPopUp(int.Parse(errorCode), ref connect, false, false, true);	
+							}
 
 						} else {
+							errorcode_search = 0;
 							now_datetime = dicResult ["now_datetime"].ToString ();
 							var tempDic = dicResult ["friend_status"] as List<Dictionary<string, object>>;
 							// Only the first entry of friend_status is used.
@@ -532,7 +542,9 @@ public class FriendSearch : UISubController{
 
 		void OnDestroy()
 		{
-			single = null;
+			if(single == this){
+				single = null;
+			}
 		}
 		private enum ApiMethod
 		{
