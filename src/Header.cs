@@ -146,6 +146,9 @@ public class Header : MonoBehaviour
 
 	void OnDestroy()
 	{
-		single = null;
+		if (single == this)
+		{
+			single = null;
+		}
 	}
 }
