@@ -46,8 +46,8 @@ public class IndicatorManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void LateUpdate () {
-		// Forced display overrides the connection count. A value of 0 closes the spinner and 1
-		// opens it; higher counts keep the current state.
+		// Forced display overrides the connection count. A value of 0 closes the spinner and any
+		// higher value opens it.
 		int newValue = 0;
 		if( InputFlag == 1 )
 		{
@@ -63,7 +63,7 @@ public class IndicatorManager : MonoBehaviour {
 			{
 				CloseIndicator();
 			}
-		}else if( newValue == 1 ){
+		}else if( newValue >= 1 ){
 			if( DispIndicator == 0 )
 			{
 				OpenIndicator();
