@@ -162,7 +162,7 @@ public partial class InputMobile : MonoBehaviour {
 		// ワールド拡張率取得
 		float multi = 1.0f;
 		UIRoot parentRoot = null;
-		if( cam != null ) {
+		if( cam != null && cam.transform.parent != null ) {
 			parentRoot = cam.transform.parent.GetComponent<UIRoot>();
 		}
 		if( parentRoot != null ) {
@@ -280,7 +280,7 @@ public partial class InputMobile : MonoBehaviour {
 		} else {
 			// ワールド拡張率取得
 			float multi = 1.0f;
-			UIRoot parentRoot = cam.transform.parent.GetComponent<UIRoot>();
+			UIRoot parentRoot = cam.transform.parent != null ? cam.transform.parent.GetComponent<UIRoot>() : null;
 			if( parentRoot != null ) {
 				// Integer division here, so odd heights are truncated, unlike in GetInputs.
 				multi = parentRoot.manualHeight / 2;
