@@ -364,8 +364,8 @@ public class JsonTxtDecoder
                 if (_CheckToken(json, index + 1) == TOKEN.NUMBER)
                 {
                     value += json[index];
-                    index++;
                 }
+                index++;
             }
             else
             {
@@ -383,7 +383,7 @@ public class JsonTxtDecoder
         if (value == string.Empty)
             return 0;
 
-        return float.Parse(value);
+        return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
     }
     // 配列の取得
     static void _GetArrayValue(char[] json, ref int index, ref float[] fValue, ref string[] sValue)
@@ -394,6 +394,8 @@ public class JsonTxtDecoder
             List<string> str = new List<string>();
             do
             {
+                if (_CheckToken(json, index) == TOKEN.COMMA)
+                    index++;
                 index++;
                 str.Add(_GetStringValue(json, ref index));
             }
