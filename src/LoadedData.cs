@@ -76,6 +76,7 @@ public class LoadedData : MonoBehaviour
 		if(TableEnemyGroup.single == null) TableGenerator.single.GenerateTable<TableEnemyGroup>();
 		if(TableCharacterParameter.single == null) TableGenerator.single.GenerateTable<TableCharacterParameter>();
 		if(TableEnemy.single == null) TableGenerator.single.GenerateTable<TableEnemy>();
+		if(TableAreaPanel.single == null) TableGenerator.single.GenerateTable<TableAreaPanel>();
 	}
 
 	public void SetSelfMemberDammy()
