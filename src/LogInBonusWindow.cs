@@ -166,7 +166,7 @@ public class LogInBonusWindow: MonoBehaviour
         // Repeat the loop rewards until the list is originBonusDays long. For example, 7 original
         // days and a 3-day loop give 0,1,2,0,1,2,0. The inner break stops the fill at exactly
         // originBonusDays.
-        if (loopEverydayBonuses != null && loopEverydayBonuses.Length < originBonusDays){
+        if (loopEverydayBonuses != null){
             Debug.Log("loopList is as shortry as originbonusdays");
             for (int k =0; k < originBonusDays; k++){
                 for (int o=0; o<loopEverydayBonuses.Length; o++){
@@ -301,10 +301,9 @@ public class LogInBonusWindow: MonoBehaviour
                 UILabel labelVal = obj.transform.FindChild("LabelVal").GetComponent<UILabel>();
                 MonsterIconFunc monsterIcon = obj.transform.FindChild("MonsterIcon").GetComponent<MonsterIconFunc>();
                 // Once the streak reaches originBonusDays, the calendar shows the loop rewards.
-                // loopLoginBonusList must then hold at least originBonusDays entries. It is only
-                // filled when the loop is shorter than the original run, so other lengths leave it
-                // too short for index i.
-                if (originBonusDays > loginBonusNum){
+                // loopLoginBonusList then holds up to originBonusDays entries. Without a loop run it
+                // is empty, and the original rewards are shown instead.
+                if (originBonusDays > loginBonusNum || i >= loopLoginBonusList.Count){
                     if (originEverydayBonuses[i].crystal_free > 0){
                         spItem.gameObject.SetActive(true);
                         labelVal.gameObject.SetActive(true);
@@ -474,10 +473,9 @@ public class LogInBonusWindow: MonoBehaviour
             }
             else
             {
-                // Past the original run, today's icon is looked up by subtracting one period. This
-                // yields a valid child name only while loginBonusNum is at most twice
-                // originBonusDays; a larger count finds no child and FindChild returns null.
-                obj = objList.FindChild((loginBonusNum - originBonusDays - 1).ToString()).gameObject;
+                // Past the original run, today's icon is found by folding the streak into the
+                // calendar, as done when the icons are stamped.
+                obj = objList.FindChild(((loginBonusNum - 1) % originBonusDays).ToString()).gameObject;
             }
             SetStampTween(obj, true);
             yield return new WaitForSeconds(1f);
