@@ -34,8 +34,8 @@ public class LookAtCameraYonly : MonoBehaviour {
 		// x軸とz軸を無くす
 		cameraPosition.x = 0;
 		cameraVector.x = cameraVector.z = 0;
-		Vector3 targetPos = myTransform.position;
-		targetPos.z ++;
+		Vector3 targetPos = cameraTransform.position;
+		targetPos.y = myTransform.position.y;
 		myTransform.LookAt(targetPos);
 	}
 }
