@@ -86,7 +86,7 @@ public static class MathEX
         }
         
         //上ベクトルと引数のベクトルの内角を求める
-        float cos = Vector3.Dot(Vector3.up, vec);
+        float cos = Vector3.Dot(Vector3.up, vec.normalized);
         if(cos > 1.0f) { cos = 1.0f; }
         if(cos < -1.0f) { cos = -1.0f; }
         
