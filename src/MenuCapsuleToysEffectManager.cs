@@ -706,7 +706,7 @@ public class MenuCapsuleToysEffectManager : UISubController
     public void PopButtonYes(string str)
     {
         popupWindow = popupWindow.DestroyPopUP ();
-        Init();
+        connect.Connect();
     }
 
     /// <summary>
