@@ -128,7 +128,7 @@ public class MenuCapsuleToysManager : UISubController {
 		root.isSceneOut = true;
 	}
 	void OnDestroy(){
-		single = null;
+		if(single == this) single = null;
 	}
 
 
