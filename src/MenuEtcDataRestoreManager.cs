@@ -54,6 +54,7 @@ public class MenuEtcDataRestoreManager : UISubController {
 	int							connect_number;
 
 	bool						restoreFailed;
+	bool						passwordSetting;
 
 
 	/// <summary>
@@ -209,6 +210,10 @@ public class MenuEtcDataRestoreManager : UISubController {
 				// 入力不足
 			}
 		} else if( str.Equals("BtnRestoreWait") ) {
+			if( passwordSetting ) {
+				StartCoroutine( CoroutineSetState( ST_PASSWORD_RESET ) );
+				return;
+			}
 			// Return to the input panel first; on success the scene load below replaces the whole
 			// screen anyway.
 			StartCoroutine( CoroutineSetState( ST_DATA_RESTORE ) );
@@ -308,6 +313,7 @@ public class MenuEtcDataRestoreManager : UISubController {
 	/// </summary>
 	/// <returns></returns>
 	private IEnumerator CoroutineRestore() {
+		passwordSetting = false;
 		connect_number = CONNECT_NONE;
 		yield return null;
 
@@ -410,12 +416,14 @@ public class MenuEtcDataRestoreManager : UISubController {
 			// エラー発行
 			restoreTextLabel.text			= Localization.Localize("Err_NetworkErr");
 			restorBackButton.SetActive(true);
+			restoreFailed = true;
 		}
 
 		connect_number			= CONNECT_NONE;
 	}
 
 	private IEnumerator PasswordSet( string pass ) {
+		passwordSetting			= true;
 		connect_number			= CONNECT_NONE;
 		yield return null;
 
