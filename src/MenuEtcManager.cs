@@ -140,10 +140,11 @@ public class MenuEtcManager : UISubController {
 		if (SNSFacebookManager.Instance.facebook != null) {
 			Debug.Log("OnDisable: add OnGetMeComplete event");
 			// This unsubscribes in case the screen is disabled while a login is still pending. It
-			// does not reset isProcessFacebookLogin.
+			// also resets isProcessFacebookLogin below.
 			SNSFacebookManager.Instance.facebook.OnGetMeComplete -= this.OnGetMeComplete;
 			SNSFacebookManager.Instance.facebook.LoginFailedEvent -= this.OnFacebookLoginFailed;
 		}
+		isProcessFacebookLogin = false;
 		Debugger.PushLog("MenuEtcManager: remove callback event from e_f_OnGetMeComplete");
 	}
 	
@@ -193,7 +194,7 @@ public class MenuEtcManager : UISubController {
 				break;
 			case "2":		// Facebookログイン
 				// The flag blocks a second tap from starting another login and subscribing the
-				// handlers twice. It is cleared only by OnGetMeComplete or OnFacebookLoginFailed.
+				// handlers twice. It is cleared by OnGetMeComplete, OnFacebookLoginFailed or OnDisable.
 				if (isProcessFacebookLogin)
 					return;
 
