@@ -365,9 +365,9 @@ public class MenuHomeManager : UISubController
                 }
                 else
                 {
-                    // This path reuses error_code from an earlier response, since it has not been
-                    // parsed yet here.
-                    ErrorCodeCheck.instance.DrawPopUp(System.Int32.Parse(error_code), ref get_presentNum);
+                    // No response has been parsed on this path, so the generic connect error code
+                    // is shown.
+                    ErrorCodeCheck.instance.DrawPopUp(-1, ref get_presentNum);
                     return;
                 }
             }
@@ -892,7 +892,10 @@ public class MenuHomeManager : UISubController
 
     void OnDestroy()
     {
-        single = null;
+        if (single == this)
+        {
+            single = null;
+        }
     }
 
 }
