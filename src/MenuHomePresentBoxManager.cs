@@ -403,6 +403,8 @@ public class MenuHomePresentBoxManager : UISubController
 											if (type == PresentDlg.DLG_TYPE.DEL) {
 												presentList.Remove (data);
 
+												jsonData = this.GetEncodeJson (new MenuHomePresentBoxManager.JsonEncodeData ("present_id", data.id.ToString ()));
+												sceneflag = 1;
 												StartCoroutine ("Present_Update");
 											}
 											UpdatePresentBoxTab(-1, true);
@@ -966,6 +968,8 @@ public class MenuHomePresentBoxManager : UISubController
 				}
 			}
 		} else {
+			error12000 = -1;
+			present_list_update = 2;
 		}
 	}
 	#endregion
