@@ -273,9 +273,7 @@ public class MenuMonsterPartyEditManager : UISubController {
 		this.SetState(STATE.MEMBER);
 		// SetSelectMode(NONE) refreshes the totals only when the mode changes. Because selectMode
 		// is forced to NONE just below, the refresh has to happen here.
-		if(this.selectMode == SELECT_MODE.NONE){
-			this.UpdateInfomation();
-		}
+		this.UpdateInfomation();
 		this.selectMode = MenuMonsterPartyEditManager.SELECT_MODE.NONE;
 		this.SetSelectMode(MenuMonsterPartyEditManager.SELECT_MODE.NONE);
 		
