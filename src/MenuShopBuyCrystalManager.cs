@@ -116,7 +116,7 @@ public class MenuShopBuyCrystalManager : UISubController{
 		btnMyCardBuyObj.GetComponent<UIButtonArgDelivery>().targetObject = this.gameObject;
 		
 		if (btnMyCardUpdateObj == null) {
-			btnMyCardUpdateObj = gameObject.transform.FindChild ("MyCardButton/MyCardBuyButton").gameObject;
+			btnMyCardUpdateObj = gameObject.transform.FindChild ("MyCardButton/MyCardUpdateButton").gameObject;
 		}
 		
 		btnMyCardUpdateObj.GetComponent<UIButtonArgDelivery>().targetObject = this.gameObject;
