@@ -75,6 +75,8 @@ public class MenuShopManager : UISubController
 
 				Vector3 pos = traUIButton[i].localPosition;
 				pos.Set( 480f, traUIButton[i].localPosition.y, traUIButton[i].localPosition.z );
+			} else {
+				tweenUIButton[i].Play( false );
 			}
 			
 			// Records whether each button is currently popped in.
