@@ -83,6 +83,10 @@ public class MonsterSceneManager : UISubController
                 // changed here.
                 temp.Set(480, this.traUIButton[i].localPosition.y, this.traUIButton[i].localPosition.z);
             }
+            else
+            {
+                this.tweenUIButton[i].Play(false);
+            }
             this.bUIButtonPop[i] = flg;
         }
     }
