@@ -57,8 +57,11 @@ public class MyInput_Mouse : MonoBehaviour
 		{
 			// Kept so GetInputNowFlame and GetLastInputInfomation can still report the finished
 			// press after the live counters are zeroed.
-			prevFlame = flame;
-			prevTime = time;
+			if(prevInput)
+			{
+				prevFlame = flame;
+				prevTime = time;
+			}
 			flame = 0;
 			time = 0;
 			nowInput = false;
