@@ -747,7 +747,7 @@ public class PopUPWindow : MonoBehaviour {
 		//ツインスケールの値が0.9を超えていなかったらリターンして帰る
 		if(scale.tweenFactor > 0.9f)
 		{
-			while(alpha.tweenFactor > 0.9f)
+			while(alpha.tweenFactor < 0.9f)
 			{	
 				yield return 0;
 			}
