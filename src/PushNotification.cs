@@ -55,6 +55,7 @@ public class PushNotification : Singleton<PushNotification>
 	{
 		Debugger.PushLog("GetDeviceTokenAndUpdateAPI");
 		allUpdate = true;
+		inUpdateAPI = false;
 		GetDeviceToken();
 		StartCoroutine(IEUpdateAPI(URL, status, user_id, registration_id, token));
 	}
