@@ -99,8 +99,8 @@ namespace Rensaren
 			if (inFade == false)
 			{
 				inFade = true;
-				alphaFadeValue = 1;
-				yield return StartCoroutine(FadeIn());
+				alphaFadeValue = 0;
+				yield return StartCoroutine(FadeOut());
 				switch (name)
 				{
 				case "Title": UserData.NextSceneIndex = 0; break;
@@ -118,7 +118,7 @@ namespace Rensaren
 				
 				yield return new WaitForSeconds(0.1f);
 				
-				yield return StartCoroutine(FadeOut());
+				yield return StartCoroutine(FadeIn());
 				inFade = false;
 			}
 			
