@@ -75,8 +75,10 @@ namespace Rensaren
 			}else{
 				// The last press's frame count and duration are kept in prevFlame and prevTime
 				// before the live values reset.
-				prevFlame = flame;
-				prevTime = time;
+				if(prevInput){
+					prevFlame = flame;
+					prevTime = time;
+				}
 				flame = 0;
 				time = 0;
 				nowInput = false;
@@ -181,7 +183,7 @@ namespace Rensaren
 				if(cam != null){
 					// Screen positions have z = 0, so the conversion uses the camera's near-plane
 					// depth.
-					length = Vector3.Distance(cam.ScreenToWorldPoint(GetStartPosition()), cam.ScreenToWorldPoint(GetNowPosition()));
+					length = Vector3.Distance(cam.ScreenToWorldPoint(GetStartPosition() + Vector3.forward * cam.nearClipPlane), cam.ScreenToWorldPoint(GetNowPosition() + Vector3.forward * cam.nearClipPlane));
 				}else{
 					length = Vector3.Distance(GetStartPosition(), GetNowPosition());
 				}
@@ -204,7 +206,7 @@ namespace Rensaren
 		{
 			if(!GetFlickInFlag()){
 				if(cam != null){
-					length = Vector3.Distance(cam.ScreenToWorldPoint(GetStartPosition()), cam.ScreenToWorldPoint(GetEndPosition()));
+					length = Vector3.Distance(cam.ScreenToWorldPoint(GetStartPosition() + Vector3.forward * cam.nearClipPlane), cam.ScreenToWorldPoint(GetEndPosition() + Vector3.forward * cam.nearClipPlane));
 				}else{
 					length = Vector3.Distance(GetStartPosition(), GetEndPosition());
 				}
