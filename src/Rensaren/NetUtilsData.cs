@@ -756,8 +756,8 @@ namespace Rensaren
                     if (_CheckToken(json, (index + 1)) == TOKEN.NUMBER)
                     {
                         temp += json[index];
-                        index++;
                     }
+                    index++;
                 }
                 else
                 {
@@ -781,7 +781,7 @@ namespace Rensaren
             }
             else
             {
-                return float.Parse(temp);
+                return float.Parse(temp, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
