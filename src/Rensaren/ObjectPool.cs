@@ -117,9 +117,9 @@ public class ObjectPool : MonoBehaviour
         {
             if( allList[i].tag == tag )
             {
-                // This indexes element 0 and so requires a non-empty pool. It also supplies the
-                // parent for grown objects.
-                instance = allList[i].list[0];
+                // This takes element 0, or the template when the pool is empty. It also supplies
+                // the parent for grown objects.
+                instance = allList[i].list.Count > 0 ? allList[i].list[0] : allList[i].instanceObj;
 
                 if( instance != null )
                 {
