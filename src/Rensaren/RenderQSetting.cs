@@ -61,7 +61,9 @@ namespace Rensaren
 		/// </param>
 		public void SetRenderQueue(int value)
 		{
-			// The value argument is never stored; only the flag that suppresses Start is set.
+			// Stores the value, applies it now, and sets the flag that suppresses Start.
+			renderQueue = value;
+			SetRenderQueue();
 			isFirstCall = true;
 		}
 		
