@@ -39,9 +39,9 @@ namespace Rensaren
             mTimeDelta = 0f;
             mTimeStart = Time.realtimeSinceStartup;
 
-            // With startTime at 0, the first frame after enabling reports the whole time since
-            // startup as myTime.
-            startTime = 0f;
+            // startTime begins at the enable time, so the first frame after enabling reports only
+            // the time since enabling as myTime.
+            startTime = Time.realtimeSinceStartup;
             myTime = 0f;
             myDeltaTime = 0f;
 
