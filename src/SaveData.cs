@@ -93,7 +93,7 @@ public class SaveData {
 				
 				float [] floatArray = (float [])hash[ str ];
 				for( int i=0 ; i < floatArray.Length ; ++i ){
-					sValue += floatArray[ i ];
+					sValue += floatArray[ i ].ToString( System.Globalization.CultureInfo.InvariantCulture );
 					if( i < floatArray.Length - 1 ){
 						sValue += ",";
 					}
@@ -113,7 +113,7 @@ public class SaveData {
 				
 				sValue += "]";
 			}else{
-				sValue = string.Empty + hash[ str ];
+				sValue = ( hash[ str ] is float ) ? ((float)hash[ str ]).ToString( System.Globalization.CultureInfo.InvariantCulture ) : string.Empty + hash[ str ];
 				if( !( hash[ str ] is float ) && !( hash[ str ] is int ) ){
 					sValue = isObject + sValue + isObject;
 				}
