@@ -93,6 +93,11 @@ public class SaveDataTable : DataTable {
 		}
 		
 		object obj = hashtable[ key ];
+		if( obj is int )
+		{
+			isClear = true;
+			return (float)(int)obj;
+		}
 		if( !(obj is float) )
 		{
 			isClear = false;
