@@ -97,7 +97,8 @@ public class UILoadingIndicator : MonoBehaviour
     public void PlayOverScrollCamera(Transform parentTrans)
     {
         SwitchToScrollViewCameraForThumbnail(parentTrans);
-        Play();
+        gameObject.SetActive(true);
+        animation.Play();
     }
 
     /// <summary>
