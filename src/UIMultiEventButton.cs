@@ -92,7 +92,7 @@ public class UIMultiEventButton : MonoBehaviour {
 
 		// With no widgets assigned, only the first UIWidget found in this object or its children
 		// is tinted.
-		if( tweenColorTarget == null ) {
+		if( tweenColorTarget == null || tweenColorTarget.Length == 0 ) {
 			tweenColorTarget = new UIWidget[1];
 			tweenColorTarget[0] = base.gameObject.GetComponentInChildren<UIWidget>();
 		}
