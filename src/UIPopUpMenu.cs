@@ -227,6 +227,7 @@ public class UIPopUpMenu : MonoBehaviour
 			{
 				// With no back button, the next button takes the back action and moves to x = 0,
 				// the horizontal centre.
+				EventDelegate.Remove(nextButton.onClick, this.TapPopUpNextButton);
 				EventDelegate.Add(nextButton.onClick, this.TapPopUpBackButton);
 				Vector3 initPos 		= initBackButtonPosition;
 				initPos.x 				= 0.0f;
@@ -234,6 +235,7 @@ public class UIPopUpMenu : MonoBehaviour
 			}
 			else
 			{
+				EventDelegate.Remove(nextButton.onClick, this.TapPopUpBackButton);
 				EventDelegate.Add(nextButton.onClick, this.TapPopUpNextButton);
 				nextButton.transform.localPosition = initBackButtonPosition;
 			}

@@ -42,6 +42,12 @@ public class EventDelegate
 		list.Add(ed);
 		return ed;
 	}
+
+	public static bool Remove(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null) return false;
+		return list.RemoveAll(d => d.mCallback == callback) > 0;
+	}
 }
 
 /// <summary>Helpers shared by the clickable components.</summary>
