@@ -33,9 +33,8 @@ public class UIScrollList : MonoBehaviour {
 			return _selectedItem;
 		}
 		set {
-			// Once both fields hold the same value, which includes the initial null and null,
-			// every later set is ignored.
-			if ( _selectedItem == _preselectedItem )
+			// Setting the item that is already selected is ignored.
+			if ( value == _selectedItem )
 			{
 				return;
 			}
