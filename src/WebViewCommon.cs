@@ -75,10 +75,11 @@ public class WebViewCommon : MonoBehaviour
 	//WebView閉じる
 	public void Close()
 	{
+		StopCoroutine("CalcWebViewWindow");
+		StopCoroutine("GetPassOrURL");
+		isOpenLoading = false;
 		if (webViewObject != null)
 		{
-			StopCoroutine("CalcWebViewWindow");
-			StopCoroutine("GetPassOrURL");
 
 			Destroy( webViewObject.gameObject );
 
