@@ -588,8 +588,8 @@ public class ContinueManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Callback from the popup's yes button. On a failed post it resends the prepared request and
-	/// then returns to step 51, which builds a new request.
+	/// Callback from the popup's yes button. On a failed post it resends the prepared request;
+	/// otherwise it goes to step 51, which builds a new request.
 	/// </summary>
 	public void PopButtonYes(string str)
 	{
@@ -597,8 +597,11 @@ public class ContinueManager : MonoBehaviour
 		{
 			connect.Connect();
 		}
+		else
+		{
+			ContinueStep = 51;
+		}
 		PopUPManager.Single.ClosePopup(popup);
-		ContinueStep = 51;
 	}
 
 	/// <summary>
