@@ -742,7 +742,7 @@ public class ClearManager : MonoBehaviour
             if (www != null)
             {
                 Dictionary<string, object> hash = LitJsonMapper.ToDictionary(www.text);
-                string error_str = hash.GetSafeValue("error_code").ToString();
+                string error_str = Convert.ToString(hash.GetSafeValue("error_code"));
 
                 if (error_str != "0")
                 {
