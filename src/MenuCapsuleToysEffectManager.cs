@@ -737,7 +737,7 @@ public class MenuCapsuleToysEffectManager : UISubController
     void OnDestroy()
     {
         //シングルトン
-        single = null;
+        if (single == this) single = null;
 
     }
 

@@ -612,6 +612,6 @@ public class MenuCapsuleToysResultManager : UISubController
 
 	private void OnDestroy()
 	{
-		single = null;
+		if (single == this) single = null;
 	}
 }

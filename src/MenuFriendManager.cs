@@ -1030,7 +1030,7 @@ public class MenuFriendManager : UISubController {
 
     void OnDestroy()
     {
-        single = null;
+        if (single == this) single = null;
     }
 
     #region コンストラクトなど

@@ -976,7 +976,7 @@ public class MenuHomePresentBoxManager : UISubController
 
 	void OnDestroy()
 	{
-		single = null;
+		if (single == this) single = null;
 		seekObject = null;
 
 	}

@@ -673,7 +673,7 @@ public class OtherZodiacPanel : UISubController
 
     public void OnDestroy()
     {
-        if (single != null)
+        if (single == this)
         {
             single = null;
         }

@@ -38,7 +38,9 @@ public class VersionCheckManager : MonoBehaviour {
 
 	void OnDestroy () {
 		Debug.Log ("VersionCheck OK! - " + new_version + ", " + new_version_url);
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 	}
 
 
