@@ -68,6 +68,8 @@ public class MenuCapsuleToysManager : UISubController {
 				tweenUIButton[i].ResetToBeginning();
 				Vector3 pos = traUIButton[i].localPosition;
 				pos.Set(480f,traUIButton[i].localPosition.y,traUIButton[i].localPosition.z);
+			}else{
+				tweenUIButton[i].Play(false);
 			}
 			bUIButtonPop[i] = flg;
 		}
