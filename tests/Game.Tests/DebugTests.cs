@@ -49,6 +49,8 @@ public class DebugTests
 		long money = UserData.Money;
 		Assert.Equal("", run.Player.Command("send DebugMenu Open ETO_DebugMenu(Money+Crystal+FriendPoint)"));
 		Assert.Equal("", run.Player.Command("guitext 0 700"));
+		// A stray letter in another amount's box stops no send.
+		Assert.Equal("", run.Player.Command("guitext 1 7x"));
 		Assert.Equal("", run.Player.Command("gui addCoin"));
 		run.WaitForLog("result:::");
 		Assert.Equal(money + 700, UserData.Money);

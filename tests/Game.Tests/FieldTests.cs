@@ -253,6 +253,26 @@ public class FieldTests
 	}
 
 	[Fact]
+	public void AClearPostThatFailsIsSentAgainOnceByThePopupsYes()
+	{
+		GameRun run = Field();
+		long money = (long)Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0]["money"];
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+		try
+		{
+			ToClear(run);
+			run.Do("wait 3");
+			Assert.NotNull(GameObject.Find("PopUpWindow"));
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SERVER", server); }
+		run.Do("send PopUpWindow/Base/ButtonYes OnClick");
+		run.WaitForLog("ClearPostDB  Sucess");
+		run.Do("wait 2");
+		Assert.Equal(money + CD.GetMoney, (long)Api("user_status_get", "user_id", UserData.UserID.ToString())["user_status"][0]["money"]);
+	}
+
+	[Fact]
 	public void AHelperWhoIsAlreadyAFriendIsOfferedNoRequestAfterTheClear()
 	{
 		// With the clear's EXP the level ends on exactly 0: the level-up window shows all the same.

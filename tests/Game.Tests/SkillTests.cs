@@ -97,6 +97,17 @@ public class SkillTests
 	}
 
 	[Fact]
+	public void InBattleTheHelpersWindWallCutsDamageForItsThreeTurns()
+	{
+		// A Breeze Kit: Wind Wall halves the damage taken for 3 turns.
+		GameRun run = Field("0,3,1,0,0,0,1,0;");
+		Hurt(run);
+		run.Do(HelperIcon, "wait 0.5", SkillButton, "wait 4");
+		Assert.Equal(10, BattleStep);
+		Assert.Equal(3, CD.ActiveBuffTurn[(int)ElementDefinition.BUFFEND]);
+	}
+
+	[Fact]
 	public void InTheFieldTheHealSkillRestoresPartyHpAfterItsCutInWhileTheLeadersBattleOnlySkillIsRefused()
 	{
 		GameRun run = Field(TideNewt);
