@@ -558,13 +558,20 @@ public class ContinueManager : MonoBehaviour
 		else
 		{
 			ContinueStep = 53;
-			WWW wWW2 = notice as WWW;
-			Dictionary<string, object> dictionary2 = LitJsonMapper.ToDictionary(wWW2.text);
-			string text2 = dictionary2.GetSafeValue("error_code").ToString();
 			int result3 = 0;
-			if (text2 != "0")
+			try
 			{
-				int.TryParse(text2, out result3);
+				WWW wWW2 = notice as WWW;
+				Dictionary<string, object> dictionary2 = LitJsonMapper.ToDictionary(wWW2.text);
+				string text2 = dictionary2.GetSafeValue("error_code").ToString();
+				if (text2 != "0")
+				{
+					int.TryParse(text2, out result3);
+				}
+			}
+			catch (Exception)
+			{
+				result3 = 0;
 			}
 			// Error 99006 gets its code appended to the generic popup text, so the player can
 			// quote it.
@@ -581,8 +588,8 @@ public class ContinueManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Callback from the popup's yes button. On a failed post it resends the prepared request and
-	/// then returns to step 51, which builds a new request.
+	/// Callback from the popup's yes button. On a failed post it resends the prepared request;
+	/// otherwise it goes to step 51, which builds a new request.
 	/// </summary>
 	public void PopButtonYes(string str)
 	{
@@ -590,8 +597,11 @@ public class ContinueManager : MonoBehaviour
 		{
 			connect.Connect();
 		}
+		else
+		{
+			ContinueStep = 51;
+		}
 		PopUPManager.Single.ClosePopup(popup);
-		ContinueStep = 51;
 	}
 
 	/// <summary>

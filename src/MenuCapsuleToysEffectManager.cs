@@ -706,7 +706,7 @@ public class MenuCapsuleToysEffectManager : UISubController
     public void PopButtonYes(string str)
     {
         popupWindow = popupWindow.DestroyPopUP ();
-        Init();
+        connect.Connect();
     }
 
     /// <summary>
@@ -737,7 +737,7 @@ public class MenuCapsuleToysEffectManager : UISubController
     void OnDestroy()
     {
         //シングルトン
-        single = null;
+        if (single == this) single = null;
 
     }
 

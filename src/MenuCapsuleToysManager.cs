@@ -68,6 +68,8 @@ public class MenuCapsuleToysManager : UISubController {
 				tweenUIButton[i].ResetToBeginning();
 				Vector3 pos = traUIButton[i].localPosition;
 				pos.Set(480f,traUIButton[i].localPosition.y,traUIButton[i].localPosition.z);
+			}else{
+				tweenUIButton[i].Play(false);
 			}
 			bUIButtonPop[i] = flg;
 		}
@@ -128,7 +130,7 @@ public class MenuCapsuleToysManager : UISubController {
 		root.isSceneOut = true;
 	}
 	void OnDestroy(){
-		single = null;
+		if(single == this) single = null;
 	}
 
 
