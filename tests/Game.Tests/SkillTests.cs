@@ -97,7 +97,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void InBattleTheHelpersWindWallCutsDamageForItsThreeTurns()
+	public void InBattleTheHelpersWindWallLastsItsThreeTurns()
 	{
 		// A Breeze Kit: Wind Wall halves the damage taken for 3 turns.
 		GameRun run = Field("0,3,1,0,0,0,1,0;");
