@@ -34,7 +34,6 @@ namespace GameServer
 		static readonly HashSet<string> receipts = new HashSet<string>();
 		static readonly Dictionary<string, long> serialOwner = new Dictionary<string, long>();
 		static long nextUser = 1, nextReg = 1, nextPresent = 1;
-		static readonly Random rnd = new Random();
 		const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
 		static string Now { get { return DateTime.Now.ToString(TimeFormat); } }
 		public static string AppVersion = Environment.GetEnvironmentVariable("GAME_APP_VERSION") ?? "1.0.0";

@@ -21,7 +21,7 @@ namespace GameServer
 	public class Req
 	{
 		public Dictionary<string, string> Form = new Dictionary<string, string>();
-		public string F(string key) { return Form.TryGetValue(key, out string v) ? Codec.Plain(v, out bool bad) : ""; }
+		public string F(string key) { return Form.TryGetValue(key, out string v) ? Codec.Plain(v, out _) : ""; }
 		public bool Tampered { get { return Form.Values.Any(v => { Codec.Plain(v, out bool bad); return bad; }); } }
 		public long L(string key) { long.TryParse(F(key), out long v); return v; }
 		public JsonObject J(string key)

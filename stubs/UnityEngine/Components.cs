@@ -340,9 +340,9 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The key is down in the next frame.</summary>
 		/// <summary>Forgets keys and touches, as a new run starts (frame numbers begin again).</summary>
 		internal static void Reset() { keyDown.Clear(); mouseDown.Clear(); mouseUp.Clear(); mouseHeld.Clear(); moveFrame = -1; }
+		/// <summary>The key is down in the next frame.</summary>
 		public static void PressKey(KeyCode k) { keyDown[k] = Time.frameCount + 1; }
 		/// <summary>The finger (mouse button 0) goes down at a screen point in the next frame.</summary>
 		public static void TouchDown(Vector3 p) { mouse = lastMouse = p; mouseDown[0] = Time.frameCount + 1; mouseHeld.Add(0); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Time, Debug, Application, Screen, Input, Resources and the
+// Stand-in for the Unity engine: Time, Debug, Application, Screen, Resources and the
 // yield instructions. Time is driven by the frame loop; Debug prints to standard output.
 using System;
 using System.Collections.Generic;
@@ -117,7 +117,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		/// <summary>Prefab/... gives a prefab object (a shipped .prefab text file or a blank placeholder);
-		/// a shipped .txt or .bytes file gives a TextAsset.</summary>
+		/// a shipped .txt, .bytes or .json file gives a TextAsset.</summary>
 		public static Object Load(string path)
 		{
 			foreach (string ext in new[] { ".txt", ".bytes", ".json" })

@@ -40,7 +40,7 @@ namespace UnityEngine
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
 		public AssetBundle assetBundle { get { return error == null ? AssetBundle.FromBytes(body) : null; } }
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
+		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
