@@ -21,12 +21,12 @@ public class FieldTests
 			+ "\",\"leader_monster\":\"" + unit + "\",\"monster_list_have\":\"" + unit + "\",\"tutorial_num\":100}")["user_status"][0]["user_id"].ToString());
 	}
 
-	/// <summary>A new player from the start: title, terms and download to the tutorial's main menu; then the
-	/// debug menu cuts the tutorial to the battle (the first party) and opens the registration panel,
-	/// whose name and OK register the account as the tutorial's end does.</summary>
 	internal static long helperId;
 	internal static int helpers;
 	internal static string helperName;
+	/// <summary>A new player from the start: title, terms and download to the tutorial's main menu; then the
+	/// debug menu cuts the tutorial to the battle (the first party) and opens the registration panel,
+	/// whose name and OK register the account as the tutorial's end does.</summary>
 	internal static GameRun NewPlayer()
 	{
 		// The server offers the players who registered last first.
@@ -41,7 +41,7 @@ public class FieldTests
 		run.Do("send DebugMenu Open Eto-Tutorial Setting", "gui バトルのチュートリアルまでカット",
 			"send DebugMenu Open Eto-UserState Limit Setting", "gui ユーザ登録画面へ", "send DebugMenu Close", "wait 1",
 			"send NameInput OnInput Tester", "send BtnOK OnClick", "wait 2");
-		Assert.Equal(100, UserData.TutorialNum);
+		Assert.Equal(Tutorial.TUTO_END, UserData.TutorialNum);
 		return run;
 	}
 

@@ -108,7 +108,7 @@ public class TitleTests
 		GameRun run = Registered().Do("send Toggle1 OnClick", "send buttonAgree OnClick", "wait 0.5");
 		Assert.Null(GameObject.Find("PopUpWindow"));
 		run.Do("send BtnDisagree OnClick", "wait 0.5", "send ButtonYes OnClick", "wait 1.5");
-		Assert.Equal(0, Find<TitleManager>("TitleManager").GetState());
+		Assert.Equal(GameState.LOAD_AFTER, Find<TitleManager>("TitleManager").GetState());
 		Assert.Null(GameObject.Find("UserAgreement"));
 		Assert.False(SaveUser.IsUserAgreement);
 		Assert.NotNull(GameObject.Find("BtnRestore"));

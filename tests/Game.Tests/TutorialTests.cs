@@ -5,6 +5,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 using static GameRun;
+using static FieldTests;
+using static Constants.FieldTutorialProgressDefine;
 
 /// <summary>The tutorial of a new account, typed as the player would, against the server stand-in.</summary>
 [Collection("server")]
@@ -64,12 +66,12 @@ public class TutorialTests
 		run.Do("send BtnR OnClick", "send BtnDecide OnClick", "wait 1", "send ButtonNo OnClick", "wait 1");
 		Assert.Equal("Breeze Kit", Text("labelName"));
 		Assert.Equal(0, Owned(3));
-		Assert.Equal("0", Saved());
+		Assert.Equal(Tutorial.TUTO_START.ToString(), Saved());
 
 		run.Do("send BtnDecide OnClick", "wait 1", Ok, "wait 2");
 		Assert.Equal(new[] { 3, 7, 8, 12 }, Party());
 		JsonData saved = Registration(UserData.TutorialID);
-		Assert.Equal("1", saved["tutorial_num"].ToString());
+		Assert.Equal(Tutorial.TUTO_BATTLE.ToString(), saved["tutorial_num"].ToString());
 		Assert.StartsWith("2_", saved["tutorial_text"].ToString());
 		Assert.Equal(Localization.Localize("Tuto_BattleReady"), Popup());
 	}
@@ -106,7 +108,7 @@ public class TutorialTests
 		Assert.Equal(Localization.Localize("Tuto_PartyEditA"), Popup());
 		run.Do(Ok, "wait 1", "send Party0/WindowParty/MonsterInfoList/1 OnClick", "wait 0.5", "send ListMonster_04 OnClick", "wait 1");
 		Assert.Equal(new[] { 2, 9, 8, 12 }, Party());
-		Assert.Equal("3", Saved());
+		Assert.Equal(Tutorial.TUTO_BUILD.ToString(), Saved());
 
 		Assert.Equal(Localization.Localize("Tuto_SyntheticReady"), Popup());
 		run.Do(Ok, "wait 1", "send ListMonster_00 OnClick", "wait 0.5", "send BtnSel OnClick", "wait 0.5");
@@ -115,7 +117,7 @@ public class TutorialTests
 		run.Do(Ok, "wait 1", "send ListMonster_05 OnClick", "wait 0.5", "send BtnBuildUp OnClick", "wait 1", "send BtnSkip OnClick", "wait 1");
 		Assert.Equal(1, Owned(7));
 		Assert.Equal(10, UserData.GetMonsterList().First(m => m.monsterID == 2).level);
-		Assert.Equal("4", Saved());
+		Assert.Equal(Tutorial.TUTO_EVO.ToString(), Saved());
 
 		Assert.Equal(Localization.Localize("Tuto_EvolutionReady"), Popup());
 		run.Do(Ok, "wait 1", "send ListMonster_00 OnClick", "wait 0.5", "send BtnSel OnClick", "wait 0.5", Ok, "wait 1", "send BtnEvolution OnClick", "wait 9",
@@ -124,7 +126,7 @@ public class TutorialTests
 		run.Do(Ok, "wait 2");
 		Assert.Equal(0, Owned(2));
 		Assert.Equal(1, Owned(5));
-		Assert.Equal("5", Saved());
+		Assert.Equal(Tutorial.TUTO_GATYA.ToString(), Saved());
 		Assert.Equal(Localization.Localize("Tuto_GatyaA"), Popup());
 	}
 
@@ -138,7 +140,7 @@ public class TutorialTests
 		Assert.Equal(owned + 1, UserData.GetMonsterList().Count);
 		Assert.Equal(Localization.Localize("Tuto_GatyaC"), Popup());
 		run.Do(Ok, "wait 2");
-		Assert.Equal("6", Saved());
+		Assert.Equal(Tutorial.TUTO_FORTUNE.ToString(), Saved());
 
 		Assert.Equal(Localization.Localize("Tuto_FortuneA"), Popup());
 		run.Do(Ok, "wait 1", "send objTitleLogo OnClick", "wait 1", "send Zodiac3 OnClick", "wait 8");
@@ -146,23 +148,10 @@ public class TutorialTests
 		run.Do(Ok, "wait 1", "send Zodiac" + (SOLNERENDivination.user_rankID - 1) + " OnClick", "wait 1");
 		Assert.Equal("HoroscopeResultPanel", UIController.Instance.CurrentStringID);
 		run.Do("send okButton OnClick", "wait 1", Ok, "wait 2");
-		Assert.Equal("9", Saved());
+		Assert.Equal(Tutorial.TUTO_NAME.ToString(), Saved());
 		Assert.Equal("3", Registration(UserData.TutorialID)["tutorial_text"].ToString().Split('_')[8]);
 		Assert.Equal(Localization.Localize("Tuto_UserSaveReady"), Popup());
 	}
-
-	static object Get(object o, string name)
-	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-			if (f != null) return f.GetValue(o);
-		}
-		return null;
-	}
-
-	/// <summary>The finger on field cell x, y (screen 640x960, origin bottom left).</summary>
-	static string Cell(int x, int y) { return "touch " + (65 + 128 * x) + " " + (763 - 128 * y); }
 
 	/// <summary>One battle turn: the hand's cards of its most common element (the boss lesson's heal cards too) dragged into the first slot.</summary>
 	static void Turn(GameRun run)
@@ -183,29 +172,31 @@ public class TutorialTests
 		run.Do("wait 6");
 		var seen = new List<int>();
 		TutorialFieldManager field = UnityEngine.Object.FindObjectOfType<TutorialFieldManager>();
-		for (int k = 0; k < 120 && field.GetTutorialProgress() != 2212; k++)
+		for (int k = 0; k < 120 && field.GetTutorialProgress() != WAIT_END; k++)
 		{
 			int p = field.GetTutorialProgress();
 			seen.Add(p);
 			TutorialManager tm = UnityEngine.Object.FindObjectOfType<TutorialManager>();
 			if (p >= 1000 && p < 2000) run.Do("touch 320 352", "wait 1.5");
-			else if (p < 1000) run.Do(Cell(k % 5, k / 5 % 5), "wait 2");
-			else if (p == 2000) run.Do(Cell((int)Get(tm, "OpeningMassEnemyX"), (int)Get(tm, "OpeningMassEnemyY")), "wait 3");
-			else if (p == 2100) run.Do("touch 320 888", "wait 3");
-			else if (p == 2204) run.Do("touch 577 160", "wait 1");
-			else if (p == 2205) run.Do("touch 320 269", "wait 1");
-			else if (p >= 2010 && p != 3000) Turn(run);
+			else if (p < 1000) run.Do(Touch(k % 5, k / 5 % 5), "wait 2");
+			else if (p == WAIT_ENEMYSELECT) run.Do(Touch((int)Get(tm, "OpeningMassEnemyX"), (int)Get(tm, "OpeningMassEnemyY")), "wait 3");
+			else if (p == WAIT_BOSSSELECT) run.Do(Door, "wait 3");
+			else if (p == WAIT_BOSS_USE_ACTIVESKILL) run.Do("touch 577 160", "wait 1");
+			else if (p == WAIT_BOSS_SKILL_BUTTON_ON) run.Do("touch 320 269", "wait 1");
+			else if (p >= WAIT_FIRSTENEMY_FIRST && p != PLAYING_EXAMPLE) Turn(run);
 			else run.Do("wait 2");
 		}
-		Assert.True(field.GetTutorialProgress() == 2212, string.Join(",", seen) + " now " + field.GetTutorialProgress());
-		Assert.Subset(new HashSet<int>(seen), new HashSet<int> { 20, 30, 2000, 3000, 2010, 1104, 1130, 100, 110, 120, 130, 2100, 1340, 2202, 2203, 2204, 2205, 2206, 2210, 1900 });
+		Assert.True(field.GetTutorialProgress() == WAIT_END, string.Join(",", seen) + " now " + field.GetTutorialProgress());
+		Assert.Subset(new HashSet<int>(seen), new HashSet<int> { SEARCHING_COIN, SEARCHING_ENEMY, WAIT_ENEMYSELECT, PLAYING_EXAMPLE, WAIT_FIRSTENEMY_FIRST, MESSAGE_SUCCESS_ATTACK, MESSAGE_BATTLE_END,
+			SEARCHING_SPHEAL, SEARCHING_HPHEAL, SEARCHING_EGG, SEARCHING_KEY, WAIT_BOSSSELECT, MESSAGE_DOOR_TOUCH, WAIT_BOSS_FIRST_TURN, WAIT_BOSS_SECOND_TURN,
+			WAIT_BOSS_USE_ACTIVESKILL, WAIT_BOSS_SKILL_BUTTON_ON, WAIT_BOSS_ENDEFFECT_SKILL, WAIT_BOSS_KILL, MESSAGE_CLEAR });
 
 		ClearManager clear = UnityEngine.Object.FindObjectOfType<ClearManager>();
 		for (int k = 0; k < 12 && Application.loadedLevelName == "FieldScene"; k++)
-			run.Do((int)Get(clear, "ClearStep") == 11 ? "touch 320 445" : "touch 320 264", "wait 1");
+			run.Do((int)Get(clear, "ClearStep") == 11 ? LevelUpOk : ResultOk, "wait 1");
 		run.Do("wait 2");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Equal("2", Saved());
+		Assert.Equal(Tutorial.TUTO_PARTY.ToString(), Saved());
 		// The saved monsters: the first party's four and what the quest brought home (the two battles' drops and the egg).
 		Assert.Equal(7, Registration(UserData.TutorialID)["tutorial_text"].ToString().Split('_')[9].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Length);
 		Assert.Equal(Localization.Localize("Tuto_PartyEditA"), Popup());
