@@ -151,26 +151,26 @@ public class TitleManager : MonoBehaviour
             this.errorcode_request = 0;
             UnityEngine.Debug.Log((object) ("TutorialId : " + SaveUser.TutorialId + " UserId : " + SaveUser.UserId));
             bool isOK = false;
-            long ans = 0;
-            long.TryParse(SaveUser.TutorialId, out ans);
+            long parsedId = 0;
+            long.TryParse(SaveUser.TutorialId, out parsedId);
             UnityEngine.Debug.Log((object) ("SaveUser.TutorialId : " + SaveUser.TutorialId));
             // The tutorial id counts only when it parses to a positive number. A null, empty or
-            // non-numeric value leaves ans at 0 and the flag false.
-            if (0 < ans)
+            // non-numeric value leaves parsedId at 0 and the flag false.
+            if (0 < parsedId)
             {
-                long result = 0;
-                isOK = long.TryParse(SaveUser.TutorialId, out result);
+                long tutorialId = 0;
+                isOK = long.TryParse(SaveUser.TutorialId, out tutorialId);
                 if (isOK)
-                    UserData.TutorialID = result;
+                    UserData.TutorialID = tutorialId;
                 else
                     UserData.TutorialID = 0L;
                 this.isFlagtuId = true;
             }
             else
                 this.isFlagtuId = false;
-            ans = 0L;
-            long.TryParse(SaveUser.UserId, out ans);
-            if (0 < ans)
+            parsedId = 0L;
+            long.TryParse(SaveUser.UserId, out parsedId);
+            if (0 < parsedId)
                 this.isFlagusId = true;
             else
                 this.isFlagusId = false;
@@ -659,26 +659,26 @@ public class TitleManager : MonoBehaviour
             UnityEngine.Debug.Log((object) (obj as WWW).text);
             while (jsonReader.Read())
             {
-                string str1 = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
+                string key = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
                 // The JSON is read as a flat token stream: when a property name matches, the next
                 // Read moves to its value.
-                if (str1.Equals("error_code"))
+                if (key.Equals("error_code"))
                 {
                     jsonReader.Read();
-                    if (str1.ToString() != "0")
+                    if (key.ToString() != "0")
                         this.error_code = int.Parse(jsonReader.Value.ToString());
                 }
-                if (str1.Equals("error_text"))
+                if (key.Equals("error_text"))
                 {
                     jsonReader.Read();
                     // A non-empty error text stops reading the remaining tokens.
                     if (!string.IsNullOrEmpty(jsonReader.Value.ToString()))
                     {
-                        this.error_text = str1.ToString();
+                        this.error_text = key.ToString();
                         break;
                     }
                 }
-                if (str1.Equals("is_today"))
+                if (key.Equals("is_today"))
                 {
                     jsonReader.Read();
                     UnityEngine.Debug.Log((object) ("is_today : " + jsonReader.Value.ToString()));
@@ -709,11 +709,11 @@ public class TitleManager : MonoBehaviour
 
     private string GetPostJson()
     {
-        int num = 0;
-        string str1 = VersionCheckManager.now_version.ToString();
+        int appType = 0;
+        string appVersion = VersionCheckManager.now_version.ToString();
         // The JSON is built by hand. tutorial_text is inserted without escaping, so its value must
         // not contain quotes or backslashes.
-        string str2 = "{" + $"\"app_type\":{(object) num}," + $"\"app_version\":\"{str1}\"," + $"\"tutorial_num\":{(object) UserData.TutorialNum}," + $"\"tutorial_text\":\"{UserData.TutorialText}\"";
+        string str2 = "{" + $"\"app_type\":{(object) appType}," + $"\"app_version\":\"{appVersion}\"," + $"\"tutorial_num\":{(object) UserData.TutorialNum}," + $"\"tutorial_text\":\"{UserData.TutorialText}\"";
         string json = str2 + "}";
         UnityEngine.Debug.Log((object) json);
         return json;
@@ -778,8 +778,8 @@ public class TitleManager : MonoBehaviour
         }
         // This payload sends app_type as a string, while GetPostJson sends it as a number.
         LitJson.JsonData jsonData = new LitJson.JsonData();
-        int num1 = 0;
-        jsonData["app_type"] = (LitJson.JsonData) num1.ToString();
+        int appType = 0;
+        jsonData["app_type"] = (LitJson.JsonData) appType.ToString();
         jsonData["app_version"] = (LitJson.JsonData) VersionCheckManager.now_version.ToString();
         jsonData["tutorial_num"] = (LitJson.JsonData) UserData.TutorialNum;
         jsonData["tutorial_text"] = (LitJson.JsonData) UserData.TutorialText;
@@ -810,8 +810,8 @@ public class TitleManager : MonoBehaviour
         if (UserData.FaceBookID != 0L)
             ((protectWeb.PWWebConnectBase) this.login_Facebook_AccountChange).AddForm("fbid", SNSFB_SDK.user.id);
         LitJson.JsonData jsonData = new LitJson.JsonData();
-        int num = 0;
-        jsonData["app_type"] = (LitJson.JsonData) num.ToString();
+        int appType = 0;
+        jsonData["app_type"] = (LitJson.JsonData) appType.ToString();
         jsonData["app_version"] = (LitJson.JsonData) VersionCheckManager.now_version.ToString();
         ((protectWeb.PWWebConnectBase) this.login_Facebook_AccountChange).AddForm("user_data", jsonData.ToJson());
         jsonData.Clear();
@@ -956,13 +956,13 @@ public class TitleManager : MonoBehaviour
             LitJson.JsonReader jsonReader = new LitJson.JsonReader((obj as WWW).text);
             while (jsonReader.Read())
             {
-                string str1 = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
-                if (str1.Equals("error_code"))
+                string key = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
+                if (key.Equals("error_code"))
                 {
                     jsonReader.Read();
                     this.error_code = int.Parse(jsonReader.Value.ToString());
                 }
-                if (str1.Equals("error_text"))
+                if (key.Equals("error_text"))
                 {
                     jsonReader.Read();
                     if (!string.IsNullOrEmpty(jsonReader.Value.ToString()))
@@ -972,18 +972,18 @@ public class TitleManager : MonoBehaviour
                         break;
                     }
                 }
-                if (str1.Equals("id"))
+                if (key.Equals("id"))
                 {
                     jsonReader.Read();
                     UserData.TutorialID = long.Parse(jsonReader.Value.ToString());
                     SaveUser.TutorialId = UserData.TutorialID.ToString();
                 }
-                if (str1.Equals("tutorial_num"))
+                if (key.Equals("tutorial_num"))
                 {
                     jsonReader.Read();
                     UserData.TutorialNum = long.Parse(jsonReader.Value.ToString());
                 }
-                if (str1.Equals("tutorial_text"))
+                if (key.Equals("tutorial_text"))
                 {
                     jsonReader.Read();
                     UserData.TutorialText = jsonReader.Value.ToString();
@@ -1020,7 +1020,7 @@ public class TitleManager : MonoBehaviour
     public void LoginFacebookCallBack(bool result, object obj)
     {
         bool flag1 = false;
-        bool flag2 = false;
+        bool versionChanged = false;
         Rensaren.Debugger.PushLog("LoginFacebookCallBack :: result = " + (object) result);
         if (result)
         {
@@ -1044,10 +1044,10 @@ public class TitleManager : MonoBehaviour
                         else
                         {
                             this.isAccountChange = false;
-                            int num = int.Parse(dictionary.GetSafeValue<object>("is_end_tutorial").ToString());
+                            int isEndTutorial = int.Parse(dictionary.GetSafeValue<object>("is_end_tutorial").ToString());
                             string str1 = dictionary.GetSafeValue<object>("token").ToString();
                             SaveUser.Token = str1;
-                            if (num == 0)
+                            if (isEndTutorial == 0)
                             {
                                 Rensaren.Debugger.PushLog("user_registration");
                                 List<Dictionary<string, object>> safeValue = dictionary.GetSafeValue<object>("user_registration") as List<Dictionary<string, object>>;
@@ -1056,34 +1056,34 @@ public class TitleManager : MonoBehaviour
                                 SaveUser.TutorialId = UserData.TutorialID.ToString();
                                 Rensaren.Debugger.PushLog("サーバから来たVer情報をintへ変換しローカルバージョンと比較 : " + safeValue[0].GetSafeValue<object>("app_version").ToString());
                                 string str2 = safeValue[0].GetSafeValue<object>("app_version").ToString();
-                                string[] strArray1 = str2.Split('.');
+                                string[] serverVerParts = str2.Split('.');
                                 // The server version string is split on dots and its first three
                                 // parts are joined digit by digit before parsing, so "1.2.3"
                                 // becomes 123; the local version gets the same treatment and the
                                 // two integers are compared. Both strings need at least three
                                 // dot-separated parts, or the index into the split array throws.
-                                int int32 = int.Parse(strArray1[0] + strArray1[1] + strArray1[2]);
-                                string[] strArray2 = VersionCheckManager.now_version.Split('.');
+                                int serverVer = int.Parse(serverVerParts[0] + serverVerParts[1] + serverVerParts[2]);
+                                string[] localVerParts = VersionCheckManager.now_version.Split('.');
                                 // A version mismatch clears the local tutorial step and text and
-                                // sets flag2. That flag is what triggers the tutorial update
-                                // request further down.
-                                if (int32 != int.Parse(strArray2[0] + strArray2[1] + strArray2[2]))
+                                // sets versionChanged. That flag is what triggers the tutorial
+                                // update request further down.
+                                if (serverVer != int.Parse(localVerParts[0] + localVerParts[1] + localVerParts[2]))
                                 {
                                     UserData.TutorialNum = 0L;
                                     UserData.TutorialText = string.Empty;
-                                    flag2 = true;
+                                    versionChanged = true;
                                 }
                                 Rensaren.Debugger.PushLog("app_type : " + safeValue[0].GetSafeValue<object>("app_type").ToString());
-                                string str3 = safeValue[0].GetSafeValue<object>("app_type").ToString();
-                                if (string.IsNullOrEmpty(str3))
-                                    str3 = 0.ToString();
-                                int int32_1 = int.Parse(str3);
+                                string appTypeText = safeValue[0].GetSafeValue<object>("app_type").ToString();
+                                if (string.IsNullOrEmpty(appTypeText))
+                                    appTypeText = 0.ToString();
+                                int serverAppType = int.Parse(appTypeText);
                                 int appType = 0;
                                 // The expected app type is fixed at 0, the same value every
                                 // request here sends as "app_type". Any other stored type resets
                                 // the local tutorial progress, but unlike the version check it
-                                // does not set flag2.
-                                if (appType != int32_1)
+                                // does not set versionChanged.
+                                if (appType != serverAppType)
                                 {
                                     Rensaren.Debugger.PushLog("not type : " + (object) appType);
                                     UserData.TutorialNum = 0L;
@@ -1092,8 +1092,8 @@ public class TitleManager : MonoBehaviour
                                 }
                             }
                         }
-                        Rensaren.Debugger.PushLog("チュートリアルのリセット" + (object) flag2);
-                        if (flag2)
+                        Rensaren.Debugger.PushLog("チュートリアルのリセット" + (object) versionChanged);
+                        if (versionChanged)
                             this.StartCoroutine(this.TutorialUpdateApi());
                         Rensaren.Debugger.PushLog("チュートリアルのリセット");
                         // For an unchanged account, the flags are recomputed from the saved ids
@@ -1146,15 +1146,15 @@ public class TitleManager : MonoBehaviour
                     }
                     else
                     {
-                        int num = int.Parse(dictionary.GetSafeValue<object>("is_end_tutorial").ToString());
+                        int isEndTutorial = int.Parse(dictionary.GetSafeValue<object>("is_end_tutorial").ToString());
                         // The token may be absent here. In that case the previous token is kept.
                         object safeValue = dictionary.GetSafeValue<object>(nameof (token));
                         if (safeValue != null)
                             SaveUser.Token = safeValue.ToString();
                         else
                             UnityEngine.Debug.Log((object) "Token is null");
-                        UnityEngine.Debug.Log((object) ("is_end_tutorial : " + (object) num));
-                        if (num == 0)
+                        UnityEngine.Debug.Log((object) ("is_end_tutorial : " + (object) isEndTutorial));
+                        if (isEndTutorial == 0)
                         {
                             Dictionary<string, object> dictionary1 = (dictionary.GetSafeValue<object>("user_registration") as List<Dictionary<string, object>>)[0];
                             // A null or empty row leaves local data unchanged, but the agreement,
@@ -1229,8 +1229,8 @@ public class TitleManager : MonoBehaviour
         this.tutorialUpdateApi.AddCallBack(new protectWeb.PWEventDelegate((MonoBehaviour) this, "TutorialUpdateApiCallBack"));
         ((protectWeb.PWWebConnectBase) this.tutorialUpdateApi).AddForm("registration_id", UserData.TutorialID.ToString());
         LitJson.JsonData jsonData = new LitJson.JsonData();
-        int num = 0;
-        jsonData["app_type"] = (LitJson.JsonData) num.ToString();
+        int appType = 0;
+        jsonData["app_type"] = (LitJson.JsonData) appType.ToString();
         jsonData["app_version"] = (LitJson.JsonData) VersionCheckManager.now_version;
         jsonData["tutorial_num"] = (LitJson.JsonData) UserData.TutorialNum.ToString();
         jsonData["tutorial_text"] = (LitJson.JsonData) UserData.TutorialText;
@@ -1250,18 +1250,18 @@ public class TitleManager : MonoBehaviour
             LitJson.JsonReader jsonReader = new LitJson.JsonReader((obj as WWW).text);
             while (jsonReader.Read())
             {
-                string str1 = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
-                if (str1.Equals("error_code"))
+                string key = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
+                if (key.Equals("error_code"))
                 {
                     jsonReader.Read();
                     this.error_code = int.Parse(jsonReader.Value.ToString());
                 }
-                if (str1.Equals("error_text"))
+                if (key.Equals("error_text"))
                 {
                     jsonReader.Read();
                     this.error_text = jsonReader.Value.ToString();
                 }
-                if (str1.Equals("id"))
+                if (key.Equals("id"))
                 {
                     jsonReader.Read();
                     string s = jsonReader.Value.ToString();
@@ -1272,7 +1272,7 @@ public class TitleManager : MonoBehaviour
                         SaveUser.TutorialId = jsonReader.Value.ToString();
                     }
                 }
-                if (str1.Equals("tutorial_num"))
+                if (key.Equals("tutorial_num"))
                 {
                     jsonReader.Read();
                     string s = jsonReader.Value.ToString();
@@ -1280,7 +1280,7 @@ public class TitleManager : MonoBehaviour
                     if (long.TryParse(s, out result2))
                         UserData.TutorialNum = result2;
                 }
-                if (str1.Equals("tutorial_text"))
+                if (key.Equals("tutorial_text"))
                 {
                     jsonReader.Read();
                     if (!string.IsNullOrEmpty(jsonReader.Value.ToString()))
@@ -1329,24 +1329,24 @@ public class TitleManager : MonoBehaviour
         this.isFirstGame = !SaveUser.IsUserAgreement;
         this.errorcode_request = 0;
         UnityEngine.Debug.Log((object) ("TutorialId : " + SaveUser.TutorialId + " UserId : " + SaveUser.UserId));
-        bool flag = false;
-        long ans1 = 0;
-        long.TryParse(SaveUser.TutorialId, out ans1);
-        if (0 < ans1)
+        bool isOK = false;
+        long parsedTutorialId = 0;
+        long.TryParse(SaveUser.TutorialId, out parsedTutorialId);
+        if (0 < parsedTutorialId)
         {
-            long result = 0;
-            flag = long.TryParse(SaveUser.TutorialId, out result);
-            if (flag)
-                UserData.TutorialID = result;
+            long tutorialId = 0;
+            isOK = long.TryParse(SaveUser.TutorialId, out tutorialId);
+            if (isOK)
+                UserData.TutorialID = tutorialId;
             else
                 UserData.TutorialID = 0L;
             this.isFlagtuId = true;
         }
         else
             this.isFlagtuId = false;
-        long ans2 = 0;
-        long.TryParse(SaveUser.UserId, out ans2);
-        if (0 < ans2)
+        long parsedUserId = 0;
+        long.TryParse(SaveUser.UserId, out parsedUserId);
+        if (0 < parsedUserId)
             this.isFlagusId = true;
         else
             this.isFlagusId = false;
