@@ -87,19 +87,19 @@ public class TitleManager : MonoBehaviour
         // component. All seven connection fields therefore point at one object, and every
         // Init/AddCallBack call reconfigures the shared connection for the current request.
         this.gameObject.AddComponent<protectWeb.PWWebConnect>();
-        if ((UnityEngine.Object) this.userStatusGetApi == (UnityEngine.Object) null)
+        if (this.userStatusGetApi == null)
             this.userStatusGetApi = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
-        if ((UnityEngine.Object) this.userRegistrationGetApi == (UnityEngine.Object) null)
+        if (this.userRegistrationGetApi == null)
             this.userRegistrationGetApi = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
-        if ((UnityEngine.Object) this.registerTutorialApi == (UnityEngine.Object) null)
+        if (this.registerTutorialApi == null)
             this.registerTutorialApi = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
-        if ((UnityEngine.Object) this.login_Facebook == (UnityEngine.Object) null)
+        if (this.login_Facebook == null)
             this.login_Facebook = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
-        if ((UnityEngine.Object) this.login_Facebook_AccountChange == (UnityEngine.Object) null)
+        if (this.login_Facebook_AccountChange == null)
             this.login_Facebook_AccountChange = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
-        if ((UnityEngine.Object) this.horoscope_Get_Last == (UnityEngine.Object) null)
+        if (this.horoscope_Get_Last == null)
             this.horoscope_Get_Last = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
-        if (!((UnityEngine.Object) this.tutorialUpdateApi == (UnityEngine.Object) null))
+        if (this.tutorialUpdateApi != null)
             return;
         this.tutorialUpdateApi = this.gameObject.GetComponent<protectWeb.PWWebConnect>();
     }
@@ -114,15 +114,15 @@ public class TitleManager : MonoBehaviour
         CameraFade.single.StartFade(new Color(0.0f, 0.0f, 0.0f, 0.0f), 1.5f);
         // The version check must finish before Init, because Init and EndVerCheck both skip their
         // work when a new version is reported.
-        yield return (object) this.StartCoroutine(VersionCheckManager.WaitForVersionCheck(null));
+        yield return this.StartCoroutine(VersionCheckManager.WaitForVersionCheck(null));
         // A Facebook session with no saved Facebook id on this device is logged out, so a stale
         // session does not skip the login button.
         if (string.IsNullOrEmpty(SaveUser.FacebookID) && Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid)
             Rensaren.Singleton<SNSFacebookManager>.Instance.facebook.Logout();
-        yield return (object) this.StartCoroutine(this.Init());
+        yield return this.StartCoroutine(this.Init());
         this.startAnime = this.transform.FindChild("Start").animation;
         this.loading = GameObject.Find("IndicatorRoot").GetComponent<IndicatorManager>();
-        yield return (object) null;
+        yield return null;
     }
 
     /// <summary>
@@ -149,11 +149,11 @@ public class TitleManager : MonoBehaviour
             this.SetState(TitleManager.ST.START);
             this.root_check.Init();
             this.errorcode_request = 0;
-            UnityEngine.Debug.Log((object) ("TutorialId : " + SaveUser.TutorialId + " UserId : " + SaveUser.UserId));
+            UnityEngine.Debug.Log("TutorialId : " + SaveUser.TutorialId + " UserId : " + SaveUser.UserId);
             bool isOK = false;
             long parsedId = 0;
             long.TryParse(SaveUser.TutorialId, out parsedId);
-            UnityEngine.Debug.Log((object) ("SaveUser.TutorialId : " + SaveUser.TutorialId));
+            UnityEngine.Debug.Log("SaveUser.TutorialId : " + SaveUser.TutorialId);
             // The tutorial id counts only when it parses to a positive number. A null, empty or
             // non-numeric value leaves parsedId at 0 and the flag false.
             if (0 < parsedId)
@@ -174,7 +174,7 @@ public class TitleManager : MonoBehaviour
                 this.isFlagusId = true;
             else
                 this.isFlagusId = false;
-            UnityEngine.Debug.Log((object) "Title Manager switching");
+            UnityEngine.Debug.Log("Title Manager switching");
             // A saved user id has priority. The registration lookup runs only without one, and
             // registration is needed only when neither id exists.
             if (this.isFlagusId)
@@ -182,8 +182,8 @@ public class TitleManager : MonoBehaviour
                 this.isGetUserStatus = true;
                 // Init waits for the status call, which ends when the callback sets id_apiflag,
                 // before it marks itself finished.
-                yield return (object) this.StartCoroutine("CoroutineGetUserStatus");
-                UnityEngine.Debug.Log((object) ("set_jsonReader_flg" + (object) this.set_JsonReader_flag));
+                yield return this.StartCoroutine("CoroutineGetUserStatus");
+                UnityEngine.Debug.Log("set_jsonReader_flg" + this.set_JsonReader_flag);
             }
             else
             {
@@ -191,7 +191,7 @@ public class TitleManager : MonoBehaviour
                 if (this.isFlagtuId)
                 {
                     this.isGetRegisterStatus = true;
-                    yield return (object) this.StartCoroutine("CoroutineGetRegisterStatus");
+                    yield return this.StartCoroutine("CoroutineGetRegisterStatus");
                 }
                 else
                     this.isGetRegisterStatus = false;
@@ -211,7 +211,7 @@ public class TitleManager : MonoBehaviour
         CameraFade.single.StartFade(new Color(0.0f, 0.0f, 0.0f, 0.0f), time);
         // Only half the fade duration is awaited, so the coroutine returns while the fade is still
         // running.
-        yield return (object) new WaitForSeconds(time / 2f);
+        yield return new WaitForSeconds(time / 2f);
     }
 
     private IEnumerator CoroutineEndLogo()
@@ -219,7 +219,7 @@ public class TitleManager : MonoBehaviour
         this.startAnime.Play("TitleEnd");
         // The animation is polled once per frame until it stops.
         while (this.startAnime.isPlaying)
-            yield return (object) 0;
+            yield return 0;
     }
 
     private void SetState(TitleManager.ST state)
@@ -298,12 +298,12 @@ public class TitleManager : MonoBehaviour
             this.setTutorialflag = false;
             if (!this.isFirstGame)
             {
-                UnityEngine.Debug.Log((object) "ST.DATA_CHECK");
+                UnityEngine.Debug.Log("ST.DATA_CHECK");
                 this.SetState(TitleManager.ST.DATA_CHECK);
             }
             else
             {
-                UnityEngine.Debug.Log((object) "ST.USER_AGREEMENT");
+                UnityEngine.Debug.Log("ST.USER_AGREEMENT");
                 this.SetState(TitleManager.ST.USER_AGREEMENT);
             }
         }
@@ -319,7 +319,7 @@ public class TitleManager : MonoBehaviour
                 // download coroutine wait for.
                 if (this.isRegisterTutorial && !Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid)
                 {
-                    UnityEngine.Debug.Log((object) "TitleManager -> CoroutineRegisterTutorial");
+                    UnityEngine.Debug.Log("TitleManager -> CoroutineRegisterTutorial");
                     this.StartCoroutine("CoroutineRegisterTutorial");
                     break;
                 }
@@ -329,11 +329,11 @@ public class TitleManager : MonoBehaviour
             case "BtnAgree":
                 this.stateObj[1].SendMessage("CloseWebView", SendMessageOptions.DontRequireReceiver);
                 this.popup = PopUPManager.Single.CreateWindow(this.gameObject, this.gameObject, 15, 10001);
-                UnityEngine.Debug.Log((object) "Agree");
+                UnityEngine.Debug.Log("Agree");
                 break;
             case "BtnDisagree":
                 this.popup = PopUPManager.Single.CreateWindow(this.gameObject, this.gameObject, 16, 10002);
-                UnityEngine.Debug.Log((object) "Disagree");
+                UnityEngine.Debug.Log("Disagree");
                 break;
             case "restore":
                 break;
@@ -342,8 +342,8 @@ public class TitleManager : MonoBehaviour
 
     private IEnumerator CoroutineDataCheck()
     {
-        yield return (object) this.StartCoroutine(AssetBundleBase<AssetBundleManager>.Instance.LoadFile(VersionCheckManager.now_version));
-        yield return (object) null;
+        yield return this.StartCoroutine(AssetBundleBase<AssetBundleManager>.Instance.LoadFile(VersionCheckManager.now_version));
+        yield return null;
     }
 
     private IEnumerator CoroutineDataDownLoad()
@@ -385,9 +385,9 @@ public class TitleManager : MonoBehaviour
                         ans = true;
                     }
                     cnt = (float) AssetBundleBase<AssetBundleManager>.Instance.cnt;
-                    if ((bool) (UnityEngine.Object) this.bundle_maxnum)
+                    if (this.bundle_maxnum != null)
                         this.bundle_maxnum.text = maxCnt.ToString();
-                    if ((bool) (UnityEngine.Object) this.bundle_num)
+                    if (this.bundle_num != null)
                         this.bundle_num.text = cnt.ToString();
                     break;
                 case AssetBundleManager.AssetBundleProgress.MISS_BUNDLE_LOAD:
@@ -407,11 +407,11 @@ public class TitleManager : MonoBehaviour
                     }
                     break;
             }
-            yield return (object) null;
+            yield return null;
         }
         if (AssetBundleBase<AssetBundleManager>.Instance.bundleProgress == AssetBundleManager.AssetBundleProgress.END_LOAD)
         {
-            UnityEngine.Debug.Log((object) "END");
+            UnityEngine.Debug.Log("END");
             // The sound bundle is loaded now: its clips are registered, and the title's BGM, asked
             // for by Init before they were there, starts.
             Rensaren.Singleton<SoundManager>.Instance.SetSound();
@@ -421,30 +421,30 @@ public class TitleManager : MonoBehaviour
             // successful tutorial registration, or by BtnStart. Until one of these happens, the
             // finished download just holds here.
             while (!this.set_JsonReader_flag)
-                yield return (object) null;
+                yield return null;
             Rensaren.Debugger.PushLog("HoroscopeGetLastCoroutine start");
-            yield return (object) this.StartCoroutine("HoroscopeGetLastCoroutine");
+            yield return this.StartCoroutine("HoroscopeGetLastCoroutine");
             // The horoscope request clears horoscope_last_flag itself. A server error leaves it
             // false, so this loop only continues after the retry from PopButtonYes succeeds.
             while (!this.horoscope_last_flag)
-                yield return (object) null;
+                yield return null;
             // The order matters here: tables and the restored party, box and picture book are
             // applied only after assets have loaded and the horoscope state is known, and only
             // then does the scene change start.
             UserData.ReCalcNextExp();
             this.SettingFromDownLoadTable();
-            Rensaren.Debugger.PushLog("isFinishTutorialUpdate" + (object) this.isFinishTutorialUpdate);
-            UnityEngine.Debug.Log((object) "CoroutineSceneOut");
+            Rensaren.Debugger.PushLog("isFinishTutorialUpdate" + this.isFinishTutorialUpdate);
+            UnityEngine.Debug.Log("CoroutineSceneOut");
             this.StopCoroutine("CoroutineSceneOut");
             this.StartCoroutine("CoroutineSceneOut");
         }
-        yield return (object) null;
+        yield return null;
     }
 
     private IEnumerator CoroutineSceneOut()
     {
         this.SetState(TitleManager.ST.NONE);
-        if ((UnityEngine.Object) Tutorial.instance != (UnityEngine.Object) null)
+        if (Tutorial.instance != null)
             Tutorial.instance.LoadData();
         // The menu scene loads in the background while BGM and screen fade together for the same 2
         // seconds. LoadLevelRun then switches only after the fade has finished.
@@ -456,7 +456,7 @@ public class TitleManager : MonoBehaviour
         // point.
         if (!this.isFirstGame)
             SaveUser.Single.Save();
-        yield return (object) new WaitForSeconds(fadeTime);
+        yield return new WaitForSeconds(fadeTime);
         SceneManager.single.LoadLevelRun();
     }
 
@@ -478,7 +478,7 @@ public class TitleManager : MonoBehaviour
     {
         // Only one popup at a time: while one is open, the download loop's repeated error states
         // don't stack new windows every frame.
-        if ((UnityEngine.Object) this.popup != (UnityEngine.Object) null)
+        if (this.popup != null)
             return;
         this.popup = PopUPManager.Single.CreateWindow(this.gameObject, this.gameObject, popupKey, popupID);
     }
@@ -487,7 +487,7 @@ public class TitleManager : MonoBehaviour
     {
         // No generic popup opens while data is being checked or downloaded, or while another popup
         // is up. Download errors use CallDownLoadErrorPopup for that reason.
-        if (this.state == TitleManager.ST.DATA_CHECK || this.state == TitleManager.ST.DATA_DOWNLOAD || (UnityEngine.Object) this.popup != (UnityEngine.Object) null)
+        if (this.state == TitleManager.ST.DATA_CHECK || this.state == TitleManager.ST.DATA_DOWNLOAD || this.popup != null)
             return;
         this.popup = PopUPManager.Single.CreateWindow(this.gameObject, this.gameObject, popupKey, 0);
     }
@@ -517,14 +517,14 @@ public class TitleManager : MonoBehaviour
         }
         else
         {
-            UnityEngine.Debug.Log((object) this.popup.popupID);
+            UnityEngine.Debug.Log(this.popup.popupID);
             this.StopCoroutine("CoroutineDataCheck");
             this.StopCoroutine("CoroutineDataDownLoad");
             this.StartCoroutine("CoroutineDataCheck");
             this.StartCoroutine("CoroutineDataDownLoad");
         }
         Rensaren.Debugger.PushLog("PopButtonYes :: " + str);
-        Rensaren.Debugger.PushLog("fbdata_restore :: " + (object) this.popup.popupID);
+        Rensaren.Debugger.PushLog("fbdata_restore :: " + this.popup.popupID);
         // DestroyPopUP's return value is stored back into popup. The null checks elsewhere rely on
         // popup being cleared so the next popup can open.
         this.popup = this.popup.DestroyPopUP();
@@ -552,7 +552,7 @@ public class TitleManager : MonoBehaviour
             this.FaceBookAccountLogOut();
         }
         Rensaren.Debugger.PushLog("Pop Button No");
-        Rensaren.Debugger.PushLog("fbdata_restore id " + (object) this.popup.popupID);
+        Rensaren.Debugger.PushLog("fbdata_restore id " + this.popup.popupID);
         this.popup = this.popup.DestroyPopUP();
     }
 
@@ -588,28 +588,28 @@ public class TitleManager : MonoBehaviour
 
     private IEnumerator CoroutineGetUserStatus()
     {
-        UnityEngine.Debug.Log((object) "CoroutineGetUserStatus");
+        UnityEngine.Debug.Log("CoroutineGetUserStatus");
         this.id_apiflag = false;
         if (this.isGetUserStatus)
         {
-            UnityEngine.Debug.Log((object) "get user status (api_07).");
+            UnityEngine.Debug.Log("get user status (api_07).");
             ((protectWeb.PWWebConnectBase) this.userStatusGetApi).Init(Constants.URLs.API.user_status_get_url);
             this.userStatusGetApi.AddCallBack(new protectWeb.PWEventDelegate((MonoBehaviour) this, "GetUserStatusCallback"));
             ((protectWeb.PWWebConnectBase) this.userStatusGetApi).AddForm("user_id", UserData.UserID.ToString());
             if (!string.IsNullOrEmpty(SaveUser.Token))
                 ((protectWeb.PWWebConnectBase) this.userStatusGetApi).AddForm(nameof (token), SaveUser.Token);
             ((protectWeb.PWWebConnectBase) this.userStatusGetApi).Connect();
-            UnityEngine.Debug.Log((object) ("SaveUser.UserId : " + SaveUser.UserId + " UserData.UserID : " + UserData.UserID.ToString() + "\n=============================="));
+            UnityEngine.Debug.Log("SaveUser.UserId : " + SaveUser.UserId + " UserData.UserID : " + UserData.UserID.ToString() + "\n==============================");
         }
         // The caller waits until a callback sets id_apiflag. Every callback path sets it,
         // including failures.
         while (!this.id_apiflag)
-            yield return (object) 0;
+            yield return 0;
     }
 
     private IEnumerator CoroutineGetRegisterStatus()
     {
-        UnityEngine.Debug.Log((object) "CoroutineGetRegisterStatus");
+        UnityEngine.Debug.Log("CoroutineGetRegisterStatus");
         this.id_apiflag = false;
         if (this.isGetRegisterStatus)
         {
@@ -623,7 +623,7 @@ public class TitleManager : MonoBehaviour
             Rensaren.Debugger.PushLog("isGetRegisterStatus(api_42) SaveUser.TutorialId : " + SaveUser.TutorialId + " UserData.TutorialID : " + UserData.TutorialID.ToString() + "\n==============================");
         }
         while (!this.id_apiflag)
-            yield return (object) 0;
+            yield return 0;
     }
 
     private IEnumerator HoroscopeGetLastCoroutine()
@@ -647,16 +647,16 @@ public class TitleManager : MonoBehaviour
             this.horoscope_last_flag = true;
         }
         while (!this.id_apiflag)
-            yield return (object) 0;
+            yield return 0;
     }
 
     public void HoroscopeGetLastApiCallback(bool result, object obj)
     {
-        UnityEngine.Debug.Log((object) "HoroscopeGetLastApiCallback");
+        UnityEngine.Debug.Log("HoroscopeGetLastApiCallback");
         if (result)
         {
             LitJson.JsonReader jsonReader = new LitJson.JsonReader((obj as WWW).text);
-            UnityEngine.Debug.Log((object) (obj as WWW).text);
+            UnityEngine.Debug.Log((obj as WWW).text);
             while (jsonReader.Read())
             {
                 string key = jsonReader.Value == null ? string.Empty : jsonReader.Value.ToString();
@@ -681,14 +681,14 @@ public class TitleManager : MonoBehaviour
                 if (key.Equals("is_today"))
                 {
                     jsonReader.Read();
-                    UnityEngine.Debug.Log((object) ("is_today : " + jsonReader.Value.ToString()));
+                    UnityEngine.Debug.Log("is_today : " + jsonReader.Value.ToString());
                     UserData.IsDivination = int.Parse(jsonReader.Value.ToString());
-                    Rensaren.Debugger.PushLog("HoroscopeGetLast is_today : " + (object) UserData.IsDivination);
+                    Rensaren.Debugger.PushLog("HoroscopeGetLast is_today : " + UserData.IsDivination);
                     // An is_today value of 0 is stored as false, and any other value as true.
                     if (UserData.IsDivination == 0)
                     {
                         SaveUser.IsDivination = false;
-                        UnityEngine.Debug.Log((object) (SaveUser.IsDivination.ToString() + " >>> SaveUser.IsDivination "));
+                        UnityEngine.Debug.Log(SaveUser.IsDivination.ToString() + " >>> SaveUser.IsDivination ");
                     }
                     else
                         SaveUser.IsDivination = true;
@@ -703,7 +703,7 @@ public class TitleManager : MonoBehaviour
         }
         else
             ErrorCodeCheck.instance.DrawPopUp(-1, ref this.horoscope_Get_Last);
-        UnityEngine.Debug.Log((object) ("horoscope_last_flag" + (object) this.horoscope_last_flag));
+        UnityEngine.Debug.Log("horoscope_last_flag" + this.horoscope_last_flag);
         this.id_apiflag = true;
     }
 
@@ -713,9 +713,9 @@ public class TitleManager : MonoBehaviour
         string appVersion = VersionCheckManager.now_version.ToString();
         // The JSON is built by hand. tutorial_text is inserted without escaping, so its value must
         // not contain quotes or backslashes.
-        string str2 = "{" + $"\"app_type\":{(object) appType}," + $"\"app_version\":\"{appVersion}\"," + $"\"tutorial_num\":{(object) UserData.TutorialNum}," + $"\"tutorial_text\":\"{UserData.TutorialText}\"";
+        string str2 = "{" + $"\"app_type\":{appType}," + $"\"app_version\":\"{appVersion}\"," + $"\"tutorial_num\":{UserData.TutorialNum}," + $"\"tutorial_text\":\"{UserData.TutorialText}\"";
         string json = str2 + "}";
-        UnityEngine.Debug.Log((object) json);
+        UnityEngine.Debug.Log(json);
         return json;
     }
 
@@ -730,8 +730,8 @@ public class TitleManager : MonoBehaviour
         ((protectWeb.PWWebConnectBase) this.registerTutorialApi).AddForm("user_data", postJson);
         ((protectWeb.PWWebConnectBase) this.registerTutorialApi).Connect();
         while (!this.id_apiflag)
-            yield return (object) 0;
-        yield return (object) 0;
+            yield return 0;
+        yield return 0;
     }
 
     private void e_f_OnGetMeComplete()
@@ -748,10 +748,10 @@ public class TitleManager : MonoBehaviour
         Rensaren.Debugger.PushLog("CoroutineLoginFacebook");
         while (!this.isEndInit)
         {
-            Rensaren.Debugger.PushLog("isEndInit :: " + (object) this.isEndInit);
-            yield return (object) new WaitForFixedUpdate();
+            Rensaren.Debugger.PushLog("isEndInit :: " + this.isEndInit);
+            yield return new WaitForFixedUpdate();
         }
-        yield return (object) new WaitForFixedUpdate();
+        yield return new WaitForFixedUpdate();
         this.id_apiflag = false;
         // The Facebook user id must be numeric; long.Parse throws on anything else.
         UserData.FaceBookID = long.Parse(SNSFB_SDK.user.id);
@@ -789,7 +789,7 @@ public class TitleManager : MonoBehaviour
             ((protectWeb.PWWebConnectBase) this.login_Facebook).AddForm(nameof (token), SaveUser.Token);
         ((protectWeb.PWWebConnectBase) this.login_Facebook).Connect();
         while (!this.id_apiflag)
-            yield return (object) 0;
+            yield return 0;
     }
 
     private IEnumerator CoroutineFacebookAccountChange()
@@ -819,12 +819,12 @@ public class TitleManager : MonoBehaviour
             ((protectWeb.PWWebConnectBase) this.login_Facebook_AccountChange).AddForm(nameof (token), SaveUser.Token);
         ((protectWeb.PWWebConnectBase) this.login_Facebook_AccountChange).Connect();
         while (!this.id_apiflag)
-            yield return (object) 0;
+            yield return 0;
     }
 
     public void GetUserStatusCallback(bool result, object obj)
     {
-        UnityEngine.Debug.Log((object) "GetUserStatusCallback");
+        UnityEngine.Debug.Log("GetUserStatusCallback");
         if (result)
         {
             using (WWW aWWW = obj as WWW)
@@ -834,7 +834,7 @@ public class TitleManager : MonoBehaviour
                     Dictionary<string, object> dictionary1 = LitJsonMapper.ToDictionary(aWWW.text);
                     this.userStatusGet_error_code = int.Parse(dictionary1.GetSafeValue<object>("error_code").ToString());
                     this.userStatusGet_error_text = dictionary1.GetSafeValue<object>("error_text").ToString();
-                    UnityEngine.Debug.Log((object) aWWW.text);
+                    UnityEngine.Debug.Log(aWWW.text);
                     if (this.userStatusGet_error_code != 0)
                         ErrorCodeCheck.instance.DrawPopUp(this.userStatusGet_error_code, ref this.userStatusGetApi);
                     else
@@ -950,7 +950,7 @@ public class TitleManager : MonoBehaviour
 
     public void RegisterTutorialCallback(bool result, object obj)
     {
-        UnityEngine.Debug.Log((object) "RegisterTutorialCallBack");
+        UnityEngine.Debug.Log("RegisterTutorialCallBack");
         if (result)
         {
             LitJson.JsonReader jsonReader = new LitJson.JsonReader((obj as WWW).text);
@@ -968,7 +968,7 @@ public class TitleManager : MonoBehaviour
                     if (!string.IsNullOrEmpty(jsonReader.Value.ToString()))
                     {
                         this.error_text = jsonReader.Value.ToString();
-                        UnityEngine.Debug.Log((object) this.error_text);
+                        UnityEngine.Debug.Log(this.error_text);
                         break;
                     }
                 }
@@ -1000,7 +1000,7 @@ public class TitleManager : MonoBehaviour
             {
                 this.set_JsonReader_flag = true;
                 this.isRegisterTutorial = false;
-                UnityEngine.Debug.Log((object) this.set_JsonReader_flag);
+                UnityEngine.Debug.Log(this.set_JsonReader_flag);
             }
         }
         else
@@ -1009,7 +1009,7 @@ public class TitleManager : MonoBehaviour
             ErrorCodeCheck.instance.DrawPopUp(-1, ref this.registerTutorialApi);
         }
         this.id_apiflag = true;
-        UnityEngine.Debug.Log((object) this.id_apiflag);
+        UnityEngine.Debug.Log(this.id_apiflag);
         // After a successful registration, the state change is handed to Update through
         // setTutorialflag instead of being made here inside the web callback.
         if (!this.id_apiflag || !this.set_JsonReader_flag)
@@ -1021,7 +1021,7 @@ public class TitleManager : MonoBehaviour
     {
         bool flag1 = false;
         bool versionChanged = false;
-        Rensaren.Debugger.PushLog("LoginFacebookCallBack :: result = " + (object) result);
+        Rensaren.Debugger.PushLog("LoginFacebookCallBack :: result = " + result);
         if (result)
         {
             using (WWW aWWW = obj as WWW)
@@ -1085,14 +1085,14 @@ public class TitleManager : MonoBehaviour
                                 // does not set versionChanged.
                                 if (appType != serverAppType)
                                 {
-                                    Rensaren.Debugger.PushLog("not type : " + (object) appType);
+                                    Rensaren.Debugger.PushLog("not type : " + appType);
                                     UserData.TutorialNum = 0L;
                                     UserData.TutorialText = string.Empty;
                                     flag1 = true;
                                 }
                             }
                         }
-                        Rensaren.Debugger.PushLog("チュートリアルのリセット" + (object) versionChanged);
+                        Rensaren.Debugger.PushLog("チュートリアルのリセット" + versionChanged);
                         if (versionChanged)
                             this.StartCoroutine(this.TutorialUpdateApi());
                         Rensaren.Debugger.PushLog("チュートリアルのリセット");
@@ -1113,7 +1113,7 @@ public class TitleManager : MonoBehaviour
                             // The restore confirmation uses the facebook_data_restore id, which
                             // PopButtonYes and PopButtonNo recognise to run the account change or
                             // to undo the login.
-                            if ((UnityEngine.Object) this.popup == (UnityEngine.Object) null)
+                            if (this.popup == null)
                                 this.popup = PopUPManager.Single.CreateWindow(this.gameObject, this.gameObject, 17, facebook_data_restore);
                         }
                     }
@@ -1142,7 +1142,7 @@ public class TitleManager : MonoBehaviour
                     if (this.facebook_account_cange_error_code != 0)
                     {
                         ErrorCodeCheck.instance.DrawPopUp(this.facebook_account_cange_error_code, ref this.login_Facebook_AccountChange);
-                        UnityEngine.Debug.Log((object) ("error_code : " + (object) this.facebook_account_cange_error_code));
+                        UnityEngine.Debug.Log("error_code : " + this.facebook_account_cange_error_code);
                     }
                     else
                     {
@@ -1152,8 +1152,8 @@ public class TitleManager : MonoBehaviour
                         if (safeValue != null)
                             SaveUser.Token = safeValue.ToString();
                         else
-                            UnityEngine.Debug.Log((object) "Token is null");
-                        UnityEngine.Debug.Log((object) ("is_end_tutorial : " + (object) isEndTutorial));
+                            UnityEngine.Debug.Log("Token is null");
+                        UnityEngine.Debug.Log("is_end_tutorial : " + isEndTutorial);
                         if (isEndTutorial == 0)
                         {
                             Dictionary<string, object> dictionary1 = (dictionary.GetSafeValue<object>("user_registration") as List<Dictionary<string, object>>)[0];
@@ -1239,7 +1239,7 @@ public class TitleManager : MonoBehaviour
             ((protectWeb.PWWebConnectBase) this.tutorialUpdateApi).AddForm(nameof (token), SaveUser.Token);
         ((protectWeb.PWWebConnectBase) this.tutorialUpdateApi).Connect();
         while (!this.id_apiflag)
-            yield return (object) 0;
+            yield return 0;
     }
 
     public void TutorialUpdateApiCallBack(bool result, object obj)
@@ -1299,7 +1299,7 @@ public class TitleManager : MonoBehaviour
                 this.isFinishTutorialUpdate = true;
             }
         }
-        else if ((UnityEngine.Object) this.popup == (UnityEngine.Object) null)
+        else if (this.popup == null)
             this.CallErrorPopup(tutorial_reaset_error);
         this.id_apiflag = true;
     }
@@ -1328,7 +1328,7 @@ public class TitleManager : MonoBehaviour
         // login buttons from the Facebook session.
         this.isFirstGame = !SaveUser.IsUserAgreement;
         this.errorcode_request = 0;
-        UnityEngine.Debug.Log((object) ("TutorialId : " + SaveUser.TutorialId + " UserId : " + SaveUser.UserId));
+        UnityEngine.Debug.Log("TutorialId : " + SaveUser.TutorialId + " UserId : " + SaveUser.UserId);
         bool isOK = false;
         long parsedTutorialId = 0;
         long.TryParse(SaveUser.TutorialId, out parsedTutorialId);
@@ -1350,7 +1350,7 @@ public class TitleManager : MonoBehaviour
             this.isFlagusId = true;
         else
             this.isFlagusId = false;
-        UnityEngine.Debug.Log((object) "Title Manager switching");
+        UnityEngine.Debug.Log("Title Manager switching");
         if (this.isFlagusId)
             this.isGetUserStatus = true;
         else
@@ -1367,14 +1367,14 @@ public class TitleManager : MonoBehaviour
         // Otherwise the button reads "login".
         if (Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid)
         {
-            UnityEngine.Debug.Log((object) ("Facebook Manager is SessionValid. " + (object) Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid));
+            UnityEngine.Debug.Log("Facebook Manager is SessionValid. " + Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid);
             this.labelStart.text = Localization.Localize("Button_start");
             this.objFaceBookLoginBtn.SetActive(false);
             this.objRestore.SetActive(false);
         }
         else
         {
-            UnityEngine.Debug.Log((object) ("Facebook Manager is SessionValid. " + (object) Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid));
+            UnityEngine.Debug.Log("Facebook Manager is SessionValid. " + Rensaren.Singleton<SNSFacebookManager>.Instance.isSessionValid);
             this.labelStart.text = Localization.Localize("Button_login");
             this.objFaceBookLoginBtn.SetActive(true);
             this.objRestore.SetActive(true);
