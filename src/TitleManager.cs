@@ -713,8 +713,7 @@ public class TitleManager : MonoBehaviour
         string appVersion = VersionCheckManager.now_version.ToString();
         // The JSON is built by hand. tutorial_text is inserted without escaping, so its value must
         // not contain quotes or backslashes.
-        string str2 = "{" + $"\"app_type\":{appType}," + $"\"app_version\":\"{appVersion}\"," + $"\"tutorial_num\":{UserData.TutorialNum}," + $"\"tutorial_text\":\"{UserData.TutorialText}\"";
-        string json = str2 + "}";
+        string json = "{" + $"\"app_type\":{appType}," + $"\"app_version\":\"{appVersion}\"," + $"\"tutorial_num\":{UserData.TutorialNum}," + $"\"tutorial_text\":\"{UserData.TutorialText}\"" + "}";
         UnityEngine.Debug.Log(json);
         return json;
     }
@@ -1019,7 +1018,6 @@ public class TitleManager : MonoBehaviour
 
     public void LoginFacebookCallBack(bool result, object obj)
     {
-        bool flag1 = false;
         bool versionChanged = false;
         Rensaren.Debugger.PushLog("LoginFacebookCallBack :: result = " + result);
         if (result)
@@ -1045,8 +1043,7 @@ public class TitleManager : MonoBehaviour
                         {
                             this.isAccountChange = false;
                             int isEndTutorial = int.Parse(dictionary.GetSafeValue<object>("is_end_tutorial").ToString());
-                            string str1 = dictionary.GetSafeValue<object>("token").ToString();
-                            SaveUser.Token = str1;
+                            SaveUser.Token = dictionary.GetSafeValue<object>("token").ToString();
                             if (isEndTutorial == 0)
                             {
                                 Rensaren.Debugger.PushLog("user_registration");
@@ -1055,8 +1052,7 @@ public class TitleManager : MonoBehaviour
                                 UserData.TutorialID = long.Parse(safeValue[0].GetSafeValue<object>("id").ToString());
                                 SaveUser.TutorialId = UserData.TutorialID.ToString();
                                 Rensaren.Debugger.PushLog("サーバから来たVer情報をintへ変換しローカルバージョンと比較 : " + safeValue[0].GetSafeValue<object>("app_version").ToString());
-                                string str2 = safeValue[0].GetSafeValue<object>("app_version").ToString();
-                                string[] serverVerParts = str2.Split('.');
+                                string[] serverVerParts = safeValue[0].GetSafeValue<object>("app_version").ToString().Split('.');
                                 // The server version string is split on dots and its first three
                                 // parts are joined digit by digit before parsing, so "1.2.3"
                                 // becomes 123; the local version gets the same treatment and the
@@ -1088,7 +1084,6 @@ public class TitleManager : MonoBehaviour
                                     Rensaren.Debugger.PushLog("not type : " + appType);
                                     UserData.TutorialNum = 0L;
                                     UserData.TutorialText = string.Empty;
-                                    flag1 = true;
                                 }
                             }
                         }
