@@ -99,8 +99,8 @@ public class ContinueManager : MonoBehaviour
 		m_LoadedData = GameObject.Find("_LoadedData").GetComponent<LoadedData>();
 		ShopObject = GameObject.Find("MenuShopBuyCrystal");
 		ShopObject.transform.localPosition = new Vector3(240f, -360f, 0f);
-		MenuShopBuyCrystalManager component = ShopObject.GetComponent<MenuShopBuyCrystalManager>();
-		component.SetMyCardButton();
+		MenuShopBuyCrystalManager shop = ShopObject.GetComponent<MenuShopBuyCrystalManager>();
+		shop.SetMyCardButton();
 		m_PositionData = GameObject.Find("_PositionData").GetComponent<PositionData>();
 		m_CommonData = GameObject.Find("_CommonData").GetComponent<CommonData>();
 		GenerateEffectObject();
@@ -114,88 +114,88 @@ public class ContinueManager : MonoBehaviour
 	public void GenerateEffectObject()
 	{
 		PopUpPanel = GameObject.Find("PopUpPanelObject");
-		GameObject gameObject = GameObject.Find("ContinueMenuObjects/ContinueWindowBaseSprite");
-		BaseSprite = gameObject.GetComponent<UISprite>();
+		GameObject baseSpriteObj = GameObject.Find("ContinueMenuObjects/ContinueWindowBaseSprite");
+		BaseSprite = baseSpriteObj.GetComponent<UISprite>();
 		BaseSprite.depth = 5000;
-		float x = 0f;
-		float y = 132f;
-		m_PositionData.ConversionPosition(ref x, ref y);
-		gameObject.transform.localPosition = new Vector3(x, y, 0f);
-		GameObject gameObject2 = GameObject.Find("ContinueMenuObjects/ContinueTitle");
-		WindowTitle = gameObject2.GetComponent<UISprite>();
+		float baseX = 0f;
+		float baseY = 132f;
+		m_PositionData.ConversionPosition(ref baseX, ref baseY);
+		baseSpriteObj.transform.localPosition = new Vector3(baseX, baseY, 0f);
+		GameObject titleObj = GameObject.Find("ContinueMenuObjects/ContinueTitle");
+		WindowTitle = titleObj.GetComponent<UISprite>();
 		WindowTitle.depth = 5003;
-		float x2 = 0f;
-		float y2 = 132f;
-		m_PositionData.ConversionPosition(ref x2, ref y2);
-		WindowTitle.transform.localPosition = new Vector3(x2, y2, 0f);
-		GameObject gameObject3 = GameObject.Find("ContinueMenuObjects/ContinueYesButtonSprite");
-		YesButtonSprite = gameObject3.GetComponent<UISprite>();
+		float titleX = 0f;
+		float titleY = 132f;
+		m_PositionData.ConversionPosition(ref titleX, ref titleY);
+		WindowTitle.transform.localPosition = new Vector3(titleX, titleY, 0f);
+		GameObject yesButtonObj = GameObject.Find("ContinueMenuObjects/ContinueYesButtonSprite");
+		YesButtonSprite = yesButtonObj.GetComponent<UISprite>();
 		YesButtonSprite.depth = 5001;
-		float x3 = 270f;
-		float y3 = 386f;
-		m_PositionData.ConversionPosition(ref x3, ref y3);
-		gameObject3.transform.localPosition = new Vector3(x3, y3, 0f);
-		YesButtonLabel = gameObject3.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
+		float yesButtonX = 270f;
+		float yesButtonY = 386f;
+		m_PositionData.ConversionPosition(ref yesButtonX, ref yesButtonY);
+		yesButtonObj.transform.localPosition = new Vector3(yesButtonX, yesButtonY, 0f);
+		YesButtonLabel = yesButtonObj.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
 		YesButtonLabel.depth = 5501;
-		GameObject gameObject4 = GameObject.Find("ContinueMenuObjects/ContinueNoButtonSprite");
-		NoButtonSprite = gameObject4.GetComponent<UISprite>();
+		GameObject noButtonObj = GameObject.Find("ContinueMenuObjects/ContinueNoButtonSprite");
+		NoButtonSprite = noButtonObj.GetComponent<UISprite>();
 		NoButtonSprite.depth = 5002;
-		float x4 = 30f;
-		float y4 = 386f;
-		m_PositionData.ConversionPosition(ref x4, ref y4);
-		gameObject4.transform.localPosition = new Vector3(x4, y4, 0f);
-		NoButtonLabel = gameObject4.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
+		float noButtonX = 30f;
+		float noButtonY = 386f;
+		m_PositionData.ConversionPosition(ref noButtonX, ref noButtonY);
+		noButtonObj.transform.localPosition = new Vector3(noButtonX, noButtonY, 0f);
+		NoButtonLabel = noButtonObj.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
 		NoButtonLabel.depth = 5502;
-		GameObject gameObject5 = GameObject.Find("ContinueMenuObjects/ContinueMainText");
-		MainText = gameObject5.GetComponent<UILabel>();
+		GameObject mainTextObj = GameObject.Find("ContinueMenuObjects/ContinueMainText");
+		MainText = mainTextObj.GetComponent<UILabel>();
 		MainText.color = ColorDefine.WHITE;
 		MainText.depth = 5500;
 		MainText.text = string.Empty;
-		float x5 = 240f;
-		float y5 = 232f;
-		m_PositionData.ConversionPosition(ref x5, ref y5);
-		gameObject5.transform.localPosition = new Vector3(x5, y5, 0f);
-		GameObject gameObject6 = GameObject.Find("ContinueMenuObjects/GetResult/GetMoenyTitle");
-		UILabel component = gameObject6.GetComponent<UILabel>();
-		component.depth = 5504;
-		component.text = Localization.Localize("FieldQuestContinue_GetMoneyTitle");
-		float x6 = 408f;
-		float y6 = 498f;
-		m_PositionData.ConversionPosition(ref x6, ref y6);
-		gameObject6.transform.localPosition = new Vector3(x6, y6, 0f);
-		GameObject gameObject7 = GameObject.Find("ContinueMenuObjects/GetResult/GetMoneyLabel");
-		if (null == gameObject7)
+		float mainTextX = 240f;
+		float mainTextY = 232f;
+		m_PositionData.ConversionPosition(ref mainTextX, ref mainTextY);
+		mainTextObj.transform.localPosition = new Vector3(mainTextX, mainTextY, 0f);
+		GameObject moneyTitleObj = GameObject.Find("ContinueMenuObjects/GetResult/GetMoenyTitle");
+		UILabel moneyTitleLabel = moneyTitleObj.GetComponent<UILabel>();
+		moneyTitleLabel.depth = 5504;
+		moneyTitleLabel.text = Localization.Localize("FieldQuestContinue_GetMoneyTitle");
+		float moneyTitleX = 408f;
+		float moneyTitleY = 498f;
+		m_PositionData.ConversionPosition(ref moneyTitleX, ref moneyTitleY);
+		moneyTitleObj.transform.localPosition = new Vector3(moneyTitleX, moneyTitleY, 0f);
+		GameObject moneyLabelObj = GameObject.Find("ContinueMenuObjects/GetResult/GetMoneyLabel");
+		if (null == moneyLabelObj)
 		{
 			Debug.Log("GetMoneyLabel is NotFound");
 		}
-		GetMoneyLabel = gameObject7.GetComponent<UILabel>();
+		GetMoneyLabel = moneyLabelObj.GetComponent<UILabel>();
 		GetMoneyLabel.depth = 5503;
-		float x7 = 408f;
-		float y7 = 528f;
-		m_PositionData.ConversionPosition(ref x7, ref y7);
-		gameObject7.transform.localPosition = new Vector3(x7, y7, 0f);
-		GameObject gameObject8 = GameObject.Find("ContinueMenuObjects/GetResult/GetCoinSprite");
-		UISprite component2 = gameObject8.GetComponent<UISprite>();
-		component2.depth = 5507;
-		float x8 = 20f;
-		float y8 = 490f;
-		m_PositionData.ConversionPosition(ref x8, ref y8);
-		gameObject8.transform.localPosition = new Vector3(x8, y8, 0f);
-		GameObject gameObject9 = GameObject.Find("ContinueMenuObjects/GetResult/OpenMoneyMassTitle");
-		UILabel component3 = gameObject9.GetComponent<UILabel>();
-		component3.depth = 5506;
-		component3.text = Localization.Localize("FieldQuestContinue_GetMoneyTitle");
-		float x9 = 166f;
-		float y9 = 498f;
-		m_PositionData.ConversionPosition(ref x9, ref y9);
-		gameObject9.transform.localPosition = new Vector3(x9, y9, 0f);
-		GameObject gameObject10 = GameObject.Find("ContinueMenuObjects/GetResult/OpenMoneyMassLabel");
-		OpenMoneyMassLabel = gameObject10.GetComponent<UILabel>();
+		float moneyLabelX = 408f;
+		float moneyLabelY = 528f;
+		m_PositionData.ConversionPosition(ref moneyLabelX, ref moneyLabelY);
+		moneyLabelObj.transform.localPosition = new Vector3(moneyLabelX, moneyLabelY, 0f);
+		GameObject coinSpriteObj = GameObject.Find("ContinueMenuObjects/GetResult/GetCoinSprite");
+		UISprite coinSprite = coinSpriteObj.GetComponent<UISprite>();
+		coinSprite.depth = 5507;
+		float coinX = 20f;
+		float coinY = 490f;
+		m_PositionData.ConversionPosition(ref coinX, ref coinY);
+		coinSpriteObj.transform.localPosition = new Vector3(coinX, coinY, 0f);
+		GameObject massTitleObj = GameObject.Find("ContinueMenuObjects/GetResult/OpenMoneyMassTitle");
+		UILabel massTitleLabel = massTitleObj.GetComponent<UILabel>();
+		massTitleLabel.depth = 5506;
+		massTitleLabel.text = Localization.Localize("FieldQuestContinue_GetMoneyTitle");
+		float massTitleX = 166f;
+		float massTitleY = 498f;
+		m_PositionData.ConversionPosition(ref massTitleX, ref massTitleY);
+		massTitleObj.transform.localPosition = new Vector3(massTitleX, massTitleY, 0f);
+		GameObject massLabelObj = GameObject.Find("ContinueMenuObjects/GetResult/OpenMoneyMassLabel");
+		OpenMoneyMassLabel = massLabelObj.GetComponent<UILabel>();
 		OpenMoneyMassLabel.depth = 5505;
-		float x10 = 166f;
-		float y10 = 528f;
-		m_PositionData.ConversionPosition(ref x10, ref y10);
-		gameObject10.transform.localPosition = new Vector3(x10, y10, 0f);
+		float massLabelX = 166f;
+		float massLabelY = 528f;
+		m_PositionData.ConversionPosition(ref massLabelX, ref massLabelY);
+		massLabelObj.transform.localPosition = new Vector3(massLabelX, massLabelY, 0f);
 		GetResultObject = GameObject.Find("ContinueMenuObjects/GetResult");
 		GetResultObject.SetActive(false);
 		BuyWindow = GameObject.Find("ContinueMenuObjects/BuyWindowBack");
@@ -534,51 +534,51 @@ public class ContinueManager : MonoBehaviour
 	{
 		if (ConnectEndCheck(result, notice, JsonDecode))
 		{
-			WWW wWW = notice as WWW;
-			Dictionary<string, object> dictionary = LitJsonMapper.ToDictionary(wWW.text);
+			WWW www = notice as WWW;
+			Dictionary<string, object> reply = LitJsonMapper.ToDictionary(www.text);
 			// Even when the transport succeeds and error_text is empty, a nonzero error_code is a
 			// server-side refusal and is shown through ErrorCodeCheck.
-			string text = dictionary.GetSafeValue("error_code").ToString();
-			if (text != "0")
+			string errorCodeText = reply.GetSafeValue("error_code").ToString();
+			if (errorCodeText != "0")
 			{
-				int result2 = 0;
-				if (int.TryParse(text, out result2))
+				int errorCode = 0;
+				if (int.TryParse(errorCodeText, out errorCode))
 				{
-					ErrorCodeCheck.instance.DrawPopUp(result2, ref connect, false, false, true);
+					ErrorCodeCheck.instance.DrawPopUp(errorCode, ref connect, false, false, true);
 					ContinueStep = 53;
 				}
 				return;
 			}
 			// Only the first user_status entry is applied. After that the dialog closes with
 			// Result 0, which the caller receives as the continue.
-			List<Dictionary<string, object>> array = dictionary["user_status"] as List<Dictionary<string, object>>;
-			UserData.SetUserDataWithDictonary(array[0], false);
+			List<Dictionary<string, object>> userStatus = reply["user_status"] as List<Dictionary<string, object>>;
+			UserData.SetUserDataWithDictonary(userStatus[0], false);
 			ContinueStep = -1;
 		}
 		else
 		{
 			ContinueStep = 53;
-			int result3 = 0;
+			int errorCode = 0;
 			try
 			{
-				WWW wWW2 = notice as WWW;
-				Dictionary<string, object> dictionary2 = LitJsonMapper.ToDictionary(wWW2.text);
-				string text2 = dictionary2.GetSafeValue("error_code").ToString();
-				if (text2 != "0")
+				WWW www = notice as WWW;
+				Dictionary<string, object> reply = LitJsonMapper.ToDictionary(www.text);
+				string errorCodeText = reply.GetSafeValue("error_code").ToString();
+				if (errorCodeText != "0")
 				{
-					int.TryParse(text2, out result3);
+					int.TryParse(errorCodeText, out errorCode);
 				}
 			}
 			catch (Exception)
 			{
-				result3 = 0;
+				errorCode = 0;
 			}
 			// Error 99006 gets its code appended to the generic popup text, so the player can
 			// quote it.
-			if (result3 == 99006)
+			if (errorCode == 99006)
 			{
 				popup = PopUPManager.Single.CreateWindow(PopUpPanel, base.gameObject, 11, 0);
-				popup.Text = popup.Text + "\n error_code : " + result3;
+				popup.Text = popup.Text + "\n error_code : " + errorCode;
 			}
 			else
 			{
@@ -614,13 +614,13 @@ public class ContinueManager : MonoBehaviour
 		{
 			return false;
 		}
-		WWW wWW = notice as WWW;
-		if (null != wWW)
+		WWW www = notice as WWW;
+		if (null != www)
 		{
-			Debug.Log(wWW.text);
-			if (string.IsNullOrEmpty(wWW.error))
+			Debug.Log(www.text);
+			if (string.IsNullOrEmpty(www.error))
 			{
-				if (!jsonDecodeAction(wWW.text))
+				if (!jsonDecodeAction(www.text))
 				{
 					Debug.Log("ConnectEnd error(1)");
 					return false;
