@@ -39,8 +39,7 @@ public class ContinueManager : MonoBehaviour
 	private LoadedData m_LoadedData;
 
 	/// <summary>
-	/// Holds one of the CONTINUE_STEP_* values; MainLoop switches on the raw numbers, so
-	/// renumbering a constant needs the matching case changed too.
+	/// Holds one of the CONTINUE_STEP_* values; MainLoop switches on these constants.
 	/// </summary>
 	private int ContinueStep;
 
@@ -211,46 +210,46 @@ public class ContinueManager : MonoBehaviour
 	{
 		switch (ContinueStep)
 		{
-		case 0:
+		case CONTINUE_STEP_START_OPEN:
 			ContinueStartOpenMain();
 			break;
-		case 10:
+		case CONTINUE_STEP_CONTINUE_SELECT_SET:
 			ContinueSelectSetMain();
 			break;
-		case 11:
+		case CONTINUE_STEP_CONTINUE_SELECT_WAIT:
 			ContinueSelectWaitMain();
 			break;
-		case 30:
+		case CONTINUE_STEP_BUY_SELECT_SET:
 			ContinueBuySelectSetMain();
 			break;
-		case 32:
+		case CONTINUE_STEP_BUY_SELECT_WAIT:
 			ContinueBuySelectWaitMain();
 			break;
-		case 20:
+		case CONTINUE_STEP_PAY_SELECT_SET:
 			ContinuePaySelectSetMain();
 			break;
-		case 22:
+		case CONTINUE_STEP_PAY_SELECT_WAIT:
 			ContinuePaySelectWaitMain();
 			break;
-		case 42:
+		case CONTINUE_STEP_BUY_WAIT:
 			ContinueBuyWaitMain();
 			break;
-		case -1:
+		case CONTINUE_STEP_END_CLOSE:
 			ContinueEndCloseWaitMain();
 			break;
-		case -2:
+		case CONTINUE_STEP_END_ANSWER:
 			ContinueEndAnswerMain();
 			return Result;
-		case 51:
+		case CONTINUE_STEP_POST_DB_START:
 			ContinuePostDBStart();
 			break;
-		case 60:
+		case CONTINUE_STEP_CONTINUE_CONFIRM_SET:
 			ContinueConfirmSet();
 			break;
-		case 61:
+		case CONTINUE_STEP_CONTINUE_CONFIRM_WAIT:
 			ContinueConfirmWait();
 			break;
-		case 62:
+		case CONTINUE_STEP_CONTINUE_CONFIRM_CLOSE:
 			ContinueConfirmClose();
 			break;
 		}
@@ -261,7 +260,7 @@ public class ContinueManager : MonoBehaviour
 	{
 		ContinueMenuObject.SetActive(true);
 		Result = -1;
-		ContinueStep = 10;
+		ContinueStep = CONTINUE_STEP_CONTINUE_SELECT_SET;
 	}
 
 	private void ContinueSelectSetMain()
@@ -296,7 +295,7 @@ public class ContinueManager : MonoBehaviour
 			SetGetResultText();
 		}
 		Result = -1;
-		ContinueStep = 11;
+		ContinueStep = CONTINUE_STEP_CONTINUE_SELECT_WAIT;
 	}
 
 	private void ContinueSelectWaitMain()
@@ -319,11 +318,11 @@ public class ContinueManager : MonoBehaviour
 		{
 			if (Mode == 0)
 			{
-				ContinueStep = 60;
+				ContinueStep = CONTINUE_STEP_CONTINUE_CONFIRM_SET;
 			}
 			else
 			{
-				ContinueStep = -1;
+				ContinueStep = CONTINUE_STEP_END_CLOSE;
 			}
 		}
 		else if (Result == 1)
@@ -332,11 +331,11 @@ public class ContinueManager : MonoBehaviour
 			// buy prompt leads to the crystal shop.
 			if (UserData.Crystal > 0)
 			{
-				ContinueStep = 20;
+				ContinueStep = CONTINUE_STEP_PAY_SELECT_SET;
 			}
 			else
 			{
-				ContinueStep = 30;
+				ContinueStep = CONTINUE_STEP_BUY_SELECT_SET;
 			}
 		}
 	}
@@ -348,7 +347,7 @@ public class ContinueManager : MonoBehaviour
 		NoButtonLabel.text = Localization.Localize("Btn_No");
 		NoButtonSprite.spriteName = "button_red";
 		GetResultObject.SetActive(false);
-		ContinueStep = 22;
+		ContinueStep = CONTINUE_STEP_PAY_SELECT_WAIT;
 	}
 
 	private void ContinuePaySelectWaitMain()
@@ -359,11 +358,11 @@ public class ContinueManager : MonoBehaviour
 			// ContinueNum is raised before the server call, so a failed post that is retried still
 			// counts only once here.
 			m_CommonData.ContinueNum++;
-			ContinueStep = 51;
+			ContinueStep = CONTINUE_STEP_POST_DB_START;
 		}
 		else if (num == 0)
 		{
-			ContinueStep = 10;
+			ContinueStep = CONTINUE_STEP_CONTINUE_SELECT_SET;
 		}
 	}
 
@@ -374,7 +373,7 @@ public class ContinueManager : MonoBehaviour
 		NoButtonLabel.text = Localization.Localize("Btn_No");
 		NoButtonSprite.spriteName = "button_red";
 		GetResultObject.SetActive(false);
-		ContinueStep = 32;
+		ContinueStep = CONTINUE_STEP_BUY_SELECT_WAIT;
 	}
 
 	private void ContinueBuySelectWaitMain()
@@ -386,13 +385,13 @@ public class ContinueManager : MonoBehaviour
 			// polls it each frame before going back to the first prompt.
 			BuyWait = true;
 			ShopObject.SetActive(true);
-			ContinueStep = 42;
+			ContinueStep = CONTINUE_STEP_BUY_WAIT;
 			BuyWindow.SetActive(true);
 		}
 		else if (num == 0)
 		{
 			Result = -1;
-			ContinueStep = 10;
+			ContinueStep = CONTINUE_STEP_CONTINUE_SELECT_SET;
 		}
 	}
 
@@ -402,25 +401,25 @@ public class ContinueManager : MonoBehaviour
 		{
 			BuyWindow.SetActive(false);
 			ShopObject.SetActive(false);
-			ContinueStep = 10;
+			ContinueStep = CONTINUE_STEP_CONTINUE_SELECT_SET;
 		}
 	}
 
 	private void ContinueEndCloseWaitMain()
 	{
 		ContinueMenuObject.SetActive(false);
-		ContinueStep = -2;
+		ContinueStep = CONTINUE_STEP_END_ANSWER;
 	}
 
 	private void ContinueEndAnswerMain()
 	{
-		ContinueStep = 0;
+		ContinueStep = CONTINUE_STEP_START_OPEN;
 	}
 
 	private void ContinueConfirmSet()
 	{
 		MainText.text = Localization.Localize("BattleResult_GetItemLose");
-		ContinueStep = 61;
+		ContinueStep = CONTINUE_STEP_CONTINUE_CONFIRM_WAIT;
 	}
 
 	private void ContinueConfirmWait()
@@ -430,11 +429,11 @@ public class ContinueManager : MonoBehaviour
 		Result = JudgeTouchButton();
 		if (Result == 1)
 		{
-			ContinueStep = 62;
+			ContinueStep = CONTINUE_STEP_CONTINUE_CONFIRM_CLOSE;
 		}
 		else if (Result == 0)
 		{
-			ContinueStep = 10;
+			ContinueStep = CONTINUE_STEP_CONTINUE_SELECT_SET;
 		}
 		Result = 0;
 	}
@@ -442,7 +441,7 @@ public class ContinueManager : MonoBehaviour
 	private void ContinueConfirmClose()
 	{
 		ContinueMenuObject.SetActive(false);
-		ContinueStep = -1;
+		ContinueStep = CONTINUE_STEP_END_CLOSE;
 	}
 
 	/// <summary>
@@ -463,7 +462,7 @@ public class ContinueManager : MonoBehaviour
 			{
 				// On the first prompt in modes 1 and 2 the left button means retry, a positive
 				// choice, so it plays the yes sound.
-				if ((Mode == 1 || Mode == 2) && ContinueStep == 11)
+				if ((Mode == 1 || Mode == 2) && ContinueStep == CONTINUE_STEP_CONTINUE_SELECT_WAIT)
 				{
 					SoundPlayer.PlayButtonYesSE();
 				}
@@ -510,7 +509,7 @@ public class ContinueManager : MonoBehaviour
 			connect.AddForm("token", SaveUser.Token, true);
 		}
 		connect.Connect();
-		ContinueStep = 52;
+		ContinueStep = CONTINUE_STEP_POST_DB_WAIT;
 	}
 
 	private string GetPostUpDateDataJson()
@@ -545,7 +544,7 @@ public class ContinueManager : MonoBehaviour
 				if (int.TryParse(errorCodeText, out errorCode))
 				{
 					ErrorCodeCheck.instance.DrawPopUp(errorCode, ref connect, false, false, true);
-					ContinueStep = 53;
+					ContinueStep = CONTINUE_STEP_POST_DB_FAIL;
 				}
 				return;
 			}
@@ -553,11 +552,11 @@ public class ContinueManager : MonoBehaviour
 			// Result 0, which the caller receives as the continue.
 			List<Dictionary<string, object>> userStatus = reply["user_status"] as List<Dictionary<string, object>>;
 			UserData.SetUserDataWithDictonary(userStatus[0], false);
-			ContinueStep = -1;
+			ContinueStep = CONTINUE_STEP_END_CLOSE;
 		}
 		else
 		{
-			ContinueStep = 53;
+			ContinueStep = CONTINUE_STEP_POST_DB_FAIL;
 			int errorCode = 0;
 			try
 			{
@@ -593,13 +592,13 @@ public class ContinueManager : MonoBehaviour
 	/// </summary>
 	public void PopButtonYes(string str)
 	{
-		if (ContinueStep == 53)
+		if (ContinueStep == CONTINUE_STEP_POST_DB_FAIL)
 		{
 			connect.Connect();
 		}
 		else
 		{
-			ContinueStep = 51;
+			ContinueStep = CONTINUE_STEP_POST_DB_START;
 		}
 		PopUPManager.Single.ClosePopup(popup);
 	}
