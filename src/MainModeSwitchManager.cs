@@ -10,17 +10,17 @@ public class MainModeSwitchManager : MonoBehaviour {
     // field-and-battle controller.
     if (stageNum == -1) {
 
-        GameObject gameObject1 = Resources.Load("Prefab/FieldAndBattle/TutorialManager") as GameObject;
-        GameObject gameObject11 = Object.Instantiate(gameObject1) as GameObject;
-        gameObject11.transform.parent = GameObject.Find("Managers").transform;
+        GameObject prefab = Resources.Load("Prefab/FieldAndBattle/TutorialManager") as GameObject;
+        GameObject manager = Object.Instantiate(prefab) as GameObject;
+        manager.transform.parent = GameObject.Find("Managers").transform;
     }
     else
     {
-        GameObject gameObject = Resources.Load("Prefab/FieldAndBattle/FieldAndBattleManager") as GameObject;
-        GameObject gameObject1 = Object.Instantiate(gameObject) as GameObject;
-        gameObject1.transform.parent = GameObject.Find("Managers").transform;
+        GameObject prefab = Resources.Load("Prefab/FieldAndBattle/FieldAndBattleManager") as GameObject;
+        GameObject manager = Object.Instantiate(prefab) as GameObject;
+        manager.transform.parent = GameObject.Find("Managers").transform;
     }
     // Destroying the switcher right after setup keeps it from running again.
-    Object.Destroy(base.gameObject);
+    Object.Destroy(gameObject);
   }
 }
