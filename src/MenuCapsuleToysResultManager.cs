@@ -152,15 +152,13 @@ public class MenuCapsuleToysResultManager : UISubController
 		objMonsterListParent.SetActive(false);
 		objRarelityFontParent.SetActive(false);
 		objRarelityFontParent.GetComponent<TweenScale>().tweenFactor = 0f;
-		GameObject[] array = objRarelityFontobj;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject fontObj in objRarelityFontobj)
 		{
-			gameObject.SetActive(false);
+			fontObj.SetActive(false);
 		}
-		GameObject[] array2 = rareParticles;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject rareParticle in rareParticles)
 		{
-			gameObject2.SetActive(false);
+			rareParticle.SetActive(false);
 		}
 		SetUpdateFunction(UpdateNone);
 		UIController.Instance.objHeaderFooter.SetActive(value: false);
@@ -184,12 +182,11 @@ public class MenuCapsuleToysResultManager : UISubController
 	{
 		// The marker and the active rare particles spin in every step, not just the current one.
 		objMagicMarker.transform.Rotate(0f, 0f, rot * Time.deltaTime);
-		GameObject[] array = rareParticles;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject rareParticle in rareParticles)
 		{
-			if (gameObject.activeSelf)
+			if (rareParticle.activeSelf)
 			{
-				gameObject.transform.Rotate(0f, 0f, rot * Time.deltaTime);
+				rareParticle.transform.Rotate(0f, 0f, rot * Time.deltaTime);
 			}
 		}
 		if (update != null)
