@@ -429,8 +429,7 @@ public class MenuCapsuleToysResultManager : UISubController
 			// Eggs open strictly in order. Each one finishes, including its 0.25 s pause, before
 			// the next begins.
 			yield return StartCoroutine("IEOpenEggCast", i);
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		// Setting this after the loop tells the rest of the screen that labels have been handled
 		// for a multi draw. The labels are then hidden, because the grid shows no per-egg label.
