@@ -161,8 +161,8 @@ public class MenuCapsuleToysResultManager : UISubController
 			rareParticle.SetActive(false);
 		}
 		SetUpdateFunction(UpdateNone);
-		UIController.Instance.objHeaderFooter.SetActive(value: false);
-		UIController.Instance.StartFade(isOut: false);
+		UIController.Instance.objHeaderFooter.SetActive(false);
+		UIController.Instance.StartFade(false);
 		screenCollider.enabled = true;
 		isExist_rarefont = false;
 	}
@@ -207,19 +207,19 @@ public class MenuCapsuleToysResultManager : UISubController
 			{
 				for (int i = 0; i < UserData.capToyPlayNum; i++)
 				{
-					objMonsterListParent.SetActive(value: true);
-					objMonstersParent[i].SetActive(value: true);
+					objMonsterListParent.SetActive(true);
+					objMonstersParent[i].SetActive(true);
 					objMonstersParent[i].GetComponent<TweenRotation>().tweenFactor = 0f;
 					objMonstersParent[i].GetComponent<TweenRotation>().enabled = true;
-					spEggList[i].gameObject.SetActive(value: true);
+					spEggList[i].gameObject.SetActive(true);
 					if (UserData.myPictureBookList.IndexOf(UserData.lottery_chche[i].monsterID) < 0)
 					{
-						objMonstersNew[i].gameObject.SetActive(value: true);
+						objMonstersNew[i].gameObject.SetActive(true);
 						list.Add(UserData.lottery_chche[i].monsterID);
 					}
 					else
 					{
-						objMonstersNew[i].gameObject.SetActive(value: false);
+						objMonstersNew[i].gameObject.SetActive(false);
 					}
 					// Egg sprite by rank: rank 0 gives lv1, 1 gives lv2, 2 gives lv3, 3–4 give
 					// lv4, 5–6 give lv5. The single-egg thresholds below give the same result for
@@ -244,7 +244,7 @@ public class MenuCapsuleToysResultManager : UISubController
 					{
 						spEggList[i].spriteName = "egg_lv5";
 					}
-					MonsterListOpenParticle[i].gameObject.SetActive(value: true);
+					MonsterListOpenParticle[i].gameObject.SetActive(true);
 					MonsterListIcon[i].Param = UserData.lottery_chche[i];
 					// Kind 2 shows the rarity particle from rank 4 up (rank+1 >= 5) and kind 1
 					// from rank 2 up. Any other kind leaves the particle as it was.
@@ -252,22 +252,22 @@ public class MenuCapsuleToysResultManager : UISubController
 					{
 						if (MonsterListIcon[i].Param.rank + 1 >= 5)
 						{
-							MonsterListRarityParticle[i].gameObject.SetActive(value: true);
+							MonsterListRarityParticle[i].gameObject.SetActive(true);
 						}
 						else
 						{
-							MonsterListRarityParticle[i].gameObject.SetActive(value: false);
+							MonsterListRarityParticle[i].gameObject.SetActive(false);
 						}
 					}
 					else if (UserData.capToyKind == 1)
 					{
 						if (MonsterListIcon[i].Param.rank + 1 >= 3)
 						{
-							MonsterListRarityParticle[i].gameObject.SetActive(value: true);
+							MonsterListRarityParticle[i].gameObject.SetActive(true);
 						}
 						else
 						{
-							MonsterListRarityParticle[i].gameObject.SetActive(value: false);
+							MonsterListRarityParticle[i].gameObject.SetActive(false);
 						}
 					}
 				}
@@ -276,14 +276,14 @@ public class MenuCapsuleToysResultManager : UISubController
 			{
 				if (UserData.myPictureBookList.IndexOf(UserData.lottery_chche[0].monsterID) < 0)
 				{
-					objMonsterSoloNew.gameObject.SetActive(value: true);
+					objMonsterSoloNew.gameObject.SetActive(true);
 					list.Add(UserData.lottery_chche[0].monsterID);
 				}
 				else
 				{
-					objMonsterSoloNew.gameObject.SetActive(value: false);
+					objMonsterSoloNew.gameObject.SetActive(false);
 				}
-				spEgg.gameObject.SetActive(value: true);
+				spEgg.gameObject.SetActive(true);
 				if (UserData.lottery_chche[0].rank + 1 >= 6)
 				{
 					spEgg.spriteName = "egg_lv5";
@@ -304,37 +304,37 @@ public class MenuCapsuleToysResultManager : UISubController
 				{
 					spEgg.spriteName = "egg_lv1";
 				}
-				objMonsterSolo.SetActive(value: true);
+				objMonsterSolo.SetActive(true);
 				// For a single egg, kind 0 uses the same threshold as kind 2 (rank 3 and up). Kind
 				// 1 uses rank 1 and up.
 				if (UserData.capToyKind == 2 || UserData.capToyKind == 0)
 				{
 					if (UserData.lottery_chche[0].rank + 1 >= 4)
 					{
-						MonsterRealityParticle.gameObject.SetActive(value: true);
+						MonsterRealityParticle.gameObject.SetActive(true);
 					}
 					else
 					{
-						MonsterRealityParticle.gameObject.SetActive(value: false);
+						MonsterRealityParticle.gameObject.SetActive(false);
 					}
 				}
 				else if (UserData.capToyKind == 1)
 				{
 					if (UserData.lottery_chche[0].rank + 1 >= 2)
 					{
-						MonsterRealityParticle.gameObject.SetActive(value: true);
+						MonsterRealityParticle.gameObject.SetActive(true);
 					}
 					else
 					{
-						MonsterRealityParticle.gameObject.SetActive(value: false);
+						MonsterRealityParticle.gameObject.SetActive(false);
 					}
 				}
-				MonsterOpenParticle.gameObject.SetActive(value: true);
+				MonsterOpenParticle.gameObject.SetActive(true);
 				MonsterIconSolo.GetComponent<TweenScale>().tweenFactor = 0f;
 				MonsterIconSolo.transform.localScale = new Vector3(0f, 0f, 1f);
 				MonsterIconSolo.Param = UserData.lottery_chche[0];
 			}
-			objTouchSpriteParent.SetActive(value: true);
+			objTouchSpriteParent.SetActive(true);
 			isFirstframe = false;
 		}
 		for (int j = 0; j < list.Count; j++)
@@ -349,7 +349,7 @@ public class MenuCapsuleToysResultManager : UISubController
 		if (isFirstframe)
 		{
 			Debug.Log("UpdateOpenEgg was called.");
-			MonsterIconSolo.gameObject.SetActive(value: true);
+			MonsterIconSolo.gameObject.SetActive(true);
 			isFirstframe = false;
 		}
 		// The egg stays visible for 0.2 s before it bursts. The played flag keeps the sound and
@@ -359,7 +359,7 @@ public class MenuCapsuleToysResultManager : UISubController
 			SoundUtil.instance.PlayOnShot("Sp_02");
 			isParticle_played_soro = true;
 			MonsterOpenParticle.Play();
-			spEgg.gameObject.SetActive(value: false);
+			spEgg.gameObject.SetActive(false);
 			MonsterIconSolo.GetComponent<TweenScale>().PlayForward();
 		}
 		// This step runs in two stages. When the icon's scale tween reaches 1, the rarity label is
@@ -368,31 +368,31 @@ public class MenuCapsuleToysResultManager : UISubController
 		// but the parent still tweens, so OK still appears.
 		if (MonsterIconSolo.GetComponent<TweenScale>().tweenFactor == 1f && !isFirstframe && !isExist_rarefont)
 		{
-			objRarelityFontParent.SetActive(value: true);
+			objRarelityFontParent.SetActive(true);
 			if (UserData.lottery_chche[0].rank + 1 >= 7)
 			{
-				objRarelityFontobj[2].SetActive(value: true);
+				objRarelityFontobj[2].SetActive(true);
 			}
 			else if (UserData.lottery_chche[0].rank + 1 >= 5)
 			{
-				objRarelityFontobj[1].SetActive(value: true);
+				objRarelityFontobj[1].SetActive(true);
 			}
 			else if (UserData.lottery_chche[0].rank + 1 >= 3)
 			{
-				objRarelityFontobj[0].SetActive(value: true);
+				objRarelityFontobj[0].SetActive(true);
 			}
 			isExist_rarefont = true;
 			objRarelityFontParent.GetComponent<TweenScale>().PlayForward();
 		}
 		else if (MonsterIconSolo.GetComponent<TweenScale>().tweenFactor == 1f && !isFirstframe && isExist_rarefont && objRarelityFontParent.GetComponent<TweenScale>().tweenFactor == 1f)
 		{
-			button_OK.gameObject.SetActive(value: true);
+			button_OK.gameObject.SetActive(true);
 			// Sharing is offered only after all tutorials are finished, and only for rank 3 or
 			// higher.
 			if (Tutorial.instance.IsEndTutorialAll() && MonsterIconSolo.Param.rank >= 3)
 			{
 				facebookButton.InitSetting(MonsterIconSolo.Param);
-				facebookButton.gameObject.SetActive(value: true);
+				facebookButton.gameObject.SetActive(true);
 			}
 		}
 	}
@@ -413,7 +413,7 @@ public class MenuCapsuleToysResultManager : UISubController
 		yield return null;
 		for (int j = 0; j < UserData.capToyPlayNum; j++)
 		{
-			rareParticles[j].SetActive(value: false);
+			rareParticles[j].SetActive(false);
 		}
 		yield return null;
 		timer += Time.deltaTime;
@@ -424,7 +424,7 @@ public class MenuCapsuleToysResultManager : UISubController
 			// cannot release the next one early.
 			multiEggWaitScale = false;
 			multiRareWaitScale = false;
-			objRarelityFontParent.SetActive(value: false);
+			objRarelityFontParent.SetActive(false);
 			yield return new WaitForFixedUpdate();
 			// Eggs open strictly in order. Each one finishes, including its 0.25 s pause, before
 			// the next begins.
@@ -435,45 +435,45 @@ public class MenuCapsuleToysResultManager : UISubController
 		// for a multi draw. The labels are then hidden, because the grid shows no per-egg label.
 		isExist_rarefont = true;
 		yield return new WaitForFixedUpdate();
-		objRarelityFontobj[2].SetActive(value: false);
-		objRarelityFontobj[1].SetActive(value: false);
-		objRarelityFontobj[0].SetActive(value: false);
+		objRarelityFontobj[2].SetActive(false);
+		objRarelityFontobj[1].SetActive(false);
+		objRarelityFontobj[0].SetActive(false);
 		yield return new WaitForFixedUpdate();
 		for (int k = 0; k < UserData.capToyPlayNum; k++)
 		{
 			if (Tutorial.instance.IsEndTutorialAll() && MonsterListIcon[k].Param.rank >= 3)
 			{
 				facebookButtons[k].InitSetting(MonsterListIcon[k].Param);
-				facebookButtons[k].gameObject.SetActive(value: true);
+				facebookButtons[k].gameObject.SetActive(true);
 			}
 		}
-		button_OK.gameObject.SetActive(value: true);
+		button_OK.gameObject.SetActive(true);
 		isFirstframe = false;
 		yield return null;
 	}
 
 	private IEnumerator IEOpenEggCast(int i)
 	{
-		objMonsterListParent.SetActive(value: true);
-		objMonstersParent[i].SetActive(value: true);
+		objMonsterListParent.SetActive(true);
+		objMonstersParent[i].SetActive(true);
 		objMonstersParent[i].GetComponent<TweenRotation>().enabled = false;
 		objMonstersParent[i].GetComponent<TweenRotation>().tweenFactor = 0f;
 		objMonstersParent[i].transform.localRotation = Quaternion.identity;
-		MonsterListIcon[i].gameObject.SetActive(value: true);
+		MonsterListIcon[i].gameObject.SetActive(true);
 		MonsterListIcon[i].GetComponent<TweenScale>().tweenFactor = 0f;
 		// Clearing before adding keeps exactly one OpenEggWaitScale handler on an icon tween that
 		// is reused across draws.
 		MonsterListIcon[i].GetComponent<TweenScale>().onFinished.Clear();
 		MonsterListIcon[i].GetComponent<TweenScale>().onFinished.Add(new EventDelegate(this, "OpenEggWaitScale"));
 		MonsterListIcon[i].transform.localScale = new Vector3(0f, 0f, 1f);
-		MonsterListOpenParticle[i].gameObject.SetActive(value: true);
+		MonsterListOpenParticle[i].gameObject.SetActive(true);
 		MonsterListIcon[i].Param = UserData.lottery_chche[i];
 		if (!isParticle_played[i])
 		{
 			SoundUtil.instance.PlayOnShot("Sp_02");
 			isParticle_played[i] = true;
 			MonsterListOpenParticle[i].Play();
-			spEggList[i].gameObject.SetActive(value: false);
+			spEggList[i].gameObject.SetActive(false);
 			MonsterListIcon[i].GetComponent<TweenScale>().PlayForward();
 		}
 		// Setting this flag here means the loop below waits only for the icon's scale tween to
@@ -487,7 +487,7 @@ public class MenuCapsuleToysResultManager : UISubController
 		// The spinning rare particle starts from rank 2, after the icon has finished scaling in.
 		if (MonsterListIcon[i].Param.rank >= 2)
 		{
-			rareParticles[i].SetActive(value: true);
+			rareParticles[i].SetActive(true);
 		}
 		MonsterListIcon[i].GetComponent<TweenScale>().onFinished.Clear();
 		MonsterListIcon[i].GetComponent<TweenScale>().onFinished.Clear();
@@ -535,7 +535,7 @@ public class MenuCapsuleToysResultManager : UISubController
 		}
 		// The collider is turned off so the tap that starts the opening is handled once.
 		screenCollider.enabled = false;
-		objTouchSpriteParent.SetActive(value: false);
+		objTouchSpriteParent.SetActive(false);
 	}
 
 	public void PushOKButton()
@@ -550,14 +550,14 @@ public class MenuCapsuleToysResultManager : UISubController
 		}
 		UIController.Instance.CallMenu("MenuCapsuleToysPlay");
 		UIController.Instance.BackGroundSprite.spriteName = "bg";
-		UIController.Instance.objHeaderFooter.SetActive(value: true);
+		UIController.Instance.objHeaderFooter.SetActive(true);
 		UserData.SetTempLotteryList(null);
 		Singleton<SoundManager>.Instance.PlayBGM("Field_Menu");
 	}
 
 	private void CallMonsterDetail(int index)
 	{
-		anc_center.gameObject.SetActive(value: false);
+		anc_center.gameObject.SetActive(false);
 		// An out-of-range index only hides the center anchor and opens no window.
 		if (index >= 0 && index < MonsterListIcon.Length)
 		{
@@ -572,14 +572,14 @@ public class MenuCapsuleToysResultManager : UISubController
 		{
 			Tutorial.instance.TutorialEnd();
 		}
-		anc_center.gameObject.SetActive(value: false);
+		anc_center.gameObject.SetActive(false);
 		UIController.Instance.BackGroundSprite.spriteName = "bg";
 		monsterDetailInfo = MonsterDetailInfoManager.Single.CreateWindow(base.gameObject, base.gameObject, 0, MonsterIconSolo.Param);
 	}
 
 	public void ClosedMonsterDetailInfo()
 	{
-		anc_center.gameObject.SetActive(value: true);
+		anc_center.gameObject.SetActive(true);
 		// The tutorial ends when the detail view closes. The header, footer and menu music come
 		// back here, because the OK tutorial path skipped them. Outside the tutorial, the gacha
 		// background is restored.
@@ -587,7 +587,7 @@ public class MenuCapsuleToysResultManager : UISubController
 		{
 			Tutorial.instance.TutorialEnd();
 			UIController.Instance.BackGroundSprite.spriteName = "bg";
-			UIController.Instance.objHeaderFooter.SetActive(value: true);
+			UIController.Instance.objHeaderFooter.SetActive(true);
 			Singleton<SoundManager>.Instance.PlayBGM("Field_Menu");
 		}
 		else
