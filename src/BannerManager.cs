@@ -27,11 +27,10 @@ public class BannerManager : MonoBehaviour
     public GameObject bannerPrefab;
     public bool isLoaded;
 
-    private static UIAtlas atlas = null;
     /// <summary>
     /// Static, so the atlas loaded once is shared by all managers until the process ends.
     /// </summary>
-    private static Dictionary<string, int> hq;
+    private static UIAtlas atlas = null;
 
     void Awake() 
     {

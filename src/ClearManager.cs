@@ -71,8 +71,6 @@ public class ClearManager : MonoBehaviour
     private int ExpTextUpdateWaitTime;
     private int ExpGaugeSeWaitTime;
 
-    private static Dictionary<string, int> hf = new Dictionary<string, int>{ };
-
     void Awake()
     {
         connect = this.gameObject.AddComponent<PWWebConnect>();

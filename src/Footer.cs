@@ -36,8 +36,6 @@ public class Footer : MonoBehaviour
 	
 	private Vector3 pos_transform;
 
-	private static Dictionary<string, int> hl;
-	
 
 	#region Monobehaviour methods.
 

@@ -22,8 +22,6 @@ public class MenuEtcInfoManager : UISubController {
 	private string str_message       = string.Empty;
 
 	private string str_datetime		= string.Empty;
-
-	static Dictionary<string, int> hi = null;
 	#endregion
 
 	// Use this for initialization

@@ -90,8 +90,6 @@ public class MenuHomeManager : UISubController
     private const int CONNECT_Information = 1;
     private const int CONNECT_PresentNum = 2;
 
-	static Dictionary<string, int> hr;
-
     // Singletonに格上げしました
     private static MenuHomeManager single = null;
     public static MenuHomeManager Single

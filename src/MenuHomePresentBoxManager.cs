@@ -84,10 +84,6 @@ public class MenuHomePresentBoxManager : UISubController
         get { return single; }
     }
 
-    static Action<PresentBox> hs;
-    static Dictionary<string, int> ht;
-    static Dictionary<string, int> hu;
-
     public int CurrentPageIndex
     {
         get { return currentPageIndex; }

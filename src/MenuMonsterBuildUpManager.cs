@@ -60,7 +60,6 @@ public class MenuMonsterBuildUpManager : UISubController
 	private PWWebConnect connect = null;
 	private bool inAPIConnect = false;
 
-	private static Dictionary<string, int> ig;
 	private int usePrice_horo = 100;		// ホロスコープ判定での消費ゴールド係数
 	private int getExp_horo = 100;			// ホロスコープ判定での獲得経験値係数
 

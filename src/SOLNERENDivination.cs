@@ -30,7 +30,6 @@ public class SOLNERENDivination {
     public bool isDBLoadA { get; private set; }
 
     
-    private static Dictionary<string, int> iv;
     public enum CONSTELLATION
     {
         ARIES = 0,      TAURUS = 1,       GEMINI = 2,    CANCER = 3,

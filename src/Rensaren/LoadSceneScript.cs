@@ -18,8 +18,6 @@ namespace Rensaren
 		
 		static public int m_nDepthLoading = 10;
 		
-		private static Dictionary<string,int> lg;
-		
 		private System.Collections.Stack stock =
 			new System.Collections.Stack();
 		
