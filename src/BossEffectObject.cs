@@ -68,9 +68,9 @@ public class BossEffectObject : MonoBehaviour {
 				MagicSquareSprite.gameObject.SetActive(true);
 				// Scale follows cos over t from 36 down to 30: 0 at 36 and 1 at 30, after which it
 				// holds.
-				float mAoAo = 90*(EffectTime-MAGICSQUARE_MOVE_END)/((float)MAGICSQUARE_MOVE_START-(float)MAGICSQUARE_MOVE_END)/180*3.1415927f;
+				float scaleAngle = 90*(EffectTime-MAGICSQUARE_MOVE_END)/((float)MAGICSQUARE_MOVE_START-(float)MAGICSQUARE_MOVE_END)/180*3.1415927f;
 				//Scale値
-				float ScaleA = Mathf.Cos(mAoAo);
+				float ScaleA = Mathf.Cos(scaleAngle);
 				MagicSquareSprite.transform.localScale = new Vector3(ScaleA, ScaleA, 1.0f);
 			}
 		}

@@ -211,11 +211,11 @@ public class MenuMonsterBoxManager : UISubController
 		bool isBundle = sale == SALE.BUNDLE;
 		// 一体と一括で生成するPrefab数を変更
 		//	生成数を各ページの表示モンスター数に固定
-		int isGenSize = isBundle ? 15 : 20;
+		int genSize = isBundle ? 15 : 20;
 		//	現在のページが在庫無しor範囲外参照になった場合
 		//	ページを1ページ目表示に切替える
-		if (false == boxCtrl.UpdateList((isPageZero) ? 0 : boxCtrl.page, isGenSize, boxParent, gameObject, false, isBundle)) {
-			boxCtrl.UpdateList(0, isGenSize, boxParent, gameObject, false, isBundle);
+		if (false == boxCtrl.UpdateList((isPageZero) ? 0 : boxCtrl.page, genSize, boxParent, gameObject, false, isBundle)) {
+			boxCtrl.UpdateList(0, genSize, boxParent, gameObject, false, isBundle);
 		}
 		if(state == ST.MEMBER) {
 			for (int i = 0; i < pageSeeks.Length; i++) {

@@ -65,16 +65,14 @@ public class SaveData {
 		string store  = "";
 		string sValue = "";
 		const char CHANGE_CHAR = '"';
-		string isObject = "";		
-
-		isObject = CHANGE_CHAR.ToString();
+		string quote = CHANGE_CHAR.ToString();
 
 		string output = "[{";
 
 		int _count = 1;
 		foreach( string str in hash.Keys )
 		{		
-			store = isObject + str + isObject;
+			store = quote + str + quote;
 			
 			if( hash[ str ] is int [] ){
 				sValue = "[";
@@ -115,7 +113,7 @@ public class SaveData {
 			}else{
 				sValue = ( hash[ str ] is float ) ? ((float)hash[ str ]).ToString( System.Globalization.CultureInfo.InvariantCulture ) : string.Empty + hash[ str ];
 				if( !( hash[ str ] is float ) && !( hash[ str ] is int ) ){
-					sValue = isObject + sValue + isObject;
+					sValue = quote + sValue + quote;
 				}
 			}
 			output += store + ":" + sValue;

@@ -293,9 +293,9 @@ namespace FieldAndBattle
 			}
 			
 			// 卵からの獲得モンスターの数
-			for (int dummy = 0; dummy < GetUnitFromEgg.Length; dummy++) {
-				GetUnitFromEgg[dummy] = 0;
-				FloorGetUnitFromEgg[dummy] = 0;
+			for (int i = 0; i < GetUnitFromEgg.Length; i++) {
+				GetUnitFromEgg[i] = 0;
+				FloorGetUnitFromEgg[i] = 0;
 			}
 			
 			// 残りのゲットキャラクターは使用者が初期化したタイミングで初期化してください。
@@ -330,8 +330,8 @@ namespace FieldAndBattle
 			PlayerStamina = FloorPlayerStamina;
 			GetMoney = FloorGetMoney;
 			GetExp = FloorGetExp;
-			for (int dummy = 0; dummy < GetUnitFromEgg.Length; dummy++) {
-				GetUnitFromEgg[dummy] = FloorGetUnitFromEgg[dummy];
+			for (int i = 0; i < GetUnitFromEgg.Length; i++) {
+				GetUnitFromEgg[i] = FloorGetUnitFromEgg[i];
 			}
 			for (int dis = 0; dis < 20; dis++) {
 				DropFloorEnemys[dis].SetDefault();
@@ -366,8 +366,8 @@ namespace FieldAndBattle
 			FloorPlayerStamina = PlayerStamina;
 			FloorGetMoney = GetMoney;
 			FloorGetExp = GetExp;
-			for (int dummy = 0; dummy < GetUnitFromEgg.Length; dummy++) {
-				FloorGetUnitFromEgg[dummy] = GetUnitFromEgg[dummy];
+			for (int i = 0; i < GetUnitFromEgg.Length; i++) {
+				FloorGetUnitFromEgg[i] = GetUnitFromEgg[i];
 			}
 		}
 		#endregion
@@ -935,22 +935,22 @@ namespace FieldAndBattle
 			
 			areaRecord.AreaID         = areaId;
 
-			for (int dummy = 0; dummy < GetUnitFromEgg.Length; dummy++) {
+			for (int i = 0; i < GetUnitFromEgg.Length; i++) {
 				// One flag is set for each egg slot that yielded at least one monster in this
 				// stage.
-				if (GetUnitFromEgg[dummy] > 0) {
-					areaRecord.GetFlag[dummy] = 1;
+				if (GetUnitFromEgg[i] > 0) {
+					areaRecord.GetFlag[i] = 1;
 				}
 			}
 
 			UserData.SetAreaRecord( areaType, areaRecord );
 			
-			string aiueo = string.Empty;
+			string areaRecordText = string.Empty;
 			
 			// 記録を取る
-			aiueo = UserData.GetAreaRecordString(0);
+			areaRecordText = UserData.GetAreaRecordString(0);
 			
-			Debug.Log("Normal : " + aiueo);
+			Debug.Log("Normal : " + areaRecordText);
 		}
 		
 		// *************************************
@@ -1160,8 +1160,8 @@ namespace FieldAndBattle
 		}
 		
 		public void SetDefault(){
-			for(int dummy=0;dummy<InvokeSkillMax;dummy++){
-				m_SkillIndex[dummy] = -1;
+			for(int i=0;i<InvokeSkillMax;i++){
+				m_SkillIndex[i] = -1;
 			}
 		}
 		
@@ -1171,17 +1171,17 @@ namespace FieldAndBattle
 			InvokeSkillMax = newData.InvokeSkillMax;
 			m_SkillIndex = new int[InvokeSkillMax];
 			
-			for(int dummy=0;dummy<InvokeSkillMax;dummy++){
-				m_SkillIndex[dummy] = newData.m_SkillIndex[dummy];
+			for(int i=0;i<InvokeSkillMax;i++){
+				m_SkillIndex[i] = newData.m_SkillIndex[i];
 			}
 		}
 
 		public void AddUseSkillInfo( int newValue ) {
 			// A value is placed in the first free (-1) slot. When all slots are full, it is
 			// dropped.
-			for(int dummy=0;dummy<m_SkillIndex.Length;dummy++){
-				if( m_SkillIndex[dummy] == -1 ){
-					m_SkillIndex[dummy] = newValue;
+			for(int i=0;i<m_SkillIndex.Length;i++){
+				if( m_SkillIndex[i] == -1 ){
+					m_SkillIndex[i] = newValue;
 					break;
 				}
 			}
@@ -1201,14 +1201,14 @@ namespace FieldAndBattle
 		
 		public UseNormalSkill(){
 			m_UseSkillInfo = new NormalSkillInfo[5];
-			for(int dummy=0;dummy<5;dummy++){
-				m_UseSkillInfo[dummy] = new NormalSkillInfo();
+			for(int i=0;i<5;i++){
+				m_UseSkillInfo[i] = new NormalSkillInfo();
 			}
 		}
 		
 		public void SetDefault(){
-			for(int dummy=0;dummy<5;dummy++){
-				m_UseSkillInfo[dummy].SetDefault();
+			for(int i=0;i<5;i++){
+				m_UseSkillInfo[i].SetDefault();
 			}
 		}
 		
@@ -1260,12 +1260,12 @@ namespace FieldAndBattle
 		
 		public void SetDefault()
 		{
-			for(int dummy=0;dummy<m_DamageValue.Length;dummy++){
-				m_DamageValue[dummy] = -1;
+			for(int i=0;i<m_DamageValue.Length;i++){
+				m_DamageValue[i] = -1;
 			}
 			
-			for(int dummy=0;dummy<m_DamageWeak.Length;dummy++){
-				m_DamageWeak[dummy] = 100;
+			for(int i=0;i<m_DamageWeak.Length;i++){
+				m_DamageWeak[i] = 100;
 			}
 			
 			m_PlayerDamageValue = -1;
@@ -1298,12 +1298,12 @@ namespace FieldAndBattle
 		
 		public void SetCopyDamageInfo(DamageInfo newData)
 		{
-			for(int dummy=0;dummy<m_DamageValue.Length;dummy++){
-				m_DamageValue[dummy] = newData.m_DamageValue[dummy];
+			for(int i=0;i<m_DamageValue.Length;i++){
+				m_DamageValue[i] = newData.m_DamageValue[i];
 			}
 			
-			for(int dummy=0;dummy<m_DamageWeak.Length;dummy++){
-				m_DamageWeak[dummy] = newData.m_DamageWeak[dummy];
+			for(int i=0;i<m_DamageWeak.Length;i++){
+				m_DamageWeak[i] = newData.m_DamageWeak[i];
 			}
 			
 			m_PlayerDamageValue = newData.m_PlayerDamageValue;
@@ -1489,8 +1489,8 @@ namespace FieldAndBattle
 			
 			DispIcon     = string.Empty;
 			
-			for(int dummy=0;dummy<5;dummy++){
-				Member[dummy] = -1;
+			for(int i=0;i<5;i++){
+				Member[i] = -1;
 			}
 		}
 		
@@ -1500,8 +1500,8 @@ namespace FieldAndBattle
 			
 			DispIcon    = newData.DispIcon;
 			
-			for(int dummy=0;dummy<5;dummy++){
-				Member[dummy] = newData.Member[dummy];
+			for(int i=0;i<5;i++){
+				Member[i] = newData.Member[i];
 			}
 		}
 	}
