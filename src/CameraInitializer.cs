@@ -21,7 +21,7 @@ public class CameraInitializer : MonoBehaviour {
 	{
 		Camera camera = this.gameObject.GetComponent<Camera>();
 		// 720 / 480 = 1.5 is the target height-to-width ratio.
-		float ratio = (float)GAME_SCREEN_SIZE.HEIGHT/(float)GAME_SCREEN_SIZE.WIDTH;
+		float ratio = GAME_SCREEN_SIZE.HEIGHT/GAME_SCREEN_SIZE.WIDTH;
 
 		float screenRatio = (float)Screen.height/(float)Screen.width;
 		// On a screen wider than 1.5 tall, the viewport is narrowed and centred. For example, at

@@ -157,7 +157,7 @@ public class CharacterData
 		IconName = chara.iconSpriteName;
 
 		Attack = chara.atkpoint;
-		Element = (int)chara.element;
+		Element = chara.element;
 		Race = chara.race;
 		RareRank = chara.rank;
 

@@ -63,7 +63,7 @@ public class DamageObjectScript : MonoBehaviour
 		// left.
 		int ten = newValue;
 		int NumID = newValue % 10;
-		ten = (int)ten / 10;
+		ten /= 10;
 		UISprite sprite = Number.GetComponent<UISprite>();
 		sprite.depth = 6039;
 		sprite.spriteName = "damage_" + NumID;
@@ -87,7 +87,7 @@ public class DamageObjectScript : MonoBehaviour
 			{
 				break;
 			}
-			ten = (int)ten / 10;
+			ten /= 10;
 		}
 		// Shifting by half the total run recentres the number, e.g. -56 becomes +28 for three
 		// digits.
@@ -144,7 +144,7 @@ public class DamageObjectScript : MonoBehaviour
 		Number = m_NumberObject[5].transform.FindChild("NumObjects/DamageNumSprite_0").gameObject;
 		int ten = newValue;
 		int NumID = newValue % 10;
-		ten = (int)ten / 10;
+		ten /= 10;
 		UISprite sprite = Number.GetComponent<UISprite>();
 		sprite.depth = 6039;
 		sprite.spriteName = "damage_" + NumID;
@@ -153,7 +153,7 @@ public class DamageObjectScript : MonoBehaviour
 			if(ten != 0)
 			{
 				int digit = ten % 10;
-				ten = (int)ten / 10;
+				ten /= 10;
 				GameObject NumberClone = Instantiate(Number) as GameObject;
 				NumberClone.name = "DamageNumSprite_" + i;
 				NumberClone.transform.parent = NumberObject.transform;

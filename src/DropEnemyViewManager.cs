@@ -662,8 +662,8 @@ public class DropEnemyViewManager : MonoBehaviour
 	{
 		for(int i = 0;i < 20;i++)
 		{
-			float InputX = (float)((i % DropEnemyPutHorizonNum) * Margin_X) + 40;
-			float InputY = (float)((i / DropEnemyPutHorizonNum) * Margin_Y) + 40;
+			float InputX = (i % DropEnemyPutHorizonNum) * Margin_X + 40;
+			float InputY = (i / DropEnemyPutHorizonNum) * Margin_Y + 40;
 
 			//ドロップモンスターの座標変更
 			m_PositionData.ConversionPosition( ref InputX, ref InputY );

@@ -51,7 +51,7 @@ public class EnemyDamageObject : MonoBehaviour
 		Number = m_NumberObject.transform.FindChild("NumObjects/DamageNumSprite_0").gameObject;
 		int ten = newValue;
 		int NumID = newValue % 10;
-		ten = (int)ten / 10;
+		ten /= 10;
 		UISprite sprite = Number.GetComponent<UISprite>();
 		sprite.depth = 6039;
 		sprite.spriteName = "damage_" + NumID;
@@ -62,7 +62,7 @@ public class EnemyDamageObject : MonoBehaviour
 			if(ten != 0)
 			{
 				int digit = ten % 10;
-				ten = (int)ten / 10;
+				ten /= 10;
 				GameObject NumberClone = Instantiate(Number) as GameObject;
 				NumberClone.name = "DamageNumSprite_" + i;
 				NumberClone.transform.parent = NumberObject.transform;

@@ -656,11 +656,11 @@ public class FieldManager : MonoBehaviour {
 		//タイプごとのマスが開ける時のエフェクトのプレハブ
 		GameObject opened = null;
 		if( newMass.m_Type == 2 ){//Ｈｐ回復の場合は回復エフェクトのオブジェクトを渡す
-			opened = (GameObject)HPRecoveryParticlePrefab;
+			opened = HPRecoveryParticlePrefab;
 		}else if( newMass.m_Type == 3 ){//ＳＰ回復の場合は回復エフェクトのオブジェクトを渡す
-			opened = (GameObject)SPRecoveryParticlePrefab;
+			opened = SPRecoveryParticlePrefab;
 		}else if( newMass.m_Type == 1 ){//ゴールドオブジェクト
-			opened = (GameObject)GetMoneyParticlePrefab;
+			opened = GetMoneyParticlePrefab;
 		}
 		
 		//外部パラメータの引き渡し

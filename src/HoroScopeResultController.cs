@@ -175,7 +175,7 @@ public class HoroScopeResultController : UISubController
     /// </summary>
     public void StartPopUp()
     {
-        int num = (int)SOLNERENDivination.user_rankID;
+        int num = SOLNERENDivination.user_rankID;
 
         string strMessageTitle = string.Empty;
         string strMessageBody = string.Empty;

@@ -362,7 +362,7 @@ public class MonsterDetailInfo : MonoBehaviour {
         }
 
 
-        string spriteName = "iconzokusei_m_" + (int)param.element;
+        string spriteName = "iconzokusei_m_" + param.element;
 		SpriteHelper.ChangeSprite( ref spriteType, spriteName );
 
         labelStatus[(int)ST.LV].text = param.level.ToString() + "/" + param.levelMax.ToString();
@@ -435,7 +435,7 @@ public class MonsterDetailInfo : MonoBehaviour {
             }else
             {
                 type.SetActive(true);
-                SpriteType.spriteName = "iconzokusei_s_" + (int)(ElementNumber);
+                SpriteType.spriteName = "iconzokusei_s_" + ElementNumber;
                 NeedElement[ElementNumber]--;
             }
         }

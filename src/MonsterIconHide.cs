@@ -62,7 +62,7 @@ public class MonsterIconHide : MonoBehaviour
 			// Only the first icon of each row is measured; all icons in a row share its result.
 			if(i % this.grid.maxPerLine == 0)
 			{
-				int line = (int)(i / this.grid.maxPerLine);
+				int line = i / this.grid.maxPerLine;
 				this.icons[line] = widgets[maxIndex];
 				this.isHide[line] = false;
 			}

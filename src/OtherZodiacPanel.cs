@@ -177,7 +177,7 @@ public class OtherZodiacPanel : UISubController
         Debug.Log("Player Constellation is " + UserData.PlayerConstellation);
         // Maps the stored sign index 0 to 11 onto the enum in order; any other value falls back to
         // NULL.
-        switch ((int)UserData.PlayerConstellation)
+        switch (UserData.PlayerConstellation)
         {
             case 0:
                 keepID = SOLNERENDivination.CONSTELLATION.ARIES;

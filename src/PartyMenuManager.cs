@@ -727,7 +727,7 @@ public class PartyMenuManager : MonoBehaviour
             GameObject FadeObject = SkillWindowObject.transform.FindChild("FadeSprite").gameObject;
             UISprite FadeSprite = FadeObject.GetComponent<UISprite>();
             FadeSprite.depth = 59;
-            FadeSprite.height = (int)(m_PositionData.CorrectionedScreenHeight);
+            FadeSprite.height = m_PositionData.CorrectionedScreenHeight;
 
             //画面補正Yと高さ分画面が動いてしまうようだ
             float FadeObjectPositionX = 0.0f, FadeObjectPositionY = 0 - m_PositionData.DirrectionCorrectionHeight;
@@ -829,7 +829,7 @@ public class PartyMenuManager : MonoBehaviour
     public void CharaIconSet(int Index)
     {
         // タスク情報から表示するキャラクターを取得
-        int Element = (int)m_CommonData.PartyCharacter[Index].Element;
+        int Element = m_CommonData.PartyCharacter[Index].Element;
         int CharaID = m_CommonData.PartyCharacter[Index].CharacterID;
 
         // 座標調整

@@ -171,7 +171,7 @@ public class SaveDataTable : DataTable {
 		}
 		
 		if( hashtable[ key ] is string[]){
-			return (string [])hashtable[ key ] as string[];
+			return (string [])hashtable[ key ];
 		}
 		
 		return null;
@@ -185,7 +185,7 @@ public class SaveDataTable : DataTable {
 		}
 		
 		if( hashtable[ key ] is float[]){
-			return (float []) hashtable[ key ] as float[];
+			return (float []) hashtable[ key ];
 		}
 		
 		return null;

@@ -208,15 +208,15 @@ public class SaveUser : SaveDataTable {
 			if( null != mgr )
 			{
 				string[] saveStr = mgr.GetSaveString();
-				hashtable[ (string)KEY.HELPER_FRIEND ] 	= saveStr[ 0 ];
-				hashtable[ (string)KEY.HELPER_HELPER ] 	= saveStr[ 1 ];
+				hashtable[ KEY.HELPER_FRIEND ] 	= saveStr[ 0 ];
+				hashtable[ KEY.HELPER_HELPER ] 	= saveStr[ 1 ];
 				if( true == string.IsNullOrEmpty( saveStr[ 0 ] ) )
 				{
-					hashtable.Remove( (string)KEY.HELPER_FRIEND );
+					hashtable.Remove( KEY.HELPER_FRIEND );
 				}
 				if( true == string.IsNullOrEmpty( saveStr[ 1 ] ) )
 				{
-					hashtable.Remove( (string)KEY.HELPER_HELPER );
+					hashtable.Remove( KEY.HELPER_HELPER );
 				}
 			}
 		}
@@ -225,23 +225,23 @@ public class SaveUser : SaveDataTable {
 	public void SaveHelperAPI()
 	{
 		//前回User/api/helper/gethelpersを呼んだ日付をセット.
-		if( hashtable.ContainsKey( (string)KEY.LAST_HELPER_API_DATETIME ) )
+		if( hashtable.ContainsKey( KEY.LAST_HELPER_API_DATETIME ) )
 		{
-			hashtable[ (string)KEY.LAST_HELPER_API_DATETIME ] = DateTime.Now.ToString();
+			hashtable[ KEY.LAST_HELPER_API_DATETIME ] = DateTime.Now.ToString();
 		}
 		else
 		{
-			hashtable.Add( (string)KEY.LAST_HELPER_API_DATETIME, DateTime.Now.ToString() );
+			hashtable.Add( KEY.LAST_HELPER_API_DATETIME, DateTime.Now.ToString() );
 		}
 		
 		//前回User/api/helper/gethelpersを呼んだ時のユーザレベルをセット.
-		if( hashtable.ContainsKey( (string)KEY.LAST_HELPER_API_USERLEVEL ) )
+		if( hashtable.ContainsKey( KEY.LAST_HELPER_API_USERLEVEL ) )
 		{
-			hashtable[ (string)KEY.LAST_HELPER_API_USERLEVEL ] = ( (float)UserData.Level );
+			hashtable[ KEY.LAST_HELPER_API_USERLEVEL ] = ( (float)UserData.Level );
 		}
 		else
 		{
-			hashtable.Add( (string)KEY.LAST_HELPER_API_USERLEVEL, ( (float)UserData.Level ) );
+			hashtable.Add( KEY.LAST_HELPER_API_USERLEVEL, ( (float)UserData.Level ) );
 		}
 		Save();
 
@@ -268,11 +268,11 @@ public class SaveUser : SaveDataTable {
 	/// <returns><c>true</c>, if a friend or helper is saved, <c>false</c> otherwise.</returns>
 	public bool	IsSaveHelper()
 	{
-		if( true == hashtable.ContainsKey( (string)KEY.HELPER_FRIEND ) &&
-		    true == hashtable.ContainsKey( (string)KEY.HELPER_HELPER ) )
+		if( true == hashtable.ContainsKey( KEY.HELPER_FRIEND ) &&
+		    true == hashtable.ContainsKey( KEY.HELPER_HELPER ) )
 		{
-			if( true == string.IsNullOrEmpty( hashtable[ (string)KEY.HELPER_FRIEND ] as string ) &&
-			    true == string.IsNullOrEmpty( hashtable[ (string)KEY.HELPER_HELPER ] as string ) )
+			if( true == string.IsNullOrEmpty( hashtable[ KEY.HELPER_FRIEND ] as string ) &&
+			    true == string.IsNullOrEmpty( hashtable[ KEY.HELPER_HELPER ] as string ) )
 			{
 				return false;
 			}
@@ -280,19 +280,19 @@ public class SaveUser : SaveDataTable {
 		}
 		
 		// フレンドもしくはヘルパーがいなかったら存在しません.
-		if( false == hashtable.ContainsKey( (string)KEY.HELPER_FRIEND ) &&
-		    true == hashtable.ContainsKey( (string)KEY.HELPER_HELPER ) )
+		if( false == hashtable.ContainsKey( KEY.HELPER_FRIEND ) &&
+		    true == hashtable.ContainsKey( KEY.HELPER_HELPER ) )
 		{
-			if( true == string.IsNullOrEmpty( hashtable[ (string)KEY.HELPER_HELPER ] as string ) )
+			if( true == string.IsNullOrEmpty( hashtable[ KEY.HELPER_HELPER ] as string ) )
 			{
 				return false;
 			}
 			return true;
 		}
-		if( true == hashtable.ContainsKey( (string)KEY.HELPER_FRIEND ) &&
-		    false == hashtable.ContainsKey( (string)KEY.HELPER_HELPER ) )
+		if( true == hashtable.ContainsKey( KEY.HELPER_FRIEND ) &&
+		    false == hashtable.ContainsKey( KEY.HELPER_HELPER ) )
 		{
-			if( true == string.IsNullOrEmpty( hashtable[ (string)KEY.HELPER_FRIEND ] as string ) )
+			if( true == string.IsNullOrEmpty( hashtable[ KEY.HELPER_FRIEND ] as string ) )
 			{
 				return false;
 			}

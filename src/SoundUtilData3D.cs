@@ -19,7 +19,7 @@ public class SoundUtilData3D : SoundUtilData {
 	
 	public void SetObject(GameObject obj){
 		// A new AudioSource is added on every call, so repeated calls stack sources on the object.
-		AudioSource source = obj.AddComponent<AudioSource>() as AudioSource;
+		AudioSource source = obj.AddComponent<AudioSource>();
 		source.clip = _clip;
 		source.Play();
 	}

@@ -287,7 +287,7 @@ public class StageSelectManager : UISubController
 			//-------------------------
 			// エリアウィンドウプールを作成
 			//-------------------------
-			maxAreaCount	= (int)Mathf.Max (TableStage.single.maxAreaCount , TableEventStage.single.maxAreaCount);
+			maxAreaCount	= Mathf.Max (TableStage.single.maxAreaCount , TableEventStage.single.maxAreaCount);
 
 			poolAreaWindow	= new GameObject[maxAreaCount];
 
@@ -1769,7 +1769,7 @@ public class StageSelectManager : UISubController
 
 				// 今が通常ステージ選択なら
 				if(obj.transform.parent.transform.parent.transform.parent.gameObject.name == "StageSelectPanel") {
-						selectStage = (int)int.Parse (obj.transform.parent.gameObject.name);
+						selectStage = int.Parse (obj.transform.parent.gameObject.name);
 						UserData.SetStageSelect(selectStage,-1);
 						//ステージ選択時の処理-------------------------------------------------------------------
 						SetState(ST.AREA_SEL);
@@ -1777,7 +1777,7 @@ public class StageSelectManager : UISubController
 						EventButton.SetActive(false);
 
 				} else if(obj.transform.parent.transform.parent.transform.parent.gameObject.name == "EventStageSelectPanel") {
-					selectStage = (int)int.Parse (obj.transform.parent.gameObject.name);
+					selectStage = int.Parse (obj.transform.parent.gameObject.name);
 					UserData.SetStageSelect(selectStage + 100000,-1);
 						//ステージ選択時の処理-------------------------------------------------------------------
 						SetState(ST.AREA_SEL);
@@ -1785,7 +1785,7 @@ public class StageSelectManager : UISubController
 						EventButton.SetActive(false);
 
 				} else if(obj.transform.parent.transform.parent.name == "AreaList") {
-						int parentNumber = (int)int.Parse(obj.transform.parent.name);
+						int parentNumber = int.Parse(obj.transform.parent.name);
 						bool bErrFlag = false;
 						int parsetNum = 0;
 						if( DispWorldMode == 0 )
@@ -1891,7 +1891,7 @@ public class StageSelectManager : UISubController
 				
 				// モンスターをクリック
 				else if (parent == true) {
-					sel_friend_id = (int)num;
+					sel_friend_id = num;
 					SetState(ST.FRIEND_CONF);
 				}
 			}
@@ -1912,7 +1912,7 @@ public class StageSelectManager : UISubController
 			
 			
 			if(parent == true) {
-				sel_friend_id = (int)num;
+				sel_friend_id = num;
 				SetState(ST.FRIEND_MONSTER);
 			}
 			

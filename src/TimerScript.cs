@@ -22,8 +22,8 @@ public class TimerScript : MonoBehaviour {
 	/// </summary>
 	public void SetTimerValue( int newFrame )
 	{
-		int newSec = (int)( newFrame / 30 );
-		int nowSecFrame = (int)( newFrame % 30 );
+		int newSec = newFrame / 30;
+		int nowSecFrame = newFrame % 30;
 
 		GaugeSprite.fillAmount = nowSecFrame / 30.0f;
 
@@ -34,9 +34,9 @@ public class TimerScript : MonoBehaviour {
 		{
 			NumberScale = Mathf.Cos( (float)( 90 * ( nowSecFrame - 25 ) / 5 ) / 180.0f * Mathf.PI ) * 0.2f;
 		}else if( nowSecFrame >= 22 ){
-			NumberScale = Mathf.Sin( (float)( 90 * ( nowSecFrame - 22.5f ) / 2.5f ) / 180.0f * Mathf.PI ) * 0.2f;
+			NumberScale = Mathf.Sin( ( 90 * ( nowSecFrame - 22.5f ) / 2.5f ) / 180.0f * Mathf.PI ) * 0.2f;
 		}else if( nowSecFrame >= 21 ){
-			NumberScale = Mathf.Sin( (float)( 90 * ( nowSecFrame - 21 ) / 1.5f ) / 180.0f * Mathf.PI ) * -0.14f;
+			NumberScale = Mathf.Sin( ( 90 * ( nowSecFrame - 21 ) / 1.5f ) / 180.0f * Mathf.PI ) * -0.14f;
 		}
 		transform.localScale = new Vector3( 1+NumberScale, 1+NumberScale, 1 );
 

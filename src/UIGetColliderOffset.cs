@@ -58,7 +58,7 @@ public class UIGetColliderOffset : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		//画像かボタンにスクリプトを張る
-		box = (BoxCollider)gameObject.GetComponent<BoxCollider>();
+		box = gameObject.GetComponent<BoxCollider>();
 		
 		// Without a BoxCollider the component removes itself, and OnClick would then never run.
 		if(box == null)

@@ -429,7 +429,7 @@ public class UIMultiEventButton : MonoBehaviour {
 			if( isFindTransform == true ) {
 				p = null;
 				do {
-					Transform currentTransform = stack.Pop() as Transform;
+					Transform currentTransform = stack.Pop();
 					if( currentTransform != null ) {
 						retScale.x *= currentTransform.localScale.x;
 						retScale.y *= currentTransform.localScale.y;

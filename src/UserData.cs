@@ -1474,7 +1474,7 @@ public class UserData
 				recoveryToMine.Minutes * 60 + recoveryToMine.Seconds;
 			// This uses the same rule as CallStamina. For example, a cap of 20 and 1201 seconds
 			// left gives 20 - 2 - 1 = 17.
-			int newStaminaDelta = (int)(totalSeconds / 600);
+			int newStaminaDelta = totalSeconds / 600;
 			int newStamina = MaxStamina - newStaminaDelta;
 			if ((totalSeconds % 600) > 0)
 			{
@@ -2671,7 +2671,7 @@ public class UserData
 				{
 					// Int32.Parse throws on anything that is not a number. Spaces and brackets are
 					// not stripped here.
-					int addData = (int)Int32.Parse(TempInt.ToString());
+					int addData = Int32.Parse(TempInt.ToString());
 					tempUnitList.Add (addData);
 					TempInt.Remove(0, TempInt.Length);
 				}
@@ -2686,7 +2686,7 @@ public class UserData
 			{
 				if(TempInt.Length > 0)
 				{
-					int addData = (int) Int32.Parse(TempInt.ToString());
+					int addData = Int32.Parse(TempInt.ToString());
 					tempUnitList.Add (addData);
 					TempInt.Remove(0, TempInt.Length);
 				}
@@ -2701,7 +2701,7 @@ public class UserData
 		// ここまで行くと、コメたのデータがないパターンもあり得る
 		if(TempInt.Length > 0)
 		{
-			int addData = (int) Int32.Parse(TempInt.ToString());
+			int addData = Int32.Parse(TempInt.ToString());
 			tempUnitList.Add (addData);
 			TempInt.Remove(0, TempInt.Length);
 		}

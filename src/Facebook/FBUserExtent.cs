@@ -97,7 +97,7 @@ namespace Facebook
 			
 			if (string.IsNullOrEmpty(www.error))
 			{
-				userPic = (Texture2D)www.texture;
+				userPic = www.texture;
 				www.Dispose();
 			}
 			

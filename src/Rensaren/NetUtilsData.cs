@@ -160,7 +160,7 @@ namespace Rensaren
 
             // Decoded numbers are stored as float and quoted values as string, so a quoted "5"
             // fails this check.
-            object val = (object)hashtable[key];
+            object val = hashtable[key];
             if ((val is float) == false)
             {
                 isClear = false;

@@ -433,7 +433,7 @@ namespace Rensaren
         {
             // Backspace stands in for the mobile Back key, but only while the left button is not
             // held.
-            if(!isTouchFinger[(int)MAIN_FINGER] && Input.GetKeyDown(KeyCode.Backspace))
+            if(!isTouchFinger[MAIN_FINGER] && Input.GetKeyDown(KeyCode.Backspace))
             {
             	for(int i =0;i < listInterface.Count;i++)
             	{
@@ -443,27 +443,27 @@ namespace Rensaren
             }
             // Mouse button 0 is treated as finger 0. Only one of press, release or drag is handled
             // per frame.
-            if(Input.GetMouseButtonDown((int)MAIN_FINGER) && !isTouchFinger[(int)MAIN_FINGER])
+            if(Input.GetMouseButtonDown(MAIN_FINGER) && !isTouchFinger[MAIN_FINGER])
             {
-                isTouchFinger[(int)MAIN_FINGER] = true;
+                isTouchFinger[MAIN_FINGER] = true;
                 isInputTime = Time.time;
 
-                startPos[(int)MAIN_FINGER] = Input.mousePosition;
-                prevPos = startPos[(int)MAIN_FINGER];
+                startPos[MAIN_FINGER] = Input.mousePosition;
+                prevPos = startPos[MAIN_FINGER];
                 
             	for(int i =0;i < listInterface.Count;i++)
             	{
                     if(listInterface[i] == null) { continue; }
                 	//タッチしたとき
-                    listInterface[i].InputTouchStart(startPos[(int)MAIN_FINGER]);
+                    listInterface[i].InputTouchStart(startPos[MAIN_FINGER]);
             	}
             }
-            else if(Input.GetMouseButtonUp((int)MAIN_FINGER) && isTouchFinger[(int)MAIN_FINGER])
+            else if(Input.GetMouseButtonUp(MAIN_FINGER) && isTouchFinger[MAIN_FINGER])
             {
-                isTouchFinger[(int)MAIN_FINGER] = false;
-                Update_InputEnd(Input.mousePosition, (int)MAIN_FINGER);//入力が終了したときの処理
+                isTouchFinger[MAIN_FINGER] = false;
+                Update_InputEnd(Input.mousePosition, MAIN_FINGER);//入力が終了したときの処理
             }
-            else if(isTouchFinger[(int)MAIN_FINGER])
+            else if(isTouchFinger[MAIN_FINGER])
             {
                 float len = Vector2.Distance(prevPos, Input.mousePosition);
                 
@@ -488,7 +488,7 @@ namespace Rensaren
             }
             
             // Wheel zoom is ignored while dragging, so the two pinch sources never mix.
-            if(!isTouchFinger[(int)MAIN_FINGER])
+            if(!isTouchFinger[MAIN_FINGER])
             {
             	//ホイールの量を取得
     	        float wheel = Input.GetAxis ("Mouse ScrollWheel");
