@@ -493,8 +493,7 @@ public class AssetBundleBase<T> : MonoBehaviour
     {
         if (System.IO.File.Exists(_filePath))
         {
-            FileStream loadFileStore = new FileStream(_filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-            return loadFileStore;
+            return new FileStream(_filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
         }
         return null;
     }

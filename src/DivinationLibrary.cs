@@ -168,8 +168,7 @@ public class DivinationLibrary : MonoBehaviour
 	/// <returns></returns>
 	public static string GetConsNameText(SOLNERENDivination.CONSTELLATION consID )
 	{
-		string str = GetConfSpriteName( consID );
-		return str;
+		return GetConfSpriteName( consID );
 	}
 
 	/// <summary>
@@ -179,8 +178,7 @@ public class DivinationLibrary : MonoBehaviour
 	/// <returns></returns>
 	public static string GetConsNameText(int rank )
 	{
-		string str = GetConfSpriteName( rank );
-		return str;
+		return GetConfSpriteName( rank );
 	}
 
 	/// <summary>

@@ -232,10 +232,7 @@ public class FriendSearch : UISubController{
 				
 				TimeSpan ts = nod_time - lod_time;
 				
-				string time = LoginTime(ts);
-				
-				
-				return time;
+				return LoginTime(ts);
 				
 		}
 		

@@ -642,10 +642,7 @@ public class MenuEvolutionEffectManager : UISubController
 	}
 	bool Update_start8()
 	{
-		bool ret = false;
-
-		
-		return ret;
+		return false;
 	}
 	// 削除.
 	void effect_end()

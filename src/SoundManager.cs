@@ -216,8 +216,7 @@ public class SoundManager : Singleton<SoundManager>
 	public bool CheckBGM( int soundNum )
 	{
 		// Always returns false, whatever soundNum is.
-		bool check = false;
-		return check;
+		return false;
 	}
 
 

@@ -186,8 +186,7 @@ public class SpriteHelper
 
         // NGUI colour tag with two hex digits per channel after clamping to 0–255. For example
         // (255,128,0) gives "[FF8000]".
-        string stColorCode = "[" + r.ToString( "X2" ) + g.ToString( "X2" ) + b.ToString( "X2" ) + "]";
-        return stColorCode;
+        return "[" + r.ToString( "X2" ) + g.ToString( "X2" ) + b.ToString( "X2" ) + "]";
     }
 
     public static string ColorCode( float r, float g, float b )
