@@ -22,9 +22,9 @@ public class AreaData {
         }
         else
         {
-            if (StageID >= 100000)
+            if (StageID >= Macros.EVENT_SERIAL_NUM)
             {
-                AreaStrTable = TableEventStage.single.GetStringValue("AreaId", StageID - 100000, ref _bErr);
+                AreaStrTable = TableEventStage.single.GetStringValue("AreaId", StageID - Macros.EVENT_SERIAL_NUM, ref _bErr);
                 isEventArea = 1;
             }
             else
@@ -64,9 +64,9 @@ public class AreaData {
         }
         else
         {
-            if (StageID >= 100000)
+            if (StageID >= Macros.EVENT_SERIAL_NUM)
             {
-                AreaStrTable = TableEventStage.single.GetStringValue("AreaId", StageID - 100000, ref _bErr);
+                AreaStrTable = TableEventStage.single.GetStringValue("AreaId", StageID - Macros.EVENT_SERIAL_NUM, ref _bErr);
             }
             else
             {

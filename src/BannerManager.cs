@@ -278,7 +278,7 @@ public class BannerManager : MonoBehaviour
                     SaveUser.Single.BattleAreaMode = 1;
                     UIController.Instance.CallMenu("MenuStage", 0, true, false);
                     // Used together with BattleAreaMode 1 to open the event stage select.
-                    UserData.SetStageSelect(100000, -1);
+                    UserData.SetStageSelect(Macros.EVENT_SERIAL_NUM, -1);
                 }
                 break;
             case BANNER_TYPE.STAGE_SELECT :

@@ -21,8 +21,8 @@ public class DoorObjectScript : MonoBehaviour
 		
 		StageID = UserData.GetStageSelect();
 		// IDs of 100000 and above pick event-stage atlases; -1 falls back to stage 0.
-		if( StageID >= 100000 ){
-			StageID -= 100000;
+		if( StageID >= Macros.EVENT_SERIAL_NUM ){
+			StageID -= Macros.EVENT_SERIAL_NUM;
 			DoorSprite.atlas = FieldAndBattle.AtlasData.Single.GetBattleEventStageAtlas(StageID);
 		} else if( StageID == -1 ) {
 			DoorSprite.atlas = FieldAndBattle.AtlasData.Single.GetBattleStageAtlas(0);

@@ -283,9 +283,9 @@ public class FieldManager : MonoBehaviour {
 		int StageID = UserData.GetStageSelect();
 		// Stage IDs of 100000 and above are event stages, with the offset removed. For example,
 		// 100003 uses event stage atlas 3. An ID of -1 uses stage 0's background.
-		if(StageID >= 100000){//特殊ステージ
+		if(StageID >= Macros.EVENT_SERIAL_NUM){//特殊ステージ
 			Debug.Log("Before StageID is " + StageID);
-			StageID -= 100000;
+			StageID -= Macros.EVENT_SERIAL_NUM;
 			Debug.Log("After  StageID is " + StageID);
 			StageBGSprite.atlas = FieldAndBattle.AtlasData.Single.GetBattleEventStageAtlas(StageID);
 			StageBGSprite.spriteName = "StageBG_" + StageID;

@@ -442,7 +442,7 @@ public class StageSelectManager : UISubController
 
 			//------------
 			// 選択中のステージに合わせてワールドを移動する
-			if(nSelectId >= 100000)	// 100000をベースにする
+			if(nSelectId >= Macros.EVENT_SERIAL_NUM)	// 100000をベースにする
 			{
 				flgSelectEventWorld = true;
 
@@ -1289,7 +1289,7 @@ public class StageSelectManager : UISubController
 			int num = 0;
 			if( DispWorldMode == 1)
 			{
-				num = AreaData.GetAreaCount(stageId + 100000);
+				num = AreaData.GetAreaCount(stageId + Macros.EVENT_SERIAL_NUM);
 			}
 			else if( DispWorldMode == 0)
 			{
@@ -1778,7 +1778,7 @@ public class StageSelectManager : UISubController
 
 				} else if(obj.transform.parent.transform.parent.transform.parent.gameObject.name == "EventStageSelectPanel") {
 					selectStage = int.Parse (obj.transform.parent.gameObject.name);
-					UserData.SetStageSelect(selectStage + 100000,-1);
+					UserData.SetStageSelect(selectStage + Macros.EVENT_SERIAL_NUM,-1);
 						//ステージ選択時の処理-------------------------------------------------------------------
 						SetState(ST.AREA_SEL);
 						// イベントボタンは非表示にする
@@ -1794,7 +1794,7 @@ public class StageSelectManager : UISubController
 						}
 						else
 						{
-							parsetNum = selectStage + 100000;
+							parsetNum = selectStage + Macros.EVENT_SERIAL_NUM;
 						}
 
 						int makeNum = 0;
@@ -1811,7 +1811,7 @@ public class StageSelectManager : UISubController
 						{
 							TableEventStage stageinst = TableEventStage.single;
 							bool err = false;
-							string[] Idlist = stageinst.GetStringValue( "AreaId", parsetNum - 100000, ref err).Split(',');
+							string[] Idlist = stageinst.GetStringValue( "AreaId", parsetNum - Macros.EVENT_SERIAL_NUM, ref err).Split(',');
 							// Event stages use the full AreaId list length, matching the event
 							// branch of CreateAreaPanel.
 							makeNum = Idlist.Length - 1 - parentNumber;

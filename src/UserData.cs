@@ -2533,7 +2533,7 @@ public class UserData
 	{
 		IsStageClear = false;
 		// Stage numbers from 100000 upward return 0 at once and never move progress forward.
-		if (100000 <= stageSelect)
+		if (Macros.EVENT_SERIAL_NUM <= stageSelect)
 		{
 			Debug.Log("Clear Event");
 			return 0;

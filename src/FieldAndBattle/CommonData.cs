@@ -927,7 +927,7 @@ namespace FieldAndBattle
 				
 				// Stage numbers of 100000 and above are recorded as area type 1. An unselected
 				// stage (-1) leaves areaId at -1.
-				if( stage_num >= 100000 ) {
+				if( stage_num >= Macros.EVENT_SERIAL_NUM ) {
 					//トレジャー
 					areaType          = 1;
 				}
