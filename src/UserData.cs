@@ -1418,7 +1418,7 @@ public class UserData
 		
 		// The next point is shown as 600 seconds after the last change, and only minutes and
 		// seconds are formatted. For example, a change 200 seconds ago shows "06:40".
-		DateTime recoveryTime = staminaSubTime.AddSeconds(600);
+		DateTime recoveryTime = staminaSubTime.AddSeconds(StaminaRecoveryTime);
         System.TimeSpan timeSpan = recoveryTime - System.DateTime.Now;	
         
 		return string.Format("{0:D2}:{1:D2}", timeSpan.Minutes, timeSpan.Seconds);
@@ -1474,9 +1474,9 @@ public class UserData
 				recoveryToMine.Minutes * 60 + recoveryToMine.Seconds;
 			// This uses the same rule as CallStamina. For example, a cap of 20 and 1201 seconds
 			// left gives 20 - 2 - 1 = 17.
-			int newStaminaDelta = totalSeconds / 600;
+			int newStaminaDelta = totalSeconds / StaminaRecoveryTime;
 			int newStamina = MaxStamina - newStaminaDelta;
-			if ((totalSeconds % 600) > 0)
+			if ((totalSeconds % StaminaRecoveryTime) > 0)
 			{
 				newStamina--;
 			}
