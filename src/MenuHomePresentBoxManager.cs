@@ -325,14 +325,14 @@ public class MenuHomePresentBoxManager : UISubController
 
 		switch (data.type) {
 		case PresentBox.MONEY:
-			if (UserData.Money + data.num > 999999999) {
+			if (UserData.Money + data.num > UserData.maximumMoney) {
 				isOver = true;
 			} else {
 				UserData.Money = UserData.Money + data.num;
 			}
 			break;
 		case PresentBox.FRIEND_POINT:
-			if (UserData.FriendPoint + data.num > 9999) {
+			if (UserData.FriendPoint + data.num > UserData.maximumFriendpoint) {
 				isOver = true;
 				yield return 0;
 			} else {
@@ -340,7 +340,7 @@ public class MenuHomePresentBoxManager : UISubController
 			}
 			break;
 		case PresentBox.CTP:
-			if (UserData.CapsuleToyPoint + data.num > 999999999) {
+			if (UserData.CapsuleToyPoint + data.num > UserData.maximumCapsuleToyPoint) {
 				isOver = true;
 				yield return 0;
 			} else {
@@ -348,7 +348,7 @@ public class MenuHomePresentBoxManager : UISubController
 			}
 			break;
 		case PresentBox.TICKET:
-			if (UserData.Ticket + data.num > 9999) {
+			if (UserData.Ticket + data.num > UserData.maximumTicket) {
 				isOver = true;
 				yield return 0;
 			} else {
@@ -356,7 +356,7 @@ public class MenuHomePresentBoxManager : UISubController
 			}
 			break;
 		case PresentBox.CRYSTAL:
-			if (UserData.Crystal + data.num > 9999) {
+			if (UserData.Crystal + data.num > UserData.maximumCrystal) {
 				isOver = true;
 				yield return 0;
 			} else {
@@ -779,7 +779,7 @@ public class MenuHomePresentBoxManager : UISubController
 
 		if (findData.type == PresentBox.MONEY) {
 			long sumMoney = findData.num + UserData.Money;
-			if(sumMoney > 999999999){
+			if(sumMoney > UserData.maximumMoney){
 				errorWindowText = Localization.Localize ("Presenterror_coin");
 				PopupPresent (PRESENT_POPUP_TYPE.MAX_MONEY, errorWindowText);
 				return false;
@@ -790,14 +790,14 @@ public class MenuHomePresentBoxManager : UISubController
 			long sumClystal = findData.num + UserData.Crystal;
 			Debug.Log("sumClystal : "+sumClystal);
 			Debug.Log("UserData.maximumCrystal : "+UserData.maximumCrystal);
-			if(sumClystal > 9999){
+			if(sumClystal > UserData.maximumCrystal){
 				errorWindowText = Localization.Localize ("Presenterror_crystal");
 				PopupPresent (PRESENT_POPUP_TYPE.MAX_CRYSTAL, errorWindowText);
 				return false;
 			}
 		} else if (findData.type == PresentBox.FRIEND_POINT) {
 			long sumFp = findData.num + UserData.FriendPoint;
-			if(sumFp > 9999){
+			if(sumFp > UserData.maximumFriendpoint){
 				errorWindowText = Localization.Localize ("Presenterror_friendpoint");
 				PopupPresent (PRESENT_POPUP_TYPE.MAX_FRIEND_POINT, errorWindowText);
 				return false;
