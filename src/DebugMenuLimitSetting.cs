@@ -43,7 +43,7 @@ public class DebugMenuLimitSetting : Rensaren.DebugMenuContents
 		try {
 			// Parsed from the text field every frame and capped at 600.
 			boxNum = int.Parse(GUI.TextField(GetOffsetRect (0.5f, 0.2f, 0.2f, 0.05f), boxNum.ToString()));
-			if (boxNum > 600) boxNum = 600;
+			if (boxNum > UserData.maximumMonster) boxNum = UserData.maximumMonster;
 		}
 		catch {
 			// Input that cannot be parsed, such as an empty field, resets the value to the current

@@ -37,7 +37,7 @@ public class MenuMonsterBoxOverManager : UISubController
 	{
 		// ボックスが満杯か確認
 		if(UserData.GetMonsterList().Count >= UserData.MaxMonster) {
-			if(UserData.MaxMonster == 600) {
+			if(UserData.MaxMonster == UserData.maximumMonster) {
 				for(int i=0; i<objButtonListAdd.Length; i++) {
 					objButtonListAdd[i].gameObject.SetActive(false);
 					boxOverType = 0;	// マックス
