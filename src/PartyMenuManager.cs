@@ -140,7 +140,7 @@ public class PartyMenuManager : MonoBehaviour
         {
             PlayerEffectTime = -1;
             PlayerEffectValue = 0;
-			PlayerEffectType = -1;
+			PlayerEffectType = PLAYER_EFFECT_TYPE_NONE;
             m_CommonData.PlayerEffectWaitFlag = 0;
 
             HPGaugeLightSprite.gameObject.SetActive(false);
@@ -204,7 +204,7 @@ public class PartyMenuManager : MonoBehaviour
         {
             PlayerEffectTime = -1;
             PlayerEffectValue = 0;
-			PlayerEffectType = -1;
+			PlayerEffectType = PLAYER_EFFECT_TYPE_NONE;
             m_CommonData.PlayerEffectWaitFlag = 0;
 
             PlayerEffectValueObjects.SetActive(false);
