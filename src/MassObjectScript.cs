@@ -109,7 +109,7 @@ public class MassObjectScript : MonoBehaviour
 
                     // Gold tiles spawn the popup when the flip ends; with ContinuouslyUse == 1
                     // UseMass has already spawned one, so a gold tile gets two.
-                    if (MassType == 1)
+                    if (MassType == MASS_TYPE_ITEM_GOLD)
                     {
                         SummonGetEffect();
                     }
@@ -118,7 +118,7 @@ public class MassObjectScript : MonoBehaviour
                 {
                     // Enemy tiles keep their icon; others switch to the "_glay" variant, so the
                     // atlas must hold that sprite name.
-                    if (MassType != 4)
+                    if (MassType != MASS_TYPE_ENEMY_RANDOM)
                     {
                         string Name = TypeSpriteObject.GetComponent<UISprite>().spriteName;
                         TypeSpriteObject.GetComponent<UISprite>().spriteName = Name + "_glay";
@@ -149,7 +149,7 @@ public class MassObjectScript : MonoBehaviour
                         // the flip.
                         if (MassType != 0)
                         {
-                            if (MassType != 4)
+                            if (MassType != MASS_TYPE_ENEMY_RANDOM)
                             {
                                 MassFrameSpriteObject.SetActive(true);
                                 MassFrameSpriteObject.transform.localEulerAngles = new Vector3(0, angle, 0);
