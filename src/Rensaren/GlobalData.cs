@@ -57,7 +57,7 @@ namespace Rensaren
         /// </summary>
         public static float GetRatioAspect()
         {
-            float ratio = 960.0f / 640.0f;
+            float ratio = defaultHeight / defaultWidth;
             float screenRatio = (float)Screen.height / (float)Screen.width;
             if (ratio > screenRatio)
             {
