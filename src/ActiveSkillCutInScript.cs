@@ -34,7 +34,7 @@ public class ActiveSkillCutInScript : MonoBehaviour {
 		if(EffectTime <= 5)//移動の発生
 		{
 			transform.localPosition = new Vector3(
-					Mathf.Cos(EffectTime*18/180f*3.1415927f)*450, 
+					Mathf.Cos(EffectTime*18/180f*Mathf.PI)*450, 
 					transform.localPosition.y,
 					transform.localPosition.z);
 		}else if(5 < EffectTime && EffectTime <= 20){

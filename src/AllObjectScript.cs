@@ -29,7 +29,7 @@ public class AllObjectScript : MonoBehaviour
 		// Amplitude follows a half sine from 0 up to 6 and back to 0 between StartTime and
 		// EndTime. EndTime must differ from StartTime. For example, at the midpoint the amplitude
 		// is 6.
-		float sinNum = Mathf.Sin(180f*(ShakeTime - StartTime)/(EndTime - StartTime)/180*3.1415927f)*6;
+		float sinNum = Mathf.Sin(180f*(ShakeTime - StartTime)/(EndTime - StartTime)/180*Mathf.PI)*6;
 		// Odd frames flip the sign so the screen jitters left and right.
 		if (ShakeTime % 2 == 1) {
 			sinNum *= -1;

@@ -69,7 +69,7 @@ public class AttackEffectScript : MonoBehaviour
 		} else {
 			// Scale follows cos(9°·t). For example, it is 0 at t=10 and about 0.99 at t=1, so the
 			// sprite grows as time counts down.
-			EffectSprite.transform.localScale = Vector3.one * Mathf.Cos(90.0f * (EffectTime/10.0f)/180f*3.1415927f);
+			EffectSprite.transform.localScale = Vector3.one * Mathf.Cos(90.0f * (EffectTime/10.0f)/180f*Mathf.PI);
 			
 			if (EffectTime < 3) {
 				// Fades out over the last frames: alpha is 0.5 at t=2 and 0.25 at t=1.
@@ -96,7 +96,7 @@ public class AttackEffectScript : MonoBehaviour
 		} else {
 			//アルファの番地
 			float AlphaNumber = 180.0f*(EffectTime/10.0f);
-			EffectSprite.alpha = Mathf.Sin(AlphaNumber/180f*3.1415927f);
+			EffectSprite.alpha = Mathf.Sin(AlphaNumber/180f*Mathf.PI);
 			
 		}
 	}

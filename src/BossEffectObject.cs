@@ -50,7 +50,7 @@ public class BossEffectObject : MonoBehaviour {
 		}else{
 			FeedRedSprite.gameObject.SetActive(true);
 			// A half sine over 30 frames: alpha rises from 0 to 1 at t=15 and back to 0 at t=0.
-			float CalcNum = 180.0f*(EffectTime/((float)FEED_RED_START-(float)FEED_RED_END))/180*3.1415927f;
+			float CalcNum = 180.0f*(EffectTime/((float)FEED_RED_START-(float)FEED_RED_END))/180*Mathf.PI;
 			float AlphaNum = Mathf.Sin(CalcNum)*1.0f;
 			
 			FeedRedSprite.alpha = AlphaNum;
@@ -68,7 +68,7 @@ public class BossEffectObject : MonoBehaviour {
 				MagicSquareSprite.gameObject.SetActive(true);
 				// Scale follows cos over t from 36 down to 30: 0 at 36 and 1 at 30, after which it
 				// holds.
-				float scaleAngle = 90*(EffectTime-MAGICSQUARE_MOVE_END)/((float)MAGICSQUARE_MOVE_START-(float)MAGICSQUARE_MOVE_END)/180*3.1415927f;
+				float scaleAngle = 90*(EffectTime-MAGICSQUARE_MOVE_END)/((float)MAGICSQUARE_MOVE_START-(float)MAGICSQUARE_MOVE_END)/180*Mathf.PI;
 				//Scale値
 				float ScaleA = Mathf.Cos(scaleAngle);
 				MagicSquareSprite.transform.localScale = new Vector3(ScaleA, ScaleA, 1.0f);

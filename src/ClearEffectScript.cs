@@ -97,7 +97,7 @@ public class ClearEffectScript : MonoBehaviour
 			ClearStampSprite.gameObject.SetActive(true);
 			// Between t=90 and 85 the stamp scale goes from 2 down towards 1, and at t=84 it snaps
 			// to exactly 1.
-			float Num = 90.0f*(Time - STAMP_MOVE_END)/((float)STAMP_MOVE_START - (float)STAMP_MOVE_END)/180*3.1415927f;
+			float Num = 90.0f*(Time - STAMP_MOVE_END)/((float)STAMP_MOVE_START - (float)STAMP_MOVE_END)/180*Mathf.PI;
 			float Sin = Mathf.Sin(Num);
 			
 			ClearStampSprite.transform.localScale = new Vector3(1.0f + Sin, 1.0f + Sin, 1.0f);
@@ -114,14 +114,14 @@ public class ClearEffectScript : MonoBehaviour
 			if (Time >= STRING_ADD_FADEOUT_START) {
 				ClearStringSprite.gameObject.SetActive(true);
 				ClearStringAddSprite.gameObject.SetActive(true);
-				float Num = 90.0f*(Time - STRING_ADD_FADEOUT_START)/((float)STRING_APPEAR_START - (float)STRING_ADD_FADEOUT_START)/180*3.1415927f;
+				float Num = 90.0f*(Time - STRING_ADD_FADEOUT_START)/((float)STRING_APPEAR_START - (float)STRING_ADD_FADEOUT_START)/180*Mathf.PI;
 				float Cos = Mathf.Cos(Num);
 				
 				ClearStringSprite.transform.localScale = new Vector3(Cos, Cos, 1.0f);
 				ClearStringAddSprite.transform.localScale = new Vector3(Cos, Cos, 1.0f);
 			} else if (Time >= STRING_ADD_FADEOUT_END) {
 				// The add sprite's alpha is sin(10°·(t-72)): about 0.98 at t=80 and 0 at t=72.
-				float Num = 90.0f*(Time - STRING_ADD_FADEOUT_END)/((float)STRING_ADD_FADEOUT_START - (float)STRING_ADD_FADEOUT_END)/180*3.1415927f;
+				float Num = 90.0f*(Time - STRING_ADD_FADEOUT_END)/((float)STRING_ADD_FADEOUT_START - (float)STRING_ADD_FADEOUT_END)/180*Mathf.PI;
 				float Sin = Mathf.Sin(Num);
 				
 				ClearStringAddSprite.alpha = Sin;
@@ -136,7 +136,7 @@ public class ClearEffectScript : MonoBehaviour
 				ClearLineBeforeSprite.gameObject.SetActive(true);
 				// Between t=87 and 57 the line shrinks from 1.5 to 0 scale and turns back through
 				// 540° to 0.
-				float ScaleNum = 90.0f*(Time - LINE_BEFORE_MOVE_END)/((float)LINE_BEFORE_MOVE_START - (float)LINE_BEFORE_MOVE_END)/180*3.1415927f;
+				float ScaleNum = 90.0f*(Time - LINE_BEFORE_MOVE_END)/((float)LINE_BEFORE_MOVE_START - (float)LINE_BEFORE_MOVE_END)/180*Mathf.PI;
 				float Angle = 540.0f*(Time - LINE_BEFORE_MOVE_END)/((float)LINE_BEFORE_MOVE_START - (float)LINE_BEFORE_MOVE_END);
 				float Scale = Mathf.Cos(ScaleNum)*1.5f;
 				
@@ -151,7 +151,7 @@ public class ClearEffectScript : MonoBehaviour
 		if (Time <= LINE_BEFORE_FADEOUT_START) {
 			if (Time >= LINE_BEFORE_FADEOUT_END) {
 				ClearLineBeforeSprite.gameObject.SetActive(true);
-				float AlphaNum = 90.0f*(Time - LINE_BEFORE_FADEOUT_END)/((float)LINE_BEFORE_FADEOUT_START - (float)LINE_BEFORE_FADEOUT_END)/180*3.1415927f;
+				float AlphaNum = 90.0f*(Time - LINE_BEFORE_FADEOUT_END)/((float)LINE_BEFORE_FADEOUT_START - (float)LINE_BEFORE_FADEOUT_END)/180*Mathf.PI;
 				
 				ClearLineBeforeSprite.alpha = Mathf.Sin(AlphaNum)*1.0f;
 			}
@@ -166,7 +166,7 @@ public class ClearEffectScript : MonoBehaviour
 		if (Time <= LINE_AFTER_MOVE_START) {
 			if (Time >= LINE_AFTER_MOVE_END) {
 				ClearLineAfterSprite.gameObject.SetActive(true);
-				float ScaleNum = 90.0f*(Time - LINE_AFTER_MOVE_END)/((float)LINE_AFTER_MOVE_START - (float)LINE_AFTER_MOVE_END)/180*3.1415927f;
+				float ScaleNum = 90.0f*(Time - LINE_AFTER_MOVE_END)/((float)LINE_AFTER_MOVE_START - (float)LINE_AFTER_MOVE_END)/180*Mathf.PI;
 				float Angle = 540.0f*(Time - LINE_AFTER_MOVE_END)/((float)LINE_AFTER_MOVE_START - (float)LINE_AFTER_MOVE_END);
 				float Scale = Mathf.Cos(ScaleNum)*1.5f;
 				
@@ -180,7 +180,7 @@ public class ClearEffectScript : MonoBehaviour
 		if (Time <= LINE_AFTER_FADEOUT_START) {
 			if (Time >= LINE_AFTER_FADEOUT_END) {
 				ClearLineBeforeSprite.gameObject.SetActive(true);
-				float AlphaNum = 90.0f*(Time - LINE_AFTER_FADEOUT_END)/((float)LINE_AFTER_FADEOUT_START - (float)LINE_AFTER_FADEOUT_END)/180*3.1415927f;
+				float AlphaNum = 90.0f*(Time - LINE_AFTER_FADEOUT_END)/((float)LINE_AFTER_FADEOUT_START - (float)LINE_AFTER_FADEOUT_END)/180*Mathf.PI;
 				
 				ClearLineAfterSprite.alpha = Mathf.Sin(AlphaNum)*1.0f;
 			}
@@ -200,7 +200,7 @@ public class ClearEffectScript : MonoBehaviour
 				// Uses the older enableEmission property, so particles already emitted keep living
 				// after emission stops.
 				ClearParticleSystem.enableEmission = true;
-				float PositionNum = 180.0f*(Time - PARTICLE_MOVE_END)/((float)PARTICLE_MOVE_START - (float)PARTICLE_MOVE_END)/180*3.1415927f;
+				float PositionNum = 180.0f*(Time - PARTICLE_MOVE_END)/((float)PARTICLE_MOVE_START - (float)PARTICLE_MOVE_END)/180*Mathf.PI;
 				float PositionX = Mathf.Cos(PositionNum)*200.0f + 20.0f;
 				
 				ClearParticleObject.transform.localPosition = new Vector3(PositionX, ClearParticleObject.transform.localPosition.y, ClearParticleObject.transform.localPosition.z);

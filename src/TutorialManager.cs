@@ -1001,11 +1001,11 @@ public class TutorialManager : MonoBehaviour
             this.WindowEffectTime--;
             if (this.WindowEffectMode == 1)
             {
-                this.TutorialWindowObjects.transform.localScale = Vector3.one * Mathf.Sin((((float) this.WindowEffectTime) / 5f) * 0.5f * 3.1415927f);
+                this.TutorialWindowObjects.transform.localScale = Vector3.one * Mathf.Sin((((float) this.WindowEffectTime) / 5f) * 0.5f * Mathf.PI);
             }
             else
             {
-                this.TutorialWindowObjects.transform.localScale = Vector3.one * Mathf.Cos((((float) this.WindowEffectTime) / 5f) * 0.5f * 3.1415927f);
+                this.TutorialWindowObjects.transform.localScale = Vector3.one * Mathf.Cos((((float) this.WindowEffectTime) / 5f) * 0.5f * Mathf.PI);
             }
         }
         else if (this.WindowEffectTime == 0)
@@ -1056,11 +1056,11 @@ public class TutorialManager : MonoBehaviour
             this.SmallWindowEffectTime--;
             if (this.SmallWindowEffectMode == 1)
             {
-                this.SmallWindowObjects.transform.localScale = Vector3.one * Mathf.Sin((((float) this.SmallWindowEffectTime) / 5f) * 0.5f * 3.1415927f);
+                this.SmallWindowObjects.transform.localScale = Vector3.one * Mathf.Sin((((float) this.SmallWindowEffectTime) / 5f) * 0.5f * Mathf.PI);
             }
             else
             {
-                this.SmallWindowObjects.transform.localScale = Vector3.one * Mathf.Cos((((float) this.SmallWindowEffectTime) / 5f) * 0.5f * 3.1415927f);
+                this.SmallWindowObjects.transform.localScale = Vector3.one * Mathf.Cos((((float) this.SmallWindowEffectTime) / 5f) * 0.5f * Mathf.PI);
             }
         }
         else if (this.SmallWindowEffectTime == 0)
