@@ -443,15 +443,15 @@ public class MonsterDetailInfo : MonoBehaviour {
 
     public static string GetRaceString(int RaceID) {
         switch (RaceID) {
-            case 0: return Localization.Localize("Status_RaceBird");
-            case 1: return Localization.Localize("Status_RaceBeast");
-            case 2: return Localization.Localize("Status_RaceDragon");
-            case 3: return Localization.Localize("Status_RaceFurry");
-            case 4: return Localization.Localize("Status_RaceGoddess");
-            case 5: return Localization.Localize("Status_RaceHeavenbeast");
-            case 6: return Localization.Localize("Status_RaceRabidfang");
-            case 7: return Localization.Localize("Status_RaceStrengthen");
-            case 8: return Localization.Localize("Status_RaceSale");
+            case Constants.CommonDefine.RACE_BIRD: return Localization.Localize("Status_RaceBird");
+            case Constants.CommonDefine.RACE_BEAST: return Localization.Localize("Status_RaceBeast");
+            case Constants.CommonDefine.RACE_DRAGON: return Localization.Localize("Status_RaceDragon");
+            case Constants.CommonDefine.RACE_FURRY: return Localization.Localize("Status_RaceFurry");
+            case Constants.CommonDefine.RACE_GODDESS: return Localization.Localize("Status_RaceGoddess");
+            case Constants.CommonDefine.RACE_HEAVENBEAST: return Localization.Localize("Status_RaceHeavenbeast");
+            case Constants.CommonDefine.RACE_RABIDFANG: return Localization.Localize("Status_RaceRabidfang");
+            case Constants.CommonDefine.RACE_STRENGTHEN: return Localization.Localize("Status_RaceStrengthen");
+            case Constants.CommonDefine.RACE_SALE: return Localization.Localize("Status_RaceSale");
             default:
                 // Unknown IDs show a readable placeholder instead of throwing.
                 return "Missing ID is " + RaceID;
