@@ -141,8 +141,10 @@ public class HomeTests
 		Assert.NotEqual("aaaaa", Text("HoroscopeResultPanel/adviceLabel"));
 		run.Do("send okButton OnClick", "wait 0.5");
 		string title = Text("PopUpWindow/Base/LabelTitle");
-		Assert.Equal(Localization.Localize(rank <= 1 ? "Effect_good_title" : rank <= 5 ? "Effect_normal_title" : "Effect_notgood_title"), title);
-		Assert.Contains("第" + rank + "名", Text("PopUpWindow/Base/LabelText"));
+		// Ranks 10 to 12 bring no effect, and their text names no rank.
+		string effect = rank <= 1 ? "Effect_good" : rank <= 5 ? "Effect_normal" : rank <= 9 ? "Effect_notgood" : "Effect_nothing";
+		Assert.Equal(Localization.Localize(effect + "_title"), title);
+		Assert.Contains(rank <= 9 ? "第" + rank + "名" : Localization.Localize(effect), Text("PopUpWindow/Base/LabelText"));
 		run.Do("send ButtonYes OnClick", "wait 1");
 		Assert.Equal("MenuHome", Menu);
 
