@@ -372,7 +372,7 @@ public class AssetBundleBase<T> : MonoBehaviour
 
             if (bundle != null)
             {
-                bundles.Add(urlPath, bundle);
+                bundles.Add(_assets.fileName, bundle);
             }
         }
 

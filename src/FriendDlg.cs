@@ -218,17 +218,17 @@ public class FriendDlg : MonoBehaviour
 		// ウィンドウ非表示
 		Util.TweenPlay( this.tweenList, false );
 		while( Util.TweenIsPlay( this.tweenList ) ) yield return 0;
+		Destroy( this.gameObject );
 	}
 
 	/// <summary>
-	/// The object is destroyed right after the callback. Because Destroy is deferred, the coroutine
-	/// may still be suspended in its wait loop on this object when that happens.
+	/// Only the first press counts. The coroutine destroys the object once the window has hidden.
 	/// </summary>
 	void DiscButtonMessage( string str ) {
 		
 		Debug.Log("FriendDialog.DiscButtonMessage");
+		if( this.dlgInput != 0 ) return;
 	    this.dlgInput = 1;
 		if( this.cbBtnFunc != null ) this.cbBtnFunc.Invoke( str );
-		Destroy( this.gameObject );
 	}
 }

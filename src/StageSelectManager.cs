@@ -1879,7 +1879,7 @@ public class StageSelectManager : UISubController
 						Debug.LogError("yabakune?");
 					}
 					else {
-						int i = int.Parse(obj.transform.parent.name);
+						sel_friend_id = int.Parse(obj.transform.parent.name);
 						SetState(ST.FRIEND_CONF);
 					}
 				}

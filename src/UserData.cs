@@ -824,13 +824,14 @@ public class UserData
 		}
 
 		// 無償から消費
-		CrystalFree -= num;
+		long restCrystalFree = CrystalFree - num;
+		CrystalFree = restCrystalFree;
 	
 		// 無償が足りなかったら有償から消費
-		if(CrystalFree < 0)
+		if(restCrystalFree < 0)
 		{
 			// The shortfall is the negative free balance. Each assignment draws a new offset.
-			usecrystalPay = CrystalFree * (-1);
+			usecrystalPay = restCrystalFree * (-1);
 			CrystalFree = 0;
 			CrystalPay -= usecrystalPay;
 		}

@@ -165,13 +165,13 @@ public class WebViewCommon : MonoBehaviour
             case RuntimePlatform.OSXEditor:
             case RuntimePlatform.OSXPlayer:
             case RuntimePlatform.IPhonePlayer:
-                iOSJavascript = new WWW("http://203.0.113.1/eto/view/js/iOSJavascript.js");
+                iOSJavascript = new WWW("https://203.0.113.1/eto/view/js/iOSJavascript.js");
                 // yield return で通信が終わるまで待つ
                 yield return iOSJavascript;
                 break;
         }
 
-        WWW CommonJavascript = new WWW("http://203.0.113.1/eto/view/js/CommonJavascript.js");
+        WWW CommonJavascript = new WWW("https://203.0.113.1/eto/view/js/CommonJavascript.js");
         yield return CommonJavascript;
 			    
 		//webviewを作成する。

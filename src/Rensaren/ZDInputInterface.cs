@@ -14,6 +14,7 @@ namespace Rensaren
 		void InputTouchFlick(Vector2 pos, Vector2 vecLength, float pxLength, float time);
 		void InputButtonBackMobile();
 		void InputCtrlConnectIn();
+		void InputCtrlConnectOut();
 		void InputCtrlStart(ZDInputManager.CtrlButton button);
 		void InputCtrlEnd(ZDInputManager.CtrlButton button, float time);
 		void InputCtrlNow(ZDInputManager.CtrlButton button, float time, float level);

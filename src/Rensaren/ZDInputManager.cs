@@ -715,7 +715,7 @@ namespace Rensaren
                         else
                         {
                             if(listInterface[i] == null) { continue; }
-                            listInterface[i].InputCtrlConnectIn();
+                            listInterface[i].InputCtrlConnectOut();
                         }
                     }
                 }

@@ -346,6 +346,11 @@ public class FieldTests
 		run.Do("wait 2");
 		Assert.Equal(CD.PlayerHPMax, CD.PlayerHP);
 		Assert.Equal(10, BattleStep);
+		// What the free crystals can't cover comes from the paid ones.
+		UserData.CrystalPay = 5;
+		Assert.True(UserData.UseCrystal(2));
+		Assert.Equal(0, UserData.CrystalFree);
+		Assert.Equal(4, UserData.CrystalPay);
 	}
 
 	[Fact]
